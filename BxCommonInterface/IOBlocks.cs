@@ -173,7 +173,7 @@ namespace BxCommonInterface
 
     public class IOBlockAnalogReadout : IOBlockQuantity
     {
-        public ValueResolution RequiredReadability { get; set; }
+        public double RequiredReadability { get; set; }
 
         public KeyedValueQuantity KeyedQuantity { get; set; }
 
@@ -182,7 +182,7 @@ namespace BxCommonInterface
 
     public class IOBlockDigitalReadout : IOBlockQuantity
     {
-        public ValueResolution RequiredResolution { get; set; }
+        public double RequiredResolution { get; set; }
 
         public KeyedValueQuantity KeyedQuantity { get; set; }
 

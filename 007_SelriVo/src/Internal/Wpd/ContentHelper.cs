@@ -1,5 +1,5 @@
-using MeldeTra;
-using SelriVo.Helpers;
+using BxCommonInterface;
+using static SelriVo.Internal.Helpers;
 using PortableDeviceApiLib;
 using System;
 using System.IO;

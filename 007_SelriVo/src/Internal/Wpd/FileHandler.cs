@@ -1,5 +1,5 @@
-using MeldeTra;
-using SelriVo.Helpers;
+using BxCommonInterface;
+using static SelriVo.Internal.Helpers;
 using PortableDeviceApiLib;
 using System;
 using System.Collections.Generic;
@@ -93,12 +93,12 @@ namespace SelriVo.Internal.Wpd
             }
             finally
             {
-                if (sourceStream != null)
+                if (sourceStream != null && Marshal.IsComObject(sourceStream))
                 {
                     Marshal.ReleaseComObject(sourceStream);
                 }
 
-                if (wpdStream != null)
+                if (wpdStream != null && Marshal.IsComObject(wpdStream))
                 {
                     Marshal.ReleaseComObject(wpdStream);
                 }
@@ -162,7 +162,8 @@ namespace SelriVo.Internal.Wpd
             }
             finally
             {
-                Marshal.ReleaseComObject(wpdStream);
+                if (Marshal.IsComObject(wpdStream))
+                    Marshal.ReleaseComObject(wpdStream);
             }
         }
 

@@ -162,8 +162,8 @@ namespace SelriVo.Internal.Wpd
         {
             get
             {
-                // The device returns this as a string, so it is parsed to bytes; a non-numeric
-                // value throws FormatException.
+                // The property handler returns this VT_UI8 value as decimal text, which is parsed
+                // back to bytes.
                 return long.Parse(_propertyHandler.GetDeviceProperty("s10001",
                     PropertyKeys.WPD_STORAGE_FREE_SPACE_IN_BYTES));
             }

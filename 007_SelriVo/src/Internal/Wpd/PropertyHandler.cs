@@ -1,4 +1,4 @@
-using SelriVo.Helpers;
+using static SelriVo.Internal.Helpers;
 using PortableDeviceApiLib;
 using System;
 
@@ -49,7 +49,15 @@ namespace SelriVo.Internal.Wpd
                 IPortableDeviceValues values;
                 properties.GetValues(objectId, keyCollection, out values);
 
-                values.GetStringValue(ref key, out result);
+                // Free space is a VT_UI8 property; its decimal text keeps the callers' parsing.
+                ulong freeSpace;
+                if (key.Equals(PropertyKeys.WPD_STORAGE_FREE_SPACE_IN_BYTES))
+                {
+                    values.GetUnsignedLargeIntegerValue(ref key, out freeSpace);
+                    result = freeSpace.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                }
+                else
+                    values.GetStringValue(ref key, out result);
             }
             catch (Exception ex)
             {

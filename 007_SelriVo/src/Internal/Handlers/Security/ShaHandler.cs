@@ -35,9 +35,9 @@ namespace SelriVo.Internal.Handlers.Security
             Check.NotEmpty(checksum, nameof(checksum));
 
             // The checksum goes into the pattern unescaped; a hex value has no regex
-            // metacharacters. At most one space may follow the colon.
-            var re = new Regex("\"checksum\":\\s{0,1}\"" + checksum + "\"");
-            content = re.Replace(content, "\"checksum\":\"\"");
+            // metacharacters. At most one space may follow the colon, and it is kept.
+            var re = new Regex("\"checksum\":(\\s{0,1})\"" + checksum + "\"");
+            content = re.Replace(content, "\"checksum\":$1\"\"");
 
             // The hash is taken over the content with the checksum emptied, which matches the form
             // it had when the checksum was generated.
@@ -52,11 +52,11 @@ namespace SelriVo.Internal.Handlers.Security
 
             // Only an empty "checksum" field is filled. If the content has none, it comes back
             // unchanged.
-            var re = new Regex("\"checksum\":\\s{0,1}\"\"");
+            var re = new Regex("\"checksum\":(\\s{0,1})\"\"");
 
             // The hash is computed over the text before replacement, the same form VerifyChecksum
             // rebuilds.
-            return re.Replace(content, "\"checksum\":\"" + GenerateSaltedHash(content) + "\"");
+            return re.Replace(content, "\"checksum\":$1\"" + GenerateSaltedHash(content) + "\"");
         }
     }
 }

@@ -1,0 +1,7 @@
+namespace SelriVo.Json
+{
+    public class Tester : Entity
+    {
+        public string Name { get; set; }
+    }
+}
