@@ -2758,7 +2758,7 @@ namespace Vellelia.CWSI.Clients.Producer
         {
             // This checks the enum name's suffix, so it relies on callback members keeping that
             // naming.
-            return (metadata.ClientMethod.ToString().EndsWith("Cb"));
+            return (metadata.ClientMethod.ToString().EndsWith("_cb"));
         }
 
         /// <summary>

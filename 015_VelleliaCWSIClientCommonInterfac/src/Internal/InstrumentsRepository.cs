@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Concurrent;
-using Vellelia.CWSI.Client.Api;
 using Vellelia.CWSI.Domain.ClientApi;
 using Vellelia.CWSI.Domain.ClientApi.Interfaces;
 using Vellelia.CWSI.Infrastructure.Adapter.CommonInterface;

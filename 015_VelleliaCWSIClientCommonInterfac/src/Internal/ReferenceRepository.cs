@@ -2,7 +2,6 @@ using System;
 using System.Collections.Concurrent;
 using System.Linq;
 using System.Text;
-using Vellelia.CWSI.Client.Api;
 using Vellelia.CWSI.Domain.ClientApi.Interfaces;
 using Vellelia.CWSI.Domain.CommonApi.Entities;
 using Vellelia.CWSI.Infrastructure.Adapter.CommonInterface;

@@ -1,0 +1,22 @@
+using Vellelia.CWSI.Domain.ClientApi.Entities;
+using Vellelia.CWSI.Domain.ClientApi.Interfaces;
+
+namespace Vellelia.CWSI.Client.CommonInterface
+{
+	#region Repository Interface: IDataRepository
+	/// <summary>
+    /// Communication Web Services Interface - Client Standalone API
+    /// 
+    /// Repositories are classes/types which handle the communication/synchronization
+    /// between the domain entities and the underlying data store, configuration store
+    /// or file system. A repository is the interface for reading/writing the underlying
+    /// data store.
+    /// </summary>
+	public interface IDataRepository
+	{
+        ICWSIResponse<Data> GetData();
+        ICWSIResponse SetData(Data data);
+        ICWSIResponse RemoveData();
+    }
+	#endregion
+}

@@ -1,0 +1,29 @@
+namespace Vellelia.CWSI.Domain.ClientApi.Entities
+{
+    using ProtoBuf;
+
+    /// <summary>
+    /// An instrument (position and device) on a calibrator.
+    /// </summary>
+    [ProtoContract]
+    public class Instrument
+    {
+        [ProtoMember(1)]
+        public string InstrumentId { get; set; }
+
+        [ProtoMember(2)]
+        public string PositionId { get; set; }
+
+        [ProtoMember(3)]
+        public string DeviceId { get; set; }
+
+        [ProtoMember(4)]
+        public string FunctionName { get; set; }
+
+        [ProtoMember(5)]
+        public string DeviceSerialNumber { get; set; }
+
+        [ProtoMember(6)]
+        public string PositionPath { get; set; }
+    }
+}

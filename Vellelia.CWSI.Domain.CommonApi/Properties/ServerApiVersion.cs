@@ -1,0 +1,4 @@
+using Vellelia.CWSI.Domain.CommonApi.Assembly;
+
+// The server API version this assembly describes; read back through AssemblyAttributeResolver.
+[assembly: ServerApiVersion(1)]
