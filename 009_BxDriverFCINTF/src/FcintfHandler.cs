@@ -10,8 +10,7 @@ namespace BxDriverFCINTF
     public static class FcintfHandler
     {
         /// <summary>
-        /// The same category ID in upper and lower case, because HasSubKey compares names with
-        /// exact, case-sensitive string equality.
+        /// The same category ID in upper and lower case.
         /// </summary>
         private static string m_fcintfGUID1 = "{FF5EFD40-7B15-11D1-B326-00001CBE02AA}";
         private static string m_fcintfGUID2 = "{ff5efd40-7b15-11d1-b326-00001cbe02aa}";
@@ -70,7 +69,7 @@ namespace BxDriverFCINTF
         {
             foreach (string name in key.GetSubKeyNames())
             {
-                if (name == subKey)
+                if (string.Equals(name, subKey, StringComparison.OrdinalIgnoreCase))
                     return true;
             }
             return false;

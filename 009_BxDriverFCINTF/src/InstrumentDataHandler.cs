@@ -79,7 +79,7 @@ namespace BxDriverFCINTF
                 // Scaling runs on the instrument before the loop below reads TestPoints, so the
                 // copied values are the scaled ones. Moving this after the loop would send
                 // unscaled points.
-                if (instrXmtr.CalibrationProcedure.TestPointScalabilityMode == ScalabilityModes.ScalableWithTag)
+                if (instrXmtr.CalibrationProcedure.TestPointScalabilityMode == ProcedureBase.TestPointScalabilityModes.ScalableWithTag)
                 {
                     CIHelpers.TestPointsToScalableValues(instrXmtr);
                 }
@@ -217,7 +217,7 @@ namespace BxDriverFCINTF
             {
                 throw new CommunicationException("Output testpoints not supported.", (ushort)ComStatus.OUTPUTTESTPOINTSNOTSUPPORTED);
             }
-            if ((instrXmtr.CalibrationProcedure.ErrorType != BxCommonInterface.ErrorTypes.PercentSpan))
+            if ((instrXmtr.CalibrationProcedure.ErrorType != ProcedureBase.ErrorTypes.PercentSpan))
             {
                 throw new CommunicationException("Only percent of span error type supported.", (ushort)ComStatus.PERCENTSPANERRORONLYERRORTYPE);
             }

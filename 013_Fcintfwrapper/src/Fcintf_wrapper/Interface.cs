@@ -84,17 +84,17 @@ namespace Fcintf_wrapper
                 // "status:" line, and it always comes before any "return value:" line.
                 if (sta != STATUS.CFM_PROC_NEVER_RUN)
                 {
-                    description = String.Concat(error_description, "\r\n", "status: ", Module1.nb(sta));
+                    description = String.Concat(error_description, "\r\n", "status: ", Module1.GetErrorText(sta));
                 }
 
                 if (ret != RETVAL.SUCCESS)
                 {
-                    description = String.Concat(description, "\r\n", "return value: ", Module1.nb(ret));
+                    description = String.Concat(description, "\r\n", "return value: ", Module1.GetErrorText(ret));
                 }
 
                 // The status travels with the exception even when only the return value signalled
                 // the failure.
-                throw new CommunicationException(description, sta);
+                throw new CommunicationException(description, Handler.FcintfToComStatus(sta));
             }
         }
 
