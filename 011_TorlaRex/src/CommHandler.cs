@@ -9,6 +9,7 @@ using TorlaRex.Helpers;
 using TorlaRex.DataTransfer;
 using TorlaRex.MC6Data;
 using BxCommonCode;
+using Sensor = TorlaRex.MC6Data.Sensor;
 
 namespace TorlaRex
 {
@@ -55,6 +56,17 @@ namespace TorlaRex
                 }
             }
             return calibratorList.ToArray();
+        }
+
+        /// <summary>
+        /// Communication ids of the MC6 calibrators on the USB bus.
+        /// </summary>
+        private static string[] GetConnectedDeviceCommunicationIDs()
+        {
+            System.Collections.Specialized.StringCollection ids = MiraRen.Enumerator.GetVelleliaUsbDeviceNames(new MiraRen.VelleliaUsbPids[] { MiraRen.VelleliaUsbPids.DEVICE_USB_MC6 });
+            string[] result = new string[ids.Count];
+            ids.CopyTo(result, 0);
+            return result;
         }
 
         internal static bool LoopBackTest()

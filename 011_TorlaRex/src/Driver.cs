@@ -9,6 +9,7 @@ using System.IO;
 using System.Linq;
 using System.Security.Permissions;
 using System.Reflection;
+using Module = BxCommonInterface.Module;
 using System.Diagnostics;
 
 namespace TorlaRex
@@ -313,7 +314,7 @@ namespace TorlaRex
             // MC6-INcp/hp/pm/Tcp/Rcp/hpm specs
             // For MC6-Ex the specs change so create them here.
 
-            List<ModuleItem> modules = CommHandler.GetModules(_usbPort);
+            ModuleItem[] modules = CommHandler.GetModules(_usbPort);
 
             foreach (ModuleItem item in modules)
             {
@@ -1560,11 +1561,11 @@ namespace TorlaRex
         private bool IsMC6Panel()
         {
             // .Value throws when GetCalibratorInfo has not run yet.
-            return (_connectedCalibratorInfo.Value.model_number_code == (byte)CommonData.CalibratorModelCode.V3_0_1_MC6_PANEL);
+            return (_connectedCalibratorInfo.Value.model_number_code == (byte)Constants.calibrator_model.CALIBRATOR_MODEL_NUMBER_CODE_MC6_PANEL);
         }
         private bool IsMC6Ex()
         {
-            return (_connectedCalibratorInfo.Value.model_number_code == (byte)CommonData.CalibratorModelCode.V3_0_1_MC6_EX);
+            return (_connectedCalibratorInfo.Value.model_number_code == (byte)Constants.calibrator_model.CALIBRATOR_MODEL_NUMBER_CODE_MC6_EX);
         }
 
         private void CheckConnection()
@@ -1692,7 +1693,7 @@ namespace TorlaRex
             usedIds.AddRange(_calContents.GetUsedDatabaseIds());
 
             // Get all ids in the calibrator.
-            List<byte> calibratorIds = CommHandler.GetDatabaseIdsList(_usbPort);
+            byte[] calibratorIds = CommHandler.GetDatabaseIdsList(_usbPort);
 
             foreach (byte calId in calibratorIds)
             {

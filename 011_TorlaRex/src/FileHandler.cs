@@ -299,8 +299,7 @@ namespace TorlaRex
         {
             if (sPath == null)
                 return false;
-            // The loop returns after the first segment, so only the top-level directory is
-            // actually checked. An empty path returns true.
+            // Each level of the path is checked in turn. An empty path returns true.
             string[] strings = Util.SplitPlantPath(sPath);
             string lookUpPath = "/";
             foreach (string _Path in strings)
@@ -308,7 +307,8 @@ namespace TorlaRex
                 lookUpPath += _Path + "/";
                 try
                 {
-                    return DirectoryExists(usbPort, lookUpPath);
+                    if (!DirectoryExists(usbPort, lookUpPath))
+                        return false;
                 }
                 catch (DirectoryNotFoundException _Exception)
                 {

@@ -192,5 +192,20 @@ namespace TorlaRex
 
 			return strct;
 		}
+
+		/// <summary>
+		/// The bytes of the struct, the reverse of FromBytes.
+		/// </summary>
+		internal unsafe byte[] GetBytes()
+		{
+			byte[] arr = new byte[sizeof(FreeFieldPrivateData)];
+
+			fixed (byte* ptr = arr)
+			{
+				*(FreeFieldPrivateData*)ptr = this;
+			}
+
+			return arr;
+		}
 	}
 }

@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using MeldeTra;
+using BxCommonInterface;
+using MeldeTra = BxCommonInterface;
+using IOMethods = BxCommonInterface.IOBlockBase.IOMethods;
 using TorlaRex.DataTransfer;
 using TorlaRex.Helpers;
 using TorlaRex.MC6Data;
@@ -354,7 +356,7 @@ namespace TorlaRex
                 MC6Instr.DatabaseFlags = databaseFlags;
                 //done database
 
-                if (instrument.CalibrationProcedure.TestPointScalabilityMode == TestPointScalabilityModes.InputIsBelowUpperRange)
+                if (instrument.CalibrationProcedure.TestPointScalabilityMode == ProcedureBase.TestPointScalabilityModes.InputIsBelowUpperRange)
                 {
                     CIHelpers.TestPointsToScalableValues(instrument);
                 }
@@ -2555,7 +2557,7 @@ namespace TorlaRex
 
             if (requireNewSotware)
             {
-                Calibrator calibratorInfo = CommHandler.GetCalibratorInfo(usbPort);
+                CalibratorInfo calibratorInfo = CommHandler.GetCalibratorInfo(usbPort);
                 // communication_capabilities1 is compared as a plain level: anything below 7
                 // throws TooOldSoftware.
                 if (calibratorInfo.communication_capabilities1 < 7u)

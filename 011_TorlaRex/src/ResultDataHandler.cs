@@ -8,6 +8,7 @@ using TorlaRex.DataTransfer;
 using TorlaRex.Helpers;
 using TorlaRex.MC6Data;
 using TorlaRex.MC6Data.Constants;
+using static BxCommonInterface.IOBlockTemperatureTC;
 
 namespace TorlaRex {
     /// <summary>

@@ -191,10 +191,37 @@ namespace PeltaTix.DataTransfer
             MSG_REMOVE_SINGLE_CALIBRATION_RESULT = 204,
             MSG_CREATE_NEW_INSTRUMENT_FILENAME = 205,
             /// <summary>
+            /// Requests of the MC6 driver; their numbers are this table's own, shared with the simulated MC6.
+            /// </summary>
+            MSG_SET_DATE_TIME_UTC = 206,
+            MSG_SET_DST_SETTING = 207,
+            MSG_READ_FILE_CONTENTS_BY_NAME = 208,
+            MSG_UPDATE_INSTRUMENT_LIST = 209,
+            MSG_SET_USER_DATA_ITEM_SLOT_NUMBER = 210,
+            MSG_LIST_USER_PRESSURE_UNITS = 211,
+            MSG_GET_USER_PRESSURE_UNIT_NAME = 212,
+            MSG_GET_USER_PRESSURE_UNIT_DATA = 213,
+            MSG_SET_USER_PRESSURE_UNIT_DATA = 214,
+            MSG_LIST_USER_TEXT_FREE_FIELDS = 215,
+            MSG_LIST_USER_BOOLEAN_FREE_FIELDS = 216,
+            MSG_GET_USER_FREE_FIELD_NAME = 217,
+            MSG_GET_USER_FREE_FIELD_DATA = 218,
+            MSG_SET_USER_TEXT_FREE_FIELD_DATA = 219,
+            MSG_SET_USER_BOOLEAN_FREE_FIELD_DATA = 220,
+            MSG_LIST_DB_REFERENCE_SAVES = 221,
+            MSG_GET_DB_REFERENCE_SAVE_DATA = 222,
+            MSG_SET_DB_REFERENCE_SAVE_DATA = 223,
+            MSG_REMOVE_DB_REFERENCE_SAVE_DATA = 224,
+            MSG_LIST_USER_ACCOUNT_SAVES = 225,
+            MSG_GET_USER_ACCOUNT_SAVE_NAME = 226,
+            MSG_GET_USER_ACCOUNT_SAVE_DATA = 227,
+            MSG_SET_USER_ACCOUNT_SAVE_DATA = 228,
+            MSG_REMOVE_USER_ACCOUNT_SAVE_DATA = 229,
+            /// <summary>
             /// Marks the end of the ids the device accepts as requests. Any new request id must
             /// stay below this value, so this number must be raised whenever one is added.
             /// </summary>
-            MSG_LAST_VALID_RECEIVED_MESSAGE_ID_NUMBER = 206, /* Must be larger than last message */
+            MSG_LAST_VALID_RECEIVED_MESSAGE_ID_NUMBER = 230, /* Must be larger than last message */
 
             /// <summary>
             /// These top ids sit well above the request range, apart from the ordinary request

@@ -2,14 +2,9 @@ using System;
 using System.Collections.Generic;
 using BxCommonCode;
 using PeltaTix.DataTransfer;
-using PeltaTix.MC4Data;
-using PeltaTix.XmlConfig;
 using System.Threading;
 using MiraRen;
 using PeltaTix.DataPack;
-using PeltaTix.StorableData;
-using PeltaTix.UserData.Items;
-using PeltaTix.Helpers;
 
 namespace PeltaTix.DataTransfer {
     /// <summary>
@@ -39,7 +34,7 @@ namespace PeltaTix.DataTransfer {
 
             _openInstances++;
 
-            return ret;
+            return (ErrorCodes)ret;
         }
 
         public void Close() {
@@ -82,7 +77,7 @@ namespace PeltaTix.DataTransfer {
         /// <param name="data"></param>
         /// <param name="timeout_ms"></param>
         /// <returns></returns>
-        public ErrorCodes WriteRead(Msgs.Id msgId, out Msgs.Status msg_status, ref byte[] data, int timeout_ms) {
+        public ErrorCodes WriteRead(Msgs.Id msgId, out Msgs.Status msg_status, ref byte[] data, int timeout_ms = 4000) {
             // Pending queued replies are thrown away so that the read below deals only with the
             // reply to this write.
             lock (_lockObject) {
@@ -130,7 +125,7 @@ namespace PeltaTix.DataTransfer {
             msg_id = (Msgs.Id)id;
             msg_status = (Msgs.Status)status;
 
-            return ret;
+            return (ErrorCodes)ret;
         }
 
         private class read_msg {

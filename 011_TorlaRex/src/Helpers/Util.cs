@@ -116,7 +116,7 @@ namespace TorlaRex.Helpers
             return data;
         }
 
-        public static string IfNoZeroCharAtEndAddOne(string scrString)
+        public static string IfNoZeroCharAtEndAddOne(this string scrString)
         {
             if (scrString == null)
                 throw new ArgumentNullException("scrString");
@@ -286,6 +286,23 @@ namespace TorlaRex.Helpers
                 Buffer.BlockCopy(arr, 0, newArray, 0, arr.Length);
                 arr = newArray;
             }
+        }
+
+        /// <summary>
+        /// True when both arrays are null, or have the same length and equal elements.
+        /// </summary>
+        public static bool DoArraysEquals<T>(T[] array1, T[] array2)
+        {
+            if (array1 == null || array2 == null)
+                return array1 == array2;
+            if (array1.Length != array2.Length)
+                return false;
+            for (int i = 0; i < array1.Length; i++)
+            {
+                if (!Equals(array1[i], array2[i]))
+                    return false;
+            }
+            return true;
         }
 
         public static byte[] RemoveTrailingZeros(byte[] data)

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Timers;
 using BxCommonInterface;
+using EIOMethod = BxCommonInterface.IOBlockBase.IOMethods;
 
 namespace TorlaRex.Helpers
 {

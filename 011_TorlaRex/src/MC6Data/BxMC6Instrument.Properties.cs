@@ -397,7 +397,7 @@ namespace TorlaRex.MC6Data
                 List<MC6Data.DatabaseFlags> retVal = new List<MC6Data.DatabaseFlags>();
 
                 int size = Marshal.SizeOf(typeof(MC6Data.DatabaseFlags));
-                List<byte[]> bytes = Util.SplitIntoArrays(GetBlockData((BlockDescriptorIDs)BlockDescriptorsMap.DATABASE_FLAGS, size * 2), size);
+                byte[][] bytes = Util.SplitIntoArrays(GetBlockData((BlockDescriptorIDs)BlockDescriptorsMap.DATABASE_FLAGS, size * 2), size);
 
                 foreach (byte[] arr in bytes)
                 {

@@ -71,7 +71,7 @@ namespace TorlaRex.MC6Data
         public sbyte TriggerLevel { get { return trigger_level; } set { if (trigger_level != default(sbyte)) throw new Exceptions.ValueAlreadySetException(nameof(trigger_level)); trigger_level = value; } }
         public sbyte RefJunction { get { return ref_junction; } set { if (ref_junction != default(sbyte)) throw new Exceptions.ValueAlreadySetException(nameof(ref_junction)); ref_junction = value; } }
         public byte FreqPulseDutyCycle { get { return freq_pulse_duty_cycle; } set { if (freq_pulse_duty_cycle != default(byte)) throw new Exceptions.ValueAlreadySetException(nameof(freq_pulse_duty_cycle)); freq_pulse_duty_cycle = value; } }
-        public byte KeyedValueCategory { get { return keyed_value_category; } set { if (keyed_value_category != default(byte)) throw new Exceptions.ValueAlreadySetException(nameof(keyed_value_category)); keyed_value_category = value; } }
+        public ushort KeyedValueCategory { get { return keyed_value_category; } set { if (keyed_value_category != default(byte)) throw new Exceptions.ValueAlreadySetException(nameof(keyed_value_category)); keyed_value_category = (byte)value; } }
         public byte FieldbusVariableIndex { get { return fieldbus_variable_index; } set { if (fieldbus_variable_index != default(byte)) throw new Exceptions.ValueAlreadySetException(nameof(fieldbus_variable_index)); fieldbus_variable_index = value; } }
         public uint FuzzyPressureModuleKey { get { return fuzzy_pressure_module_key; } set { if (fuzzy_pressure_module_key != default(uint)) throw new Exceptions.ValueAlreadySetException(nameof(fuzzy_pressure_module_key)); fuzzy_pressure_module_key = value; } }
         public uint FuzzyControllerSearchKey { get { return fuzzy_controller_search_key; } set { if (fuzzy_controller_search_key != default(uint)) throw new Exceptions.ValueAlreadySetException(nameof(fuzzy_controller_search_key)); fuzzy_controller_search_key = value; } }
@@ -107,6 +107,17 @@ namespace TorlaRex.MC6Data
             fixed (byte* ptr = arr)
                 str = *(IOSetupBlock*)ptr;
             return str;
+        }
+
+        /// <summary>
+        /// The 12 bytes of the record, the reverse of FromBytes.
+        /// </summary>
+        public unsafe byte[] ToBytes()
+        {
+            byte[] arr = new byte[sizeof(IOSetupBlock)];
+            fixed (byte* ptr = arr)
+                *(IOSetupBlock*)ptr = this;
+            return arr;
         }
     }
 }

@@ -53,6 +53,7 @@ internal enum BlockDescriptorIDs : byte
     FUNCTION_NAME                 = 0x50,  // 80
     RANGES                        = 0x51,  // 81
     SWITCH_PRESCAN                = 0x52,  // 82
+    SWITCH_SCAN_RANGES            = SWITCH_PRESCAN,
     CHANNEL_INDEX                 = 0x53,  // 83
 
     BEFORE_CALIBRATION_NOTE       = 0x90,  // 144
@@ -61,7 +62,9 @@ internal enum BlockDescriptorIDs : byte
 
     ACCEPT_METHOD                 = 0xA0,  // 160
     DESIRED_REPEATS               = 0xA1,  // 161
+    DESIRED_CALIBRATION_REPEATS   = DESIRED_REPEATS,
     SWITCH_RESET_ERROR_LIMITS     = 0xA2,  // 162
+    SWITCH_RESET_POINT_ERROR_MULTIPLIER = SWITCH_RESET_ERROR_LIMITS,
     ERROR_CALCULATION             = 0xA3,  // 163
     ERROR_LIMITS_VALUES           = 0xA4,  // 164
     /// <summary>

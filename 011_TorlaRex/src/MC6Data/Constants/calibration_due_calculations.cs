@@ -10,5 +10,7 @@ public enum calibration_due_calculations : byte
     /// <summary>
     /// CDC_MAX counts the valid methods, so add new IDs before it and increase it.
     /// </summary>
+    CDC_WITH_INTERVAL_VALUE = CDC_LAST_CALIBRATION,
+    CDC_WHOLE_CALENDAR_MONTHS = CDC_FIXED_DAY,
     CDC_MAX               = 2         // Always after most recently added ID
 }

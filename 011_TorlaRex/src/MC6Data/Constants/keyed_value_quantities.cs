@@ -22,6 +22,14 @@ namespace TorlaRex.MC6Data.Constants {
 	    KEYED = 15,
         TEMPERATURE = 16,
         MAX_SPECIAL = 17,
+        KVQ_PRESSURE = PRESSURE,
+        KVQ_VOLTAGE = VOLTAGE,
+        KVQ_CURRENT = CURRENT,
+        KVQ_TC = TC_TEMPERATURE,
+        KVQ_RTD = RTD_TEMPERATURE,
+        KVQ_RESISTANCE = RESISTANCE,
+        KVQ_FREQUENCY = FREQUENCY,
+        KVQ_TEMPERATURE = TEMPERATURE,
         MAX = 15,
         /// <summary>
         /// User-defined quantity codes use 32..65530.

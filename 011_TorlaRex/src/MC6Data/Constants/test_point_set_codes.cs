@@ -21,6 +21,10 @@ namespace TorlaRex.MC6Data.Constants {
         TPC_FREE_4_VALVE = 3,         // points are entered as [13] to [16] and the number of points is 4, normal >= 0
         TPC_FREE_9_VALVE = 4,         // 9 point table for 2^ fluid valve, must be from -1 to +1 range, -1 
         TPC_FIRST_USER_CODE = 50,
-        TPC_LAST_USER_CODE = 268435455
+        TPC_LAST_USER_CODE = 268435455,
+        TPC_FREE_11 = TPC_EQUAL_STEPS_11,    // lowest fixed code
+        TPC_ALLOWED_ZERO = 0,                // codes below are equal-step sets
+        TPC_FIRST_FREE_CODE = TPC_FIRST_USER_CODE,
+        TPC_USERMIN = TPC_FIRST_USER_CODE
     }
 }
