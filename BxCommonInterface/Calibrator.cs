@@ -36,6 +36,7 @@ namespace BxCommonInterface
     /// <summary>
     /// A measuring or generating module of a calibrator, or a reference.
     /// </summary>
+    [System.Xml.Serialization.XmlInclude(typeof(ReferenceSensor))]
     public class Module
     {
         public string Manufacturer { get; set; }

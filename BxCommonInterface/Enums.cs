@@ -6,6 +6,7 @@ namespace BxCommonInterface
     /// <summary>
     /// Where a module specification applies.
     /// </summary>
+    [System.Xml.Serialization.XmlType("SpecsIOMethods")]
     public enum IOMethods
     {
         Undefined = 0,

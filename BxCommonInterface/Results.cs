@@ -19,6 +19,7 @@ namespace BxCommonInterface
     /// <summary>
     /// One as-found or as-left run of a calibration.
     /// </summary>
+    [XmlInclude(typeof(CheckListRepeat))]
     public class Repeat
     {
         public enum Phases

@@ -37,7 +37,7 @@ namespace Vellelia.CWSI.Infrastructure.Adapter.CommonInterface
 
         public Cwsi.Result Adapt(Bx.Result result)
         {
-            return result == null ? null : new Cwsi.Result { Instrument = _instrumentAdapter.Adapt(result.Instrument) };
+            return result == null ? null : new Cwsi.Result { Instrument = _instrumentAdapter.Adapt(result.Instrument), ResultXml = InstrumentAdapter.ToXml(result) };
         }
     }
 }

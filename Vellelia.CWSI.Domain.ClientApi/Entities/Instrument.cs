@@ -25,5 +25,12 @@ namespace Vellelia.CWSI.Domain.ClientApi.Entities
 
         [ProtoMember(6)]
         public string PositionPath { get; set; }
+
+        /// <summary>
+        /// The whole instrument definition (IO blocks, ranges, procedure, test points, error
+        /// limits) as the XmlSerializer form of the BxCommonInterface instrument; may be null.
+        /// </summary>
+        [ProtoMember(7)]
+        public string InstrumentXml { get; set; }
     }
 }

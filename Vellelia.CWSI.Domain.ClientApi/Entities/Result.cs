@@ -13,5 +13,12 @@ namespace Vellelia.CWSI.Domain.ClientApi.Entities
 
         [ProtoMember(2)]
         public Instrument Instrument { get; set; }
+
+        /// <summary>
+        /// The calibration data (instrument, repeats, points) as the XmlSerializer form of the
+        /// BxCommonInterface result.
+        /// </summary>
+        [ProtoMember(3)]
+        public string ResultXml { get; set; }
     }
 }

@@ -7,16 +7,19 @@
 // The script (a file, else standard input) holds one command a line:
 //   RequestName [cal=ID] [instrument=ID] [result=ID] [file=ID] [user=ID] [reference=ID] [as=a|b] [JSON payload]
 //   wait | drop | sleep SECONDS | quit        (# starts a comment)
+//   device FILE [salt=TEXT] {item}, {item}   writes a mobile device's file as the device does
 // RequestName is a ClientMethod (GetClientInfo, ReserveCalibrator, ...; Empty sends no method).
 // $CAL, $INSTRUMENT, $RESULT, $FILE, $USER and $REFERENCE stand for the first id of the last list
-// reply of that kind. "as=b" sends as a second consumer; "bad" as the payload sends bytes that are
-// not a message.
+// reply of that kind, %NAME% for an environment variable. "as=b" sends as a second consumer; "bad"
+// as the payload sends bytes that are not a message.
 namespace CWSIServer
 {
     using System;
     using System.Collections.Generic;
     using System.IO;
     using System.Linq;
+    using System.Security.Cryptography;
+    using System.Text;
     using System.Threading;
 
     using Newtonsoft.Json;
@@ -138,6 +141,8 @@ namespace CWSIServer
                 line = line.Replace("$" + id.Key, id.Value);
             }
 
+            line = Environment.ExpandEnvironmentVariables(line);
+
             int json = line.IndexOf('{');
             string payloadText = json < 0 ? null : line.Substring(json);
             string[] words = (json < 0 ? line : line.Substring(0, json)).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
@@ -151,6 +156,10 @@ namespace CWSIServer
                     return;
                 case "sleep":
                     Thread.Sleep(TimeSpan.FromSeconds(double.Parse(words[1])));
+                    return;
+                case "device":
+                    WriteDeviceFile(words[1], words.Length > 2 ? words[2].Substring("salt=".Length) : "", payloadText);
+                    Console.WriteLine($"wrote {words[1]}");
                     return;
             }
 
@@ -205,6 +214,21 @@ namespace CWSIServer
 
                 Console.WriteLine(JsonConvert.SerializeObject(dto, new StringEnumConverter()));
                 Capture(dto);
+            }
+        }
+
+        /// <summary>
+        /// Writes a file of a mobile device's inspections folder (results.json, ...) as the device's
+        /// software does: indented JSON whose checksum is the uppercase hex SHA-512 of the salt and
+        /// the text with the checksum empty.
+        /// </summary>
+        public static void WriteDeviceFile(string path, string salt, string items)
+        {
+            string json = "{\n  \"items\": [\n    " + items + "\n  ],\n  \"checksum\": \"\",\n  \"version\": \"1.0\"\n}";
+            using (var sha = SHA512.Create())
+            {
+                string checksum = BitConverter.ToString(sha.ComputeHash(Encoding.UTF8.GetBytes(salt + json))).Replace("-", "");
+                System.IO.File.WriteAllText(path, json.Replace("\"checksum\": \"\"", "\"checksum\": \"" + checksum + "\""));
             }
         }
 

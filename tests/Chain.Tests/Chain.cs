@@ -1,0 +1,144 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using CWSIServer;
+using Vellelia.CWSI.Client.Common;
+using Vellelia.CWSI.Client.CommonInterface;
+using Vellelia.CWSI.Clients.Producer;
+using Vellelia.CWSI.Domain.ClientApi.Entities;
+using Vellelia.CWSI.Domain.CommonApi;
+using Vellelia.CWSI.Domain.CommonApi.Entities;
+using Vellelia.CWSI.Infrastructure.Configuration.Client;
+using Vellelia.CWSI.Infrastructure.Configuration.CustomSections;
+using Xunit;
+using File = System.IO.File;
+using HttpStatusCode = Vellelia.CWSI.Domain.CommonApi.Entities.HttpStatusCode;
+
+namespace Chain.Tests
+{
+    /// <summary>
+    /// The whole chain as the tray program joins it: the stand-in server on a free loopback port,
+    /// a ProducerClient built from the connection settings with the CWSIClientController over
+    /// CommonInterfaceFactory.HandlerInstance, the drivers beside the 015 assembly, and two
+    /// device folders: a handheld (RAPI stand-in) and a mobile device (WPD stand-in).
+    /// </summary>
+    public sealed class Chain : IDisposable
+    {
+        public static readonly Guid ConsumerA = new Guid("00000000-0000-0000-0000-00000000000a");
+        public static readonly Guid ConsumerB = new Guid("00000000-0000-0000-0000-00000000000b");
+        private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(20);
+        private readonly ServerHost _host;
+        private readonly ProducerClient _producer;
+
+        public Chain()
+        {
+            Root = Path.Combine(Path.GetTempPath(), "chain-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(Handheld, "HKLM"));
+            Directory.CreateDirectory(HandheldFiles);
+            File.WriteAllText(Path.Combine(Handheld, "HKLM", "Ident.txt"), "Manufacturer=Acme\nModelName=Field PC\nName=PPC-0042\n");
+            File.WriteAllText(Path.Combine(Handheld, "osversion.txt"), "5.2.21234");
+            Directory.CreateDirectory(Inspections);
+            File.WriteAllLines(Path.Combine(Root, "devices", "SV-1001", "device.txt"), new[] { "Model=SV 10", "SerialNumber=1001", "Firmware=2.1" });
+            Environment.SetEnvironmentVariable("RAPI_DEVICE_FOLDER", Handheld);
+            Environment.SetEnvironmentVariable("WPD_DEVICES_FOLDER", Path.Combine(Root, "devices"));
+            // Before the first registry access: Mono keeps the registry root it found first.
+            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Root, "registry"));
+            Environment.SetEnvironmentVariable(FcintfCalibrator.Memory.FolderVariable, Path.Combine(Root, "fci"));
+
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            _host = new ServerHost(port, "cwsi", "cwsi", TextWriter.Null);
+            _host.Start();
+
+            var settings = new ClientConfiguration();
+            settings.ServerLocation.Scheme = "ws";
+            settings.ServerLocation.Address = "127.0.0.1";
+            settings.ServerLocation.Port = port;
+            settings.ServerLocation.Endpoint = "cwsi";
+            settings.Subprotocol.Name = "CWSI";
+            settings.Authentication.UserName = "tester";
+            settings.Authentication.Secret = "s3cret";
+            settings.ClientTypeConfig.Description = "test machine";
+            var controller = new CWSIClientController(CommonInterfaceFactory.HandlerInstance);
+            _producer = new ProducerClient(CWSIClientConfiguration.FromSettings(settings), controller);
+            Assert.Equal(HttpStatusCode.OK, _producer.ConnectAsync(new CancellationTokenSource(Timeout).Token).Result.Code);
+        }
+
+        public string Root { get; }
+        public string Handheld => Path.Combine(Root, "handheld");
+        public string HandheldFiles => Path.Combine(Handheld, "Application Data", "CMX");
+        public string Inspections => Path.Combine(Root, "devices", "SV-1001", "bmobile", "inspections");
+
+        /// <summary>
+        /// Sends one request as a consumer and returns the reply header and its payload.
+        /// </summary>
+        public Tuple<MessageMetadata, byte[]> Send(ClientMethod method, string calibratorId = null, object payload = null, Guid? consumer = null,
+            string instrumentId = null, string resultId = null, string fileId = null, string userId = null)
+        {
+            var metadata = new MessageMetadata
+            {
+                ClientMethod = method, SourceGuid = consumer ?? ConsumerA, CalibratorId = calibratorId,
+                InstrumentId = instrumentId, ResultId = resultId, FileId = fileId, UserId = userId
+            };
+            byte[] bytes = null;
+            if (payload != null)
+            {
+                var stream = new MemoryStream();
+                ProtoBuf.Serializer.NonGeneric.Serialize(stream, payload);
+                bytes = stream.ToArray();
+            }
+
+            var reply = _host.Request(metadata, bytes, Timeout);
+            Assert.NotNull(reply);
+            Assert.Equal(method + "_cb", reply.Item1.ClientMethod.ToString());
+            return reply;
+        }
+
+        /// <summary>
+        /// The reply's status, checked to be <paramref name="expected"/>.
+        /// </summary>
+        public void Expect(HttpStatusCode expected, ClientMethod method, string calibratorId = null, object payload = null, Guid? consumer = null,
+            string instrumentId = null, string resultId = null, string fileId = null, string userId = null)
+        {
+            var reply = Send(method, calibratorId, payload, consumer, instrumentId, resultId, fileId, userId);
+            Assert.True(expected == reply.Item1.Status.Code, method + ": " + reply.Item1.Status.Code + " " + reply.Item1.Status.Message);
+        }
+
+        /// <summary>
+        /// Sends the request, checks that it answers OK and returns its DTO.
+        /// </summary>
+        public T Get<T>(ClientMethod method, string calibratorId = null, object payload = null, string instrumentId = null, string resultId = null,
+            string fileId = null, string userId = null)
+        {
+            var reply = Send(method, calibratorId, payload, null, instrumentId, resultId, fileId, userId);
+            Assert.True(reply.Item1.Status.Code == HttpStatusCode.OK, method + ": " + reply.Item1.Status.Code + " " + reply.Item1.Status.Message);
+            return _host.Serializer.GetPayload<T>(reply.Item2);
+        }
+
+        /// <summary>
+        /// The id under which the calibrator of the model is listed.
+        /// </summary>
+        public string CalibratorId(string model)
+        {
+            return Get<CalibratorInfoCollection>(ClientMethod.GetCalibratorInfoList).Items.Single(i => i.Model == model).CalibratorId;
+        }
+
+        public void Dispose()
+        {
+            _producer.Shutdown();
+            _producer.Dispose();
+            _host.Dispose();
+            Directory.Delete(Root, true);
+        }
+    }
+
+    [CollectionDefinition("chain")]
+    public class ChainCollection : ICollectionFixture<Chain>
+    {
+    }
+}
