@@ -33,11 +33,12 @@ namespace FcintfCalibrator
     }
 
     /// <summary>
-    /// Device settings: the time its clock was last set to, its temperature standard and the last
-    /// settings dialog asked for.
+    /// Device settings: the serial port it was last opened on, the time its clock was last set to,
+    /// its temperature standard and the last settings dialog asked for.
     /// </summary>
     public class Settings
     {
+        public int Port;
         public DateTime ClockSetTo;
         public TEMPERATURESTD TemperatureStd = TEMPERATURESTD.celsius;
         public string LastDialog;

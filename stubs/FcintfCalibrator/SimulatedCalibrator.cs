@@ -1,6 +1,7 @@
 // Stand-in for the vendor's FCI calibrator COM driver and the calibrator on its serial port: a
-// simulated calibrator that answers on any port, keeps what it is sent in its memory folder and
-// uploads the calibrations recorded with RecordCalibration. Its settings dialogs have no UI.
+// simulated calibrator that answers on any serial port (1 and up), keeps what it is sent in its
+// memory folder and uploads the calibrations recorded with RecordCalibration. Its settings dialogs
+// have no UI.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -31,6 +32,11 @@ namespace FcintfCalibrator
         public RETVAL Open(int port, ref int caps, out STATUS status)
         {
             if (m_open) return Done(STATUS.FCI_ALREADY_OPEN, out status);
+            // No calibrator answers without a serial port (COM1 is port 1).
+            if (port < 1) return Done(STATUS.FCI_COMM_ERROR, out status);
+            Settings settings = Memory.LoadSettings();
+            settings.Port = port;
+            Memory.Save(settings);
             m_open = true;
             caps = Capabilities;
             return Done(STATUS.NO_ERROR, out status);

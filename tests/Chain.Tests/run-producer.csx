@@ -9,7 +9,8 @@
 //
 // Settings from the environment: CWSI_ADDRESS (localhost), CWSI_PORT (8080), CWSI_ENDPOINT (cwsi),
 // CWSI_RECONNECT_ATTEMPTS (3), CWSI_RECONNECT_TIMEOUT (seconds, 2). The devices come from
-// RAPI_DEVICE_FOLDER (handheld) and WPD_DEVICES_FOLDER (mobile devices).
+// RAPI_DEVICE_FOLDER (handheld) and WPD_DEVICES_FOLDER (mobile devices); the FCI calibrator from
+// MONO_REGISTRY_PATH and FCINTF_CALIBRATOR_DIR, enabled on a port by CWSI_SERIAL_DEVICES.
 LoadAssembly("System.Configuration");
 LoadAssembly("Mono.Posix");
 LoadAssembly("Vellelia.CWSI.Domain.CommonApi.dll");
@@ -45,6 +46,22 @@ settings.Reconnect.Attempts = int.Parse(Setting("CWSI_RECONNECT_ATTEMPTS", "3"))
 settings.Reconnect.Timeout = int.Parse(Setting("CWSI_RECONNECT_TIMEOUT", "2"));
 
 var handler = CommonInterfaceFactory.HandlerInstance;
+
+// Serial calibrators get their saved settings as 003's SerialDeviceSettings applies them: each
+// "clsid=COMn" entry of CWSI_SERIAL_DEVICES (';' between entries) enables that device on that port.
+foreach (var entry in Setting("CWSI_SERIAL_DEVICES", "").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+{
+    foreach (var item in handler.GetClientInfo().DtoResult.SerialDevices)
+    {
+        var calibrator = handler.GetCalibratorById(item.CalibratorId, Guid.Empty).DtoResult;
+        if (calibrator != null && calibrator.Serial != null && string.Equals(calibrator.CalibratorListItem.driver_clsid, entry.Split('=')[0], StringComparison.OrdinalIgnoreCase))
+        {
+            calibrator.Serial.Enabled = true;
+            calibrator.Serial.SetPort(new Vellelia.CWSI.Domain.ClientApi.Entities.Port { Serial = entry.Split('=')[1] });
+            Console.WriteLine("serial device " + calibrator.CalibratorListItem.CalModel + " enabled on " + entry.Split('=')[1]);
+        }
+    }
+}
 var producer = new ProducerClient(CWSIClientConfiguration.FromSettings(settings), new CWSIClientController(handler));
 producer.NotifyReconnectEvent += (sender, e) => Console.WriteLine("reconnect event: " + e.EventType + " " + e.ClientGuid);
 var status = producer.ConnectAsync(new CancellationTokenSource(180 * 1000).Token).Result;

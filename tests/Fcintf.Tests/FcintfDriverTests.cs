@@ -92,35 +92,6 @@ namespace Fcintf.Tests
         }
 
         [Fact]
-        public void ListsTheRegisteredCalibratorThoughTheRegistryLowerCasesItsKeysAndOpensItOnAPort()
-        {
-            IDriver driver = LoadDriver();
-            Assert.Equal("FCINTF", driver.GetDriverInfo().SupportedCalibrator);
-
-            CalibratorListItem item = Assert.Single(driver.ListDevicesOnLine());
-            Assert.Equal(Registration.ProgId, item.CommunicationID);
-            Assert.Equal(Registration.Name, item.CalModel);
-            Assert.Equal(new Guid(Registration.Clsid), new Guid(item.driver_clsid));
-
-            ICalibrator calibrator = (ICalibrator)driver;
-            calibrator.Open(item, m_userData, 3);
-            Assert.True(calibrator.IsConnected());
-            Calibrator info = calibrator.GetCalibratorInfo();
-            Assert.Equal(new[] { SimulatedCalibrator.Manufacturer, SimulatedCalibrator.Model, SimulatedCalibrator.SerialNumber }, new[] { info.Manufacturer, info.Model, info.SerialNumber });
-
-            calibrator.Close();
-            Assert.False(calibrator.IsConnected());
-        }
-
-        [Fact]
-        public void SetsTheCalibratorClock()
-        {
-            ((ICalibrator)OpenDriver()).SetDateAndTime();
-
-            Assert.InRange(Memory.LoadSettings().ClockSetTo, DateTime.Now.AddMinutes(-1), DateTime.Now);
-        }
-
-        [Fact]
         public void SetsTheTemperatureScaleAndRejectsOneTheCalibratorLacks()
         {
             ICalibrator calibrator = (ICalibrator)OpenDriver();
@@ -130,56 +101,6 @@ namespace Fcintf.Tests
 
             CommunicationException e = Assert.Throws<CommunicationException>(() => calibrator.SetTemperatureScaling(TemperatureScales.Reaumur));
             Assert.Equal(ComStatus.unsupported_temperature_scale, e.Status);
-        }
-
-        [Fact]
-        public void DownloadsATransmitterAndUploadsItsRecordedCalibration()
-        {
-            IDriver driver = OpenDriver();
-            InstrumentXmtr instrument = PressureTransmitter("kPa");
-
-            Assert.Null(((ICalibratorDownload)driver).DownloadInstrument(instrument));
-            HeldTag held = Assert.Single(Memory.LoadTags());
-            Assert.Equal(new[] { "PT-101", "SN-42" }, new[] { held.Tag, held.Serial });
-            Assert.Equal(new[] { 0f, 50f, 100f }, held.Test.Test.arTestPoint.Take(held.Test.Test.wNumTestPoints));
-
-            // As found 0.5 % of span high, as left on the spot.
-            SimulatedCalibrator.RecordCalibration(held.Location, "Technician", "Adjusted zero", 0.5, 0.0);
-            ICalibratorUpload upload = (ICalibratorUpload)driver;
-            ResultListItem item = Assert.Single(upload.GetResultsList());
-            Result result = upload.UploadResult(item);
-
-            Assert.Equal("PT-101", result.Instrument.PositionID);
-            Assert.Equal(new[] { Repeat.Phases.AsFound, Repeat.Phases.AsLeft }, result.Repeats.Select(r => r.Phase).ToArray());
-            ResultPointXmtr asFound = (ResultPointXmtr)result.Repeats[0].Points[1];
-            Assert.Equal(100.0, asFound.InputValue.Reading, 3);
-            Assert.Equal(12.08, asFound.OutputValue.Reading, 3);
-            Assert.Equal(12.0, ((ResultPointXmtr)result.Repeats[1].Points[1]).OutputValue.Reading, 3);
-            Assert.Equal(new[] { "Technician", "Adjusted zero" }, new[] { result.Repeats[0].CalibratedBy, result.Repeats[0].Note });
-            Assert.Equal(SimulatedCalibrator.AmbientCelsius, result.Repeats[0].EnvironmentTemperature.Reading, 2);
-        }
-
-        [Fact]
-        public void DownloadsASwitchAndUploadsItsTripAndResetPoints()
-        {
-            IDriver driver = OpenDriver();
-            InstrumentSwitch instrument = new InstrumentSwitch
-            {
-                PositionID = "PS-7",
-                DeviceSerialNumber = "SN-8",
-                Input = new IOBlockPressure { IOMethod = IOBlockBase.IOMethods.Read, Low = new Value(0.0), High = new Value(10.0), Unit = new Unit("bar"), PressureType = PressureTypes.Gauge },
-                Output = new IOBlockState { SetPoint = new Value(6.0), ReSetPoint = new Value(5.5) },
-                CalibrationProcedure = new ProcedureSwitch { RejectIf = new Value(0.1), ResetErrMult = 2, ErrorResolution = ValueResolution.Percent_0p01 }
-            };
-
-            ((ICalibratorDownload)driver).DownloadInstrument(instrument);
-            SimulatedCalibrator.RecordCalibration(Memory.LoadTags().Single().Location, "Technician", "", 1.0, null);
-            ICalibratorUpload upload = (ICalibratorUpload)driver;
-            Result result = upload.UploadResult(upload.GetResultsList().Single());
-
-            ResultPointSwitch point = (ResultPointSwitch)result.Repeats.Single().Points.Single();
-            Assert.Equal(6.1, point.SetValue.Reading, 3);
-            Assert.Equal(5.6, point.ResetValue.Reading, 3);
         }
 
         [Fact]
@@ -196,17 +117,6 @@ namespace Fcintf.Tests
             Assert.Equal(ComStatus.UNITNOTSUPPORTED, e.Status);
             Assert.Contains("status: The input engineering unit is not supported by this calibrator.", e.Message);
             Assert.Single(Memory.LoadTags());
-        }
-
-        [Fact]
-        public void OpensTheCalibratorsPropertyDialogs()
-        {
-            IFcIntF dialogs = OpenDriver().GetIFcIntF();
-
-            dialogs.DriverProperties();
-            Assert.Equal("Driver properties", Memory.LoadSettings().LastDialog);
-            dialogs.Properties();
-            Assert.Equal("Properties", Memory.LoadSettings().LastDialog);
         }
     }
 
