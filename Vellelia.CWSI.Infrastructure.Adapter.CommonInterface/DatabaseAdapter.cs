@@ -20,6 +20,7 @@ namespace Vellelia.CWSI.Infrastructure.Adapter.CommonInterface
             return new Database
             {
                 Name = databaseInfo.Name,
+                ErrorGraphScaling = (ErrorGraphScalings)databaseInfo.ErrorGraphScaling,
                 SaveAsBoth = databaseInfo.SaveAsBoth,
                 AdminMode = databaseInfo.AdminMode,
                 DatabaseNameFirstInPlantPath = databaseInfo.DatabaseNameFirstInPlantPath,

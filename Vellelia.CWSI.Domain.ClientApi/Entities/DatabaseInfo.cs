@@ -25,5 +25,11 @@ namespace Vellelia.CWSI.Domain.ClientApi.Entities
 
         [ProtoMember(6)]
         public bool RequireAbnormalPointNote { get; set; }
+
+        /// <summary>
+        /// Scale of the instruments' error graphs, as the numbers of BxCommonInterface.ErrorGraphScalings.
+        /// </summary>
+        [ProtoMember(7)]
+        public int ErrorGraphScaling { get; set; }
     }
 }

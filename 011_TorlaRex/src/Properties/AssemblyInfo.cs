@@ -1,3 +1,4 @@
 using System.Runtime.CompilerServices;
 
 [assembly: InternalsVisibleTo("TorlaRex.Tests")]
+[assembly: InternalsVisibleTo("SimulatedMC6")]
