@@ -337,6 +337,46 @@ namespace TorlaRex
             return (buffer).SetModuleData(ReferenceModule.FromBytes(dataBytes), moduleCode);
         }
 
+        /// <summary>
+        /// Module codes of one reference store (LIST_FIXED_MODULES, LIST_KEYED_MODULES, LIST_REFERENSE_SENSORS).
+        /// </summary>
+        internal static uint[] GetReferenceModuleCodes(UsbPort usbPort, MessageIds listMessage)
+        {
+            Status returnedStatus;
+            byte[] dataBytes = null;
+            RetryWriteRead(usbPort, listMessage, out returnedStatus, ref dataBytes);
+            return Array.ConvertAll(Conv.ToArrayOfInt(dataBytes), code => (uint)code);
+        }
+
+        /// <summary>
+        /// Reads a reference module past the module buffer, since references change while the port is open.
+        /// </summary>
+        internal static ReferenceModule ReadReferenceModule(UsbPort usbPort, uint moduleCode)
+        {
+            Status returnedStatus;
+            byte[] dataBytes = BitConverter.GetBytes(moduleCode);
+            RetryWriteRead(usbPort, MessageIds.MSG_GET_USER_REFERENCE_MODULE_DATA, out returnedStatus, ref dataBytes, 4000);
+            return ReferenceModule.FromBytes(dataBytes);
+        }
+
+        /// <summary>
+        /// Stores a reference module with the SET message of its store; module code 0 stores a new one. Returns its code.
+        /// </summary>
+        internal static uint StoreReferenceModule(UsbPort usbPort, MessageIds setMessage, uint moduleCode, ReferenceModule module)
+        {
+            Status returnedStatus;
+            byte[] dataBytes = Util.AddByteArrays(BitConverter.GetBytes(moduleCode), module.ToBytes());
+            RetryWriteRead(usbPort, setMessage, out returnedStatus, ref dataBytes, 4000);
+            return BitConverter.ToUInt32(dataBytes, 0);
+        }
+
+        internal static void RemoveReferenceModule(UsbPort usbPort, uint moduleCode)
+        {
+            Status returnedStatus;
+            byte[] dataBytes = BitConverter.GetBytes(moduleCode);
+            RetryWriteRead(usbPort, MessageIds.MSG_REMOVE_REFERENCE_MODULE_DATA, out returnedStatus, ref dataBytes);
+        }
+
         internal static ModuleData GetModuleDataForFunctionPort(UsbPort usbPort, int functionPortMode, byte sensorCode, byte temperatureScale)
         {
             ModuleData moduleData;

@@ -17,7 +17,7 @@ namespace TorlaRex
     /// <summary>
     ///  Implements the GUIDx driver interface to MC6 calibrators.
     /// </summary>
-    public class Driver : IDriver, ICalibrator, ICalibratorDownload, ICalibratorUpload, IDatabase, IUsers, IDisposable
+    public class Driver : IDriver, ICalibrator, ICalibratorDownload, ICalibratorUpload, IDatabase, IUsers, IReferences, IDisposable
     {
         #region members
 
@@ -165,13 +165,22 @@ namespace TorlaRex
             // This will throw a COMMUNICATON-exception if it fails or otherwise return true if it succeeds.
             _usbPort.OpenPort(calItem.CommunicationID);
 
-            // This must precede LoadCalibratorContents because it sets _firmwareVersion and
-            // _connectedCalibratorInfo. Many later methods depend on both.
-            GetCalibratorInfo(); // Read model, id and R240.
+            try
+            {
+                // This must precede LoadCalibratorContents because it sets _firmwareVersion and
+                // _connectedCalibratorInfo. Many later methods depend on both.
+                GetCalibratorInfo(); // Read model, id and R240.
 
-            // The contents snapshot is taken only here and in GetResultsList. Instrument lookups
-            // between those calls use this snapshot, not the device's live state.
-            _calContents = CommHandler.LoadCalibratorContents(_usbPort, "/data/cal", _firmwareVersion);
+                // The contents snapshot is taken only here and in GetResultsList. Instrument lookups
+                // between those calls use this snapshot, not the device's live state.
+                _calContents = CommHandler.LoadCalibratorContents(_usbPort, "/data/cal", _firmwareVersion);
+            }
+            catch
+            {
+                // A refused open (such as a missing partner communication option) leaves the port closed.
+                _usbPort.Close();
+                throw;
+            }
 
             _driverUsedForUpload = false;
         }
@@ -1552,6 +1561,171 @@ namespace TorlaRex
             // This removes every record with this database id and user id, so duplicates of the
             // same user are removed as well.
             CommHandler.RemoveAllUsersWithDatabaseIdUserId(_usbPort, (byte)_databaseReferenceId, user.Id);
+        }
+
+        #endregion
+
+        #region IReferences methods
+
+        /// <summary>
+        /// The calibrator's reference stores, each with its list and set message: fixed modules, keyed (external)
+        /// modules and reference sensors. A module code is unique over all three.
+        /// </summary>
+        private static readonly MessageIds[,] ReferenceStores =
+        {
+            { MessageIds.MSG_LIST_FIXED_MODULES, MessageIds.MSG_SET_FIXED_MODULE_DATA },
+            { MessageIds.MSG_LIST_KEYED_MODULES, MessageIds.MSG_SET_USER_KEYED_MODULE_DATA },
+            { MessageIds.MSG_LIST_REFERENSE_SENSORS, MessageIds.MSG_SET_USER_REFERENCE_SENSOR_DATA }
+        };
+
+        public IEnumerable<Module> GetReferenceList()
+        {
+            CheckConnection();
+
+            return ReadReferenceModules().Select(stored => stored.Reference).ToArray();
+        }
+
+        public void AddReference(Module reference)
+        {
+            CheckConnection();
+
+            if (reference == null)
+            {
+                throw new ArgumentNullException("reference is null.");
+            }
+
+            CommHandler.StoreReferenceModule(_usbPort, ReferenceStores[ReferenceStoreOf(reference), 1], 0, ConvertCiReferenceToMC6(reference, ReferenceModule.FromBytes(null)));
+        }
+
+        /// <summary>
+        /// Rewrites the stored reference with the same manufacturer, model and serial number in its own store.
+        /// The fields that the reference does not carry keep their stored values.
+        /// </summary>
+        public void UpdateReference(Module reference)
+        {
+            CheckConnection();
+
+            if (reference == null)
+            {
+                throw new ArgumentNullException("reference is null.");
+            }
+
+            var stored = ReadReferenceModules().FirstOrDefault(r => IsSameReference(r.Reference, reference));
+            if (stored.Reference == null)
+            {
+                throw new ApplicationException("Reference not found: " + reference.Model + " " + reference.SerialNumber);
+            }
+
+            CommHandler.StoreReferenceModule(_usbPort, stored.SetMessage, stored.Code, ConvertCiReferenceToMC6(reference, stored.Data));
+        }
+
+        /// <summary>
+        /// Removes every stored reference with the manufacturer, model and serial number of the reference.
+        /// </summary>
+        public void RemoveReference(Module reference)
+        {
+            CheckConnection();
+
+            if (reference == null)
+            {
+                throw new ArgumentNullException("reference is null.");
+            }
+
+            foreach (var stored in ReadReferenceModules().Where(r => IsSameReference(r.Reference, reference)))
+            {
+                CommHandler.RemoveReferenceModule(_usbPort, stored.Code);
+            }
+        }
+
+        /// <summary>
+        /// Send a reference list to a device, as UpdateUserList does with users: listed references are updated or
+        /// added, stored references that the list doesn't have are removed.
+        /// </summary>
+        public void UpdateReferenceList(IEnumerable<Module> references)
+        {
+            CheckConnection();
+
+            if (references == null)
+            {
+                throw new ArgumentNullException("references is null.");
+            }
+
+            var storedReferences = ReadReferenceModules();
+
+            foreach (var stored in storedReferences.Where(r => references.Any(reference => IsSameReference(r.Reference, reference)) == false))
+            {
+                CommHandler.RemoveReferenceModule(_usbPort, stored.Code);
+            }
+
+            foreach (Module reference in references)
+            {
+                var stored = storedReferences.FirstOrDefault(r => IsSameReference(r.Reference, reference));
+                if (stored.Reference == null)
+                {
+                    CommHandler.StoreReferenceModule(_usbPort, ReferenceStores[ReferenceStoreOf(reference), 1], 0, ConvertCiReferenceToMC6(reference, ReferenceModule.FromBytes(null)));
+                }
+                else
+                {
+                    CommHandler.StoreReferenceModule(_usbPort, stored.SetMessage, stored.Code, ConvertCiReferenceToMC6(reference, stored.Data));
+                }
+            }
+        }
+
+        /// <summary>
+        /// All stored references: code, set message of the store, device record and the reference made from it
+        /// (External in the keyed store, a ReferenceSensor in the sensor store).
+        /// </summary>
+        private List<(uint Code, MessageIds SetMessage, ReferenceModule Data, Module Reference)> ReadReferenceModules()
+        {
+            var storedReferences = new List<(uint Code, MessageIds SetMessage, ReferenceModule Data, Module Reference)>();
+
+            for (int store = 0; store < ReferenceStores.GetLength(0); store++)
+            {
+                foreach (uint moduleCode in CommHandler.GetReferenceModuleCodes(_usbPort, ReferenceStores[store, 0]))
+                {
+                    ReferenceModule md = CommHandler.ReadReferenceModule(_usbPort, moduleCode);
+                    Module reference = (store == 2) ? new ReferenceSensor() : new Module();
+                    reference.Manufacturer = md.ModuleData.GetManufacturerName();
+                    reference.Model = md.ModuleData.GetModuleName();
+                    reference.SerialNumber = md.ModuleData.GetModuleSerialNumber();
+                    reference.External = (store == 1);
+                    storedReferences.Add((moduleCode, ReferenceStores[store, 1], md, reference));
+                }
+            }
+
+            return storedReferences;
+        }
+
+        private static int ReferenceStoreOf(Module reference)
+        {
+            return (reference is ReferenceSensor) ? 2 : (reference.External ? 1 : 0);
+        }
+
+        /// <summary>
+        /// References are told apart by manufacturer, model and serial number; null and empty are equal.
+        /// </summary>
+        private static bool IsSameReference(Module a, Module b)
+        {
+            return (a.Manufacturer ?? "") == (b.Manufacturer ?? "") && (a.Model ?? "") == (b.Model ?? "") && (a.SerialNumber ?? "") == (b.SerialNumber ?? "");
+        }
+
+        private static ReferenceModule ConvertCiReferenceToMC6(Module reference, ReferenceModule md)
+        {
+            md.ModuleData.manufacturer_name = ToFixedField(reference.Manufacturer, md.ModuleData.manufacturer_name.Length);
+            md.ModuleData.module_name = ToFixedField(reference.Model, md.ModuleData.module_name.Length);
+            md.ModuleData.module_serial_number = ToFixedField(reference.SerialNumber, md.ModuleData.module_serial_number.Length);
+            return md;
+        }
+
+        /// <summary>
+        /// The text in UTF-8 in a zero-filled field of the size, cut to leave the closing zero.
+        /// </summary>
+        private static byte[] ToFixedField(string text, int size)
+        {
+            byte[] field = new byte[size];
+            byte[] bytes = Conv.GetUTF8BytesFromString(text ?? "");
+            Conv.SetData(field, 0, Math.Min(bytes.Length, size - 1), bytes);
+            return field;
         }
 
         #endregion

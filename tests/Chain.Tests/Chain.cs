@@ -78,12 +78,12 @@ namespace Chain.Tests
         /// Sends one request as a consumer and returns the reply header and its payload.
         /// </summary>
         public Tuple<MessageMetadata, byte[]> Send(ClientMethod method, string calibratorId = null, object payload = null, Guid? consumer = null,
-            string instrumentId = null, string resultId = null, string fileId = null, string userId = null)
+            string instrumentId = null, string resultId = null, string fileId = null, string userId = null, string referenceId = null)
         {
             var metadata = new MessageMetadata
             {
                 ClientMethod = method, SourceGuid = consumer ?? ConsumerA, CalibratorId = calibratorId,
-                InstrumentId = instrumentId, ResultId = resultId, FileId = fileId, UserId = userId
+                InstrumentId = instrumentId, ResultId = resultId, FileId = fileId, UserId = userId, ReferenceId = referenceId
             };
             byte[] bytes = null;
             if (payload != null)
@@ -103,9 +103,9 @@ namespace Chain.Tests
         /// The reply's status, checked to be <paramref name="expected"/>.
         /// </summary>
         public void Expect(HttpStatusCode expected, ClientMethod method, string calibratorId = null, object payload = null, Guid? consumer = null,
-            string instrumentId = null, string resultId = null, string fileId = null, string userId = null)
+            string instrumentId = null, string resultId = null, string fileId = null, string userId = null, string referenceId = null)
         {
-            var reply = Send(method, calibratorId, payload, consumer, instrumentId, resultId, fileId, userId);
+            var reply = Send(method, calibratorId, payload, consumer, instrumentId, resultId, fileId, userId, referenceId);
             Assert.True(expected == reply.Item1.Status.Code, method + ": " + reply.Item1.Status.Code + " " + reply.Item1.Status.Message);
         }
 
@@ -113,9 +113,9 @@ namespace Chain.Tests
         /// Sends the request, checks that it answers OK and returns its DTO.
         /// </summary>
         public T Get<T>(ClientMethod method, string calibratorId = null, object payload = null, string instrumentId = null, string resultId = null,
-            string fileId = null, string userId = null)
+            string fileId = null, string userId = null, string referenceId = null)
         {
-            var reply = Send(method, calibratorId, payload, null, instrumentId, resultId, fileId, userId);
+            var reply = Send(method, calibratorId, payload, null, instrumentId, resultId, fileId, userId, referenceId);
             Assert.True(reply.Item1.Status.Code == HttpStatusCode.OK, method + ": " + reply.Item1.Status.Code + " " + reply.Item1.Status.Message);
             return _host.Serializer.GetPayload<T>(reply.Item2);
         }

@@ -26,9 +26,18 @@ namespace Chain.Tests
         public Mc6JobTests(Chain chain)
         {
             _chain = chain;
-            _mc6 = new SimulatedMc6(Path.Combine(chain.Root, Guid.NewGuid().ToString("N"), "MC6-1")) { PartnerCommunicationOption = true };
-            SimulatedBus.Attach(_mc6);
+            _mc6 = NewMc6(chain);
             _id = _chain.CalibratorId("MC6");
+        }
+
+        /// <summary>
+        /// A fresh simulated MC6 on the bus, with the partner-communication option set by the test.
+        /// </summary>
+        internal static SimulatedMc6 NewMc6(Chain chain)
+        {
+            var mc6 = new SimulatedMc6(Path.Combine(chain.Root, Guid.NewGuid().ToString("N"), "MC6-1")) { PartnerCommunicationOption = true };
+            SimulatedBus.Attach(mc6);
+            return mc6;
         }
 
         public void Dispose()
@@ -193,7 +202,7 @@ namespace Chain.Tests
 
         /// <summary>
         /// Without the partner-communication option the device's contents are not read, so
-        /// communication does not open.
+        /// communication does not open, and the port is left closed.
         /// </summary>
         [Fact]
         public void CommunicationIsRefusedWithoutThePartnerOption()
@@ -204,6 +213,7 @@ namespace Chain.Tests
 
             Assert.NotEqual(HttpStatusCode.OK, reply.Item1.Status.Code);
             Assert.Contains("Partner Communication Option Missing", reply.Item1.Status.Message);
+            Assert.False(_chain.Get<Communication>(ClientMethod.GetCalibratorCommunication, _id).Active);
         }
 
         /// <summary>

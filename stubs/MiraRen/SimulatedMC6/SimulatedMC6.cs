@@ -1,8 +1,10 @@
 // Stand-in for an MC6 calibrator on the USB bus (a device, so a plain stand-in): answers the messages of the MC6
 // driver (011_TorlaRex) through MiraRen's simulated bus (stubs/MiraRen/SimulatedBus.cs). Its file system, user and
-// database slots live in a folder: fs/ holds the device paths (/data/cal/...; a file is named by the hex of its
-// 4-byte key), users/ and databases/ hold one .name and one .data file per slot. Records use the driver's own
-// layouts (TorlaRex.MC6Data). The partner-communication option is not installed unless a test sets it.
+// database slots and reference modules live in a folder: fs/ holds the device paths (/data/cal/...; a file is named
+// by the hex of its 4-byte key), users/ and databases/ hold one .name and one .data file per slot, references/ one
+// CODE.KIND file per reference module (KIND fixed, keyed or sensor; saved for the module data kept with a
+// calibration). Records use the driver's own layouts (TorlaRex.MC6Data). The partner-communication option is not
+// installed unless a test sets it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -19,7 +21,6 @@ namespace SimulatedMC6
 {
 	public class SimulatedMc6 : ISimulatedUnit
 	{
-		private const int ReferenceModuleCode = 1;
 		private readonly object _lock = new object();
 		private readonly Dictionary<int, string> _handles = new Dictionary<int, string>();
 		private readonly Random _random = new Random();
@@ -35,6 +36,7 @@ namespace SimulatedMC6
 			Directory.CreateDirectory(Path.Combine(Folder, "fs", "data", "cal"));
 			Directory.CreateDirectory(Path.Combine(Folder, "users"));
 			Directory.CreateDirectory(Path.Combine(Folder, "databases"));
+			Directory.CreateDirectory(Path.Combine(Folder, "references"));
 			Serial = 100000 + (Path.GetFileName(Folder).GetHashCode() & 0xFFFF);
 		}
 
@@ -90,10 +92,23 @@ namespace SimulatedMC6
 				case Msg.MSG_SET_USER_DATA_ITEM_SLOT_NUMBER: break;
 				case Msg.MSG_LIST_MODULES: reply = Util.AddByteArrays(new ModuleItem { Number = 0, Data = PressureModule() }.ToBytes(), new ModuleItem { Number = Info().mm_max_nbr_of_pressure_modules, Data = Module("INpm", "", 0, 0, 0, 0) }.ToBytes()); break;
 				case Msg.MSG_GET_FUNCTION_PORT_INFO_DATA: reply = Module("INpm", "2501", p[0], -25, 25, 0.001f).ToBytes(); break;
+				case Msg.MSG_LIST_FIXED_MODULES: reply = References("fixed"); break;
+				case Msg.MSG_LIST_KEYED_MODULES: reply = References("keyed"); break;
+				case Msg.MSG_LIST_REFERENSE_SENSORS: reply = References("sensor"); break;
+				case Msg.MSG_SET_FIXED_MODULE_DATA: return StoreReference("fixed", BitConverter.ToUInt32(p, 0), p.Skip(4).ToArray(), out reply);
+				case Msg.MSG_SET_USER_KEYED_MODULE_DATA: return StoreReference("keyed", BitConverter.ToUInt32(p, 0), p.Skip(4).ToArray(), out reply);
+				case Msg.MSG_SET_USER_REFERENCE_SENSOR_DATA: return StoreReference("sensor", BitConverter.ToUInt32(p, 0), p.Skip(4).ToArray(), out reply);
 				case Msg.MSG_GET_USER_REFERENCE_MODULE_DATA:
-					if (BitConverter.ToUInt32(p, 0) != ReferenceModuleCode)
+					string reference = ReferenceFile(BitConverter.ToUInt32(p, 0));
+					if (reference == null)
 						return St.ERR_NO_DATA_AVAILABLE;
-					reply = new ReferenceModule { ModuleData = PressureModule(), Notes = "" }.ToBytes();
+					reply = System.IO.File.ReadAllBytes(reference);
+					break;
+				case Msg.MSG_REMOVE_REFERENCE_MODULE_DATA:
+					string removed = ReferenceFile(BitConverter.ToUInt32(p, 0));
+					if (removed == null)
+						return St.ERR_NO_DATA_AVAILABLE;
+					System.IO.File.Delete(removed);
 					break;
 				case Msg.MSG_CONVERT_ANY_TO_BASE_UNIT:
 				case Msg.MSG_CONVERT_BASE_TO_ANY_UNIT: reply = p.Take(4).ToArray(); break;
@@ -214,7 +229,8 @@ namespace SimulatedMC6
 					IORange range = instrument.IORange;
 					result.InputValues = Enumerable.Range(0, 5).Select(i => new Reading { value = range.input_range.range_0_value + range.input_range.range_span_value * i / 4, info = new ReadingInfo { resolution = 3 } }).ToArray();
 					result.OutputValues = Enumerable.Range(0, 5).Select(i => new Reading { value = range.output_range.range_0_value + range.output_range.range_span_value * (i / 4f + errorPercent / 100), info = new ReadingInfo { resolution = 3 } }).ToArray();
-					result.InputModules = new uint[] { ReferenceModuleCode, ReferenceModuleCode, ReferenceModuleCode, ReferenceModuleCode, ReferenceModuleCode };
+					StoreReference("saved", 0, new ReferenceModule { ModuleData = PressureModule(), Notes = "" }.ToBytes(), out byte[] module);
+					result.InputModules = Enumerable.Repeat(BitConverter.ToUInt32(module, 0), 5).ToArray();
 					result.CalibrationRemark = "recorded on the device";
 					System.IO.File.WriteAllBytes(Path.Combine(dir, Hex(key)), result.ToBytes());
 
@@ -460,6 +476,32 @@ namespace SimulatedMC6
 			System.IO.File.WriteAllBytes(Path.Combine(Folder, kind, slot + ".name"), name.ToArray());
 			System.IO.File.WriteAllBytes(Path.Combine(Folder, kind, slot + ".data"), new byte[0]);
 			return Util.AddByteArrays(BitConverter.GetBytes(Open(Path.Combine(Folder, kind, slot + ".data"))), BitConverter.GetBytes(slot));
+		}
+
+		/// <summary>The file of the reference module with the code, of any kind, or null.</summary>
+		private string ReferenceFile(uint code)
+		{
+			return Directory.GetFiles(Path.Combine(Folder, "references"), code + ".*").FirstOrDefault();
+		}
+
+		private byte[] References(string kind)
+		{
+			return Directory.GetFiles(Path.Combine(Folder, "references"), "*." + kind).Select(f => uint.Parse(Path.GetFileNameWithoutExtension(f))).OrderBy(c => c).SelectMany(c => BitConverter.GetBytes(c)).ToArray();
+		}
+
+		/// <summary>Stores a reference module record under its code (0: the first free code); replies the code.</summary>
+		private St StoreReference(string kind, uint code, byte[] record, out byte[] reply)
+		{
+			reply = null;
+			if (code == 0)
+				code = (uint)Enumerable.Range(1, int.MaxValue - 1).First(c => ReferenceFile((uint)c) == null);
+			else if (ReferenceFile(code) == null)
+				return St.ERR_NO_DATA_AVAILABLE;
+			else
+				System.IO.File.Delete(ReferenceFile(code));
+			System.IO.File.WriteAllBytes(Path.Combine(Folder, "references", code + "." + kind), record);
+			reply = BitConverter.GetBytes(code);
+			return St.ERR_OK;
 		}
 
 		private St RemoveSlot(string kind, int slot)
