@@ -7,7 +7,7 @@ using System.Windows;
 using Vellelia.CWSI.Client.ViewModel;
 using Vellelia.CWSI.Infrastructure.Logging;
 using Vellelia.Common.Localization;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Vellelia.CWSI.Domain.CommonApi.Interfaces;
 using Vellelia.CWSI.Infrastructure.Logging.Log4Net;
 using ILogger = Vellelia.CWSI.Domain.CommonApi.Interfaces.ICWSILogger;
@@ -138,9 +138,9 @@ namespace Vellelia.CWSI.Client
 
       try
       {
-        LocalizationManager.Default.LanguageFileType = LanguageFileType.BxlFile;
+        LocalizationManager.Default.LanguageFileType = LanguageFileType.PO;
         LocalizationManager.Default.LanguageFilesPath = @".\locale";
-        LocalizationManager.Default.StringFormatter = StringFormatter.BxStringFormatter;
+        LocalizationManager.Default.StringFormatter = StringFormatter.CSharp;
         // FirstOrDefault leaves CurrentLanguage null when no language matches the saved code.
         LocalizationManager.Default.CurrentLanguage =
           LocalizationManager.Default.Languages

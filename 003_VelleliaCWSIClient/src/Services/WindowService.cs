@@ -29,9 +29,8 @@ namespace Vellelia.CWSI.Client.Services
         {
             if (_about != null)
             {
-                // The About window is closed and the reference is kept. ShowAbout after CloseAbout
-                // would use a closed window.
-                this._about.Close();
+                // The About window is hidden rather than closed so that ShowAbout can reuse it.
+                this._about.Visibility = Visibility.Hidden;
             }
         }
 

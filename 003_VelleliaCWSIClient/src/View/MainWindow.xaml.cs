@@ -1,7 +1,8 @@
 using System;
 using System.Windows;
 using Vellelia.CWSI.Client.ViewModel;
-using Hardcodet.Wpf.TaskbarNotification;
+using H.NotifyIcon;
+using H.NotifyIcon.Core;
 
 namespace Vellelia.CWSI.Client.View
 {
@@ -27,22 +28,22 @@ namespace Vellelia.CWSI.Client.View
     /// </summary>
     private void ShowBalloon(object sender, DisplayCWSIEventArgs e)
     {
-      BalloonIcon icon;
+      NotificationIcon icon;
 
       switch (e.Type)
       {
         case DisplayCWSIEventArgs.CWSIEventType.Info:
-          icon = BalloonIcon.Info;
+          icon = NotificationIcon.Info;
           break;
         case DisplayCWSIEventArgs.CWSIEventType.Error:
-          icon = BalloonIcon.Error;
+          icon = NotificationIcon.Error;
           break;
         default:
-          icon = BalloonIcon.None;
+          icon = NotificationIcon.None;
           break;
       }
 
-      MyTaskbarIcon.ShowBalloonTip(e.Title, e.Message, icon);
+      MyTaskbarIcon.ShowNotification(e.Title, e.Message, icon);
 
     }
   }

@@ -28,7 +28,7 @@ namespace Vellelia.CWSI.Client.ViewModel
         private readonly ICalibrator _calibrator;
         private readonly ISerialPortService _serialPortService;
         private readonly ICommonInterfaceHandler _commonInterfaceHandler;
-        private readonly cwsiSerialDevice _deviceSettings;
+        private cwsiSerialDevice _deviceSettings;
         /// <summary>
         /// False only when the device is enabled and its selected port is not among the ports the
         /// service currently reports.
@@ -129,6 +129,14 @@ namespace Vellelia.CWSI.Client.ViewModel
         public ICommand OnDisplayDriverProperties { get; private set; }
 
         public ICommand OnTest { get; private set; }
+
+        /// <summary>
+        /// Sets the settings entry of the device, when the settings have been read anew.
+        /// </summary>
+        public cwsiSerialDevice DeviceSettings
+        {
+            set { _deviceSettings = value; }
+        }
 
         /// <summary>
         /// Gets a value indicating whether the device supports showing a properties dialog.
@@ -282,7 +290,7 @@ namespace Vellelia.CWSI.Client.ViewModel
         private void RefreshSerialPorts(PortsChangedEventType e)
         {
             var serialPorts = _serialPortService.GetAvailableSerialPorts();
-            if (e == PortsChangedEventType.Arrived)
+            if (e == PortsChangedEventType.Insertion)
             {
 				foreach (var serialPort in serialPorts.OrderBy(s => s))
                 {

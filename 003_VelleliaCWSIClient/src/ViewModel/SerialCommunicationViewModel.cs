@@ -74,6 +74,8 @@ namespace Vellelia.CWSI.Client.ViewModel
                     continue;
                 }
                 
+                // The row writes to the entry now held by the settings, which an undo replaces.
+                currentDevice.DeviceSettings = serialDevice;
                 // The port is set before the enabled state, so enabling validates against the new
                 // port.
                 currentDevice.SelectedPort = serialDevice.port;
