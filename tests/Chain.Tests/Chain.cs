@@ -5,14 +5,14 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using CWSIServer;
-using Vellelia.CWSI.Client.Common;
+using Vellelia.CWSI.Client;
 using Vellelia.CWSI.Client.CommonInterface;
-using Vellelia.CWSI.Clients.Producer;
+using Vellelia.CWSI.Client.Design;
+using Vellelia.CWSI.Client.Model;
+using Vellelia.CWSI.Client.Services;
 using Vellelia.CWSI.Domain.ClientApi.Entities;
 using Vellelia.CWSI.Domain.CommonApi;
 using Vellelia.CWSI.Domain.CommonApi.Entities;
-using Vellelia.CWSI.Infrastructure.Configuration.Client;
-using Vellelia.CWSI.Infrastructure.Configuration.CustomSections;
 using Xunit;
 using File = System.IO.File;
 using HttpStatusCode = Vellelia.CWSI.Domain.CommonApi.Entities.HttpStatusCode;
@@ -21,8 +21,8 @@ namespace Chain.Tests
 {
     /// <summary>
     /// The whole chain as the tray program joins it: the stand-in server on a free loopback port,
-    /// a ProducerClient built from the connection settings with the CWSIClientController over
-    /// CommonInterfaceFactory.HandlerInstance, the drivers beside the 015 assembly, and two
+    /// the tray program's ConnectionHandler over its ClientSettings and CommonInterfaceFactory.HandlerInstance
+    /// (its ProducerClient and CWSIClientController), the drivers beside the 015 assembly, and two
     /// device folders: a handheld (RAPI stand-in) and a mobile device (WPD stand-in).
     /// </summary>
     public sealed class Chain : IDisposable
@@ -31,7 +31,7 @@ namespace Chain.Tests
         public static readonly Guid ConsumerB = new Guid("00000000-0000-0000-0000-00000000000b");
         private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(20);
         private readonly ServerHost _host;
-        private readonly ProducerClient _producer;
+        private readonly ConnectionHandler _connection;
 
         public Chain()
         {
@@ -55,19 +55,19 @@ namespace Chain.Tests
             _host = new ServerHost(port, "cwsi", "cwsi", TextWriter.Null);
             _host.Start();
 
-            var settings = new ClientConfiguration();
-            settings.ServerLocation.Scheme = "ws";
-            settings.ServerLocation.Address = "127.0.0.1";
-            settings.ServerLocation.Port = port;
-            settings.ServerLocation.Endpoint = "cwsi";
-            settings.Subprotocol.Name = "CWSI";
-            settings.Authentication.UserName = "tester";
-            settings.Authentication.Secret = "s3cret";
-            settings.ClientTypeConfig.Description = "test machine";
-            var controller = new CWSIClientController(CommonInterfaceFactory.HandlerInstance);
-            _producer = new ProducerClient(CWSIClientConfiguration.FromSettings(settings), controller);
-            Assert.Equal(HttpStatusCode.OK, _producer.ConnectAsync(new CancellationTokenSource(Timeout).Token).Result.Code);
+            // The program's own settings (the client's app.config, settings.xml in the chain's folder)
+            // and its ConnectionHandler, created as the ViewModelLocator creates them; the test host has
+            // no entry assembly, so the product version is the design one.
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Root, "config"));
+            Settings = new ClientSettings(new VelleliaClientSection(), new AppSettings(), new DesignProductInformation());
+            Settings.Port = port;
+            _connection = new ConnectionHandler(CommonInterfaceFactory.HandlerInstance, Settings);
+            _connection.UnhandledException += (sender, e) => Assert.Fail(e.ExceptionObject.ToString());
+            _connection.Connect().Wait();
+            Assert.True(_connection.IsConnected);
         }
+
+        public IClientSettings Settings { get; }
 
         public string Root { get; }
         public string Handheld => Path.Combine(Root, "handheld");
@@ -128,10 +128,23 @@ namespace Chain.Tests
             return Get<CalibratorInfoCollection>(ClientMethod.GetCalibratorInfoList).Items.Single(i => i.Model == model).CalibratorId;
         }
 
+        /// <summary>
+        /// Sets a serial device's entry in the settings as the Serial options do, after the program's
+        /// start has listed the attached devices there, and applies it as the next start does
+        /// (SerialDeviceSettings); returns the calibrator. Mono's registry gives the id in lower case.
+        /// </summary>
+        public ICalibrator SerialDevice(string clsid, bool enabled, string port)
+        {
+            new SerialDeviceSettings(CommonInterfaceFactory.HandlerInstance, Settings);
+            var saved = Settings.SerialDevices.Single(d => string.Equals(d.id, clsid, StringComparison.OrdinalIgnoreCase));
+            saved.enabled = enabled;
+            saved.port = port;
+            return new SerialDeviceSettings(CommonInterfaceFactory.HandlerInstance, Settings).SerialDevices.Single(d => d.CalibratorListItem.driver_clsid == saved.id);
+        }
+
         public void Dispose()
         {
-            _producer.Shutdown();
-            _producer.Dispose();
+            _connection.Disconnect();
             _host.Dispose();
             Directory.Delete(Root, true);
         }

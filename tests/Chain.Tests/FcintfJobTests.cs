@@ -27,18 +27,9 @@ namespace Chain.Tests
             Registration.Register();
         }
 
-        /// <summary>
-        /// Applies a device's serial settings as the serial options do: the client info's serial
-        /// device, looked up by its id with no client, gets its enabled flag and port.
-        /// </summary>
-        private static ICalibrator SerialDevice(bool enabled, string port)
+        private ICalibrator SerialDevice(bool enabled, string port)
         {
-            var handler = CommonInterfaceFactory.HandlerInstance;
-            var item = handler.GetClientInfo().DtoResult.SerialDevices.Single(d => d.Model == Registration.Name);
-            var calibrator = handler.GetCalibratorById(item.CalibratorId, Guid.Empty).DtoResult;
-            calibrator.Serial.Enabled = enabled;
-            calibrator.Serial.SetPort(new Port { Serial = port });
-            return calibrator;
+            return _chain.SerialDevice(Registration.Clsid, enabled, port);
         }
 
         private string EnabledOn(string port)

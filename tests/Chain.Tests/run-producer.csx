@@ -1,76 +1,67 @@
-// The producer side of the tray program, run by hand under Mono's C# shell, built as 003's
-// ConnectionHandler builds it: the connection settings give a CWSIClientConfiguration, a
-// CWSIClientController over CommonInterfaceFactory.HandlerInstance serves the requests, and the
-// drivers are loaded from beside the 015 assembly. It stays connected until Ctrl-C, then
-// releases the calibrators and shuts the connection down.
+// The producer side of the tray program, run by hand under Mono's C# shell through the program's
+// own classes, created as its ViewModelLocator creates them (their WPF views are not touched):
+// ClientSettings over the client's configuration and the user's settings.xml, SerialDeviceSettings
+// applying the saved serial devices, and the ConnectionHandler over CommonInterfaceFactory.HandlerInstance,
+// with the drivers loaded from beside the 015 assembly. Ctrl-C while connecting cancels the connect
+// (the tray's Cancel connect); once connected it stays until Ctrl-C, then disconnects.
 //
 //   dotnet build tests/Chain.Tests
 //   cd tests/Chain.Tests/bin/Debug/net48 && MONO_IOMAP=all csharp ../../../run-producer.csx
 //
-// Settings from the environment: CWSI_ADDRESS (localhost), CWSI_PORT (8080), CWSI_ENDPOINT (cwsi),
-// CWSI_RECONNECT_ATTEMPTS (3), CWSI_RECONNECT_TIMEOUT (seconds, 2). The devices come from
+// The settings are the program's settings.xml (its path is printed): the first run writes it from
+// Vellelia.CWSI.Client.exe.config and lists the serial devices in it. The devices come from
 // RAPI_DEVICE_FOLDER (handheld) and WPD_DEVICES_FOLDER (mobile devices); the FCI calibrator from
-// MONO_REGISTRY_PATH and FCINTF_CALIBRATOR_DIR, enabled on a port by CWSI_SERIAL_DEVICES.
+// MONO_REGISTRY_PATH and FCINTF_CALIBRATOR_DIR.
 LoadAssembly("System.Configuration");
 LoadAssembly("Mono.Posix");
-LoadAssembly("Vellelia.CWSI.Domain.CommonApi.dll");
 LoadAssembly("Vellelia.CWSI.Domain.ClientApi.dll");
-LoadAssembly("Vellelia.CWSI.Infrastructure.dll");
-LoadAssembly("Vellelia.CWSI.Infrastructure.Configuration.Client.dll");
-LoadAssembly("Vellelia.CWSI.Clients.ClientBase.dll");
-LoadAssembly("Vellelia.CWSI.Clients.Producer.dll");
 LoadAssembly("Vellelia.CWSI.Client.CommonInterface.dll");
-LoadAssembly("Vellelia.CWSI.Client.Common.dll");
+LoadAssembly("Vellelia.CWSI.Client.exe");
 
-using System.Threading;
+using System.Reflection;
 using Mono.Unix;
 using Mono.Unix.Native;
-using Vellelia.CWSI.Client.Common;
+using Vellelia.CWSI.Client;
 using Vellelia.CWSI.Client.CommonInterface;
-using Vellelia.CWSI.Clients.Producer;
-using Vellelia.CWSI.Infrastructure.Configuration.Client;
-using Vellelia.CWSI.Infrastructure.Configuration.CustomSections;
 
-Func<string, string, string> Setting = (name, fallback) => Environment.GetEnvironmentVariable(name) ?? fallback;
+// The shell is the process's program, so the configuration read is the shell's: the client's own
+// takes its place before anything reads it.
+((AppDomainSetup)typeof(AppDomain).GetProperty("SetupInformationNoCopy", BindingFlags.NonPublic | BindingFlags.Instance)
+    .GetValue(AppDomain.CurrentDomain)).ConfigurationFile = System.IO.Path.GetFullPath("Vellelia.CWSI.Client.exe.config");
 
-var settings = new ClientConfiguration();
-settings.ServerLocation.Scheme = "ws";
-settings.ServerLocation.Address = Setting("CWSI_ADDRESS", "localhost");
-settings.ServerLocation.Port = int.Parse(Setting("CWSI_PORT", "8080"));
-settings.ServerLocation.Endpoint = Setting("CWSI_ENDPOINT", "cwsi");
-settings.Subprotocol.Name = "CWSI";
-settings.Authentication.UserName = Environment.UserName;
-settings.Authentication.Secret = "secret";
-settings.ClientTypeConfig.Description = Environment.MachineName;
-settings.Reconnect.Attempts = int.Parse(Setting("CWSI_RECONNECT_ATTEMPTS", "3"));
-settings.Reconnect.Timeout = int.Parse(Setting("CWSI_RECONNECT_TIMEOUT", "2"));
-
+var client = typeof(IClientSettings).Assembly;
+Func<string, object[], object> Create = (name, args) => Activator.CreateInstance(client.GetType("Vellelia.CWSI.Client." + name), args);
 var handler = CommonInterfaceFactory.HandlerInstance;
-
-// Serial calibrators get their saved settings as 003's SerialDeviceSettings applies them: each
-// "clsid=COMn" entry of CWSI_SERIAL_DEVICES (';' between entries) enables that device on that port.
-foreach (var entry in Setting("CWSI_SERIAL_DEVICES", "").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+var section = Create("Model.VelleliaClientSection", new object[0]);
+var product = (IProductInformation)Create("Model.ProductInformation", new[] { section });
+var settings = (IClientSettings)Create("Model.ClientSettings", new[] { section, Create("Model.AppSettings", new object[0]), product });
+Console.WriteLine("settings: " + Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "/Vellelia Oy Ab/CWSI/" + product.Version + "/settings.xml, server " + settings.ClientConfiguration.Location);
+foreach (var device in ((ISerialDeviceSettings)Create("Model.SerialDeviceSettings", new object[] { handler, settings })).SerialDevices)
 {
-    foreach (var item in handler.GetClientInfo().DtoResult.SerialDevices)
+    Console.WriteLine("serial device " + device.CalibratorListItem.CalModel + " " + device.CalibratorListItem.driver_clsid + (device.Serial.Enabled ? " enabled on " + device.Serial.GetPort().DtoResult?.Serial : " disabled"));
+}
+
+var connection = (IConnectionHandler)Create("Services.ConnectionHandler", new object[] { handler, settings });
+connection.ConnectionChanged += (sender, e) => Console.WriteLine("connection changed: " + e.IsConnected + ", client id " + connection.ClientUniqueId);
+connection.ReConnectChanged += (sender, e) => Console.WriteLine("reconnect event: " + e.EventType + " " + e.ClientGuid);
+connection.UnhandledException += (sender, e) => Console.WriteLine("error: " + e.ExceptionObject.GetType().Name + ": " + ((Exception)e.ExceptionObject).Message);
+
+var signals = new[] { new UnixSignal(Signum.SIGINT), new UnixSignal(Signum.SIGTERM) };
+var connect = connection.Connect();
+while (!connect.Wait(200))
+{
+    if (signals.Any(s => s.IsSet))
     {
-        var calibrator = handler.GetCalibratorById(item.CalibratorId, Guid.Empty).DtoResult;
-        if (calibrator != null && calibrator.Serial != null && string.Equals(calibrator.CalibratorListItem.driver_clsid, entry.Split('=')[0], StringComparison.OrdinalIgnoreCase))
-        {
-            calibrator.Serial.Enabled = true;
-            calibrator.Serial.SetPort(new Vellelia.CWSI.Domain.ClientApi.Entities.Port { Serial = entry.Split('=')[1] });
-            Console.WriteLine("serial device " + calibrator.CalibratorListItem.CalModel + " enabled on " + entry.Split('=')[1]);
-        }
+        Array.ForEach(signals, s => s.Reset());
+        connection.CancelConnect();
     }
 }
-var producer = new ProducerClient(CWSIClientConfiguration.FromSettings(settings), new CWSIClientController(handler));
-producer.NotifyReconnectEvent += (sender, e) => Console.WriteLine("reconnect event: " + e.EventType + " " + e.ClientGuid);
-var status = producer.ConnectAsync(new CancellationTokenSource(180 * 1000).Token).Result;
-Console.WriteLine("connect: " + status.Code + " " + status.Message + ", client id " + producer.ConnectionInfo?.ClientId);
 
-// Ctrl-C (or a plain kill) disconnects as the tray program's Disconnect does.
-var signal = UnixSignal.WaitAny(new[] { new UnixSignal(Signum.SIGINT), new UnixSignal(Signum.SIGTERM) });
-var released = handler.ReleaseAllCalibrators();
-producer.Shutdown();
-producer.Dispose();
-Console.WriteLine("disconnected");
+if (connection.IsConnected)
+{
+    // Ctrl-C (or a plain kill) disconnects as the tray program's Disconnect does.
+    UnixSignal.WaitAny(signals);
+    connection.Disconnect();
+}
+
 Environment.Exit(0);

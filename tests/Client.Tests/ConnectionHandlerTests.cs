@@ -7,9 +7,11 @@ using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
 using CWSIServer;
+using FcintfCalibrator;
 using Vellelia.CWSI.Client.CommonInterface;
 using Vellelia.CWSI.Client.Services;
 using Vellelia.CWSI.Domain.ClientApi;
+using Vellelia.CWSI.Domain.ClientApi.Entities;
 using Vellelia.CWSI.Domain.CommonApi;
 using HttpStatusCode = Vellelia.CWSI.Domain.CommonApi.Entities.HttpStatusCode;
 using Xunit;
@@ -51,13 +53,16 @@ namespace Vellelia.CWSI.Client.Tests
         }
 
         [Fact]
-        public async Task ConnectServesRequestsUntilDisconnect()
+        public async Task ConnectServesRequestsAndDisconnectReleasesTheCalibrators()
         {
             int port = FreePort();
             using (var server = new ServerHost(port, "cwsi", "cwsi", TextWriter.Null))
             {
                 server.Start();
                 var handler = CreateHandler(port);
+                var calibrator = TestSettings.FciCalibrator(TestSettings.Create(false));
+                calibrator.Serial.Enabled = true;
+                calibrator.Serial.SetPort(new Port { Serial = "COM3" });
 
                 await handler.Connect();
 
@@ -66,12 +71,15 @@ namespace Vellelia.CWSI.Client.Tests
                 Assert.Equal(server.ProducerId.ToString(), handler.ClientUniqueId);
                 Assert.Equal(new object[] { true }, _notices);
 
-                var reply = server.Request(new MessageMetadata { ClientMethod = ClientMethod.GetClientInfo, SourceGuid = Guid.NewGuid() }, null, TimeSpan.FromSeconds(20));
-                Assert.Equal(ClientMethod.GetClientInfo_cb, reply.Item1.ClientMethod);
+                var id = CommonInterfaceFactory.HandlerInstance.GetClientInfo().DtoResult.SerialDevices.Single(d => d.Model == Registration.Name).CalibratorId;
+                var reply = server.Request(new MessageMetadata { ClientMethod = ClientMethod.ReserveCalibrator, SourceGuid = Guid.NewGuid(), CalibratorId = id }, null, TimeSpan.FromSeconds(20));
+                Assert.Equal(ClientMethod.ReserveCalibrator_cb, reply.Item1.ClientMethod);
                 Assert.Equal(HttpStatusCode.OK, reply.Item1.Status.Code);
+                Assert.True(calibrator.IsReserved);
 
                 handler.Disconnect();
                 Assert.False(handler.IsConnected);
+                Assert.False(calibrator.IsReserved);
                 Assert.Equal(new object[] { true, false }, _notices);
                 Assert.True(WaitFor(() => server.ProducerId == Guid.Empty));
             }

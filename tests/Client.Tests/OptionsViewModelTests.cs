@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
+using FcintfCalibrator;
+using Vellelia.CWSI.Client.CommonInterface;
 using Vellelia.Common.Localization;
 using Vellelia.CWSI.Client.Design;
 using Vellelia.CWSI.Client.Model;
@@ -105,6 +107,27 @@ namespace Vellelia.CWSI.Client.Tests
 
             Assert.True(settings.SerialDevices.Single().enabled);
             Assert.True(settings.Save());
+        }
+
+        [Fact]
+        public void SerialPageEnablesTheFciCalibratorOnAPortAndOpensItsDialogs()
+        {
+            var settings = TestSettings.Create();
+            var handler = CommonInterfaceFactory.HandlerInstance;
+            var page = new SerialCommunicationViewModel(new SerialDeviceSettings(handler, settings), settings, handler, new DesignSerialPortService());
+            var row = page.SerialItems.Single(r => r.Name == Registration.Name);
+            var saved = settings.SerialDevices.Single(d => d.id == row.ClsId);
+
+            row.SelectedPort = "COM3";
+            row.IsEnabled = true;
+
+            Assert.True(saved.enabled && saved.port == "COM3");
+            Assert.Contains(handler.GetCalibrators().DtoResult.Items, i => i.Model == Registration.Name);
+            Assert.True(row.IsFcintf);
+            row.OnDisplayProperties.Execute(null);
+            Assert.Equal("Properties", Memory.LoadSettings().LastDialog);
+            row.OnDisplayDriverProperties.Execute(null);
+            Assert.Equal("Driver properties", Memory.LoadSettings().LastDialog);
         }
     }
 }

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using Vellelia.CWSI.Client.CommonInterface;
 using Vellelia.CWSI.Client.Design;
 using Vellelia.CWSI.Client.Model;
 using Xunit;
@@ -21,6 +23,11 @@ namespace Vellelia.CWSI.Client.Tests
         {
             Directory.CreateDirectory(ConfigHome);
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", ConfigHome);
+            // The simulated FCI calibrator, registered before the first registry access (Mono keeps
+            // the registry root it found first), keeps its files in the tests' folder.
+            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(ConfigHome, "registry"));
+            Environment.SetEnvironmentVariable(FcintfCalibrator.Memory.FolderVariable, Path.Combine(ConfigHome, "fci"));
+            FcintfCalibrator.Registration.Register();
         }
 
         public static string Folder => Path.Combine(ConfigHome, "Vellelia Oy Ab");
@@ -33,6 +40,14 @@ namespace Vellelia.CWSI.Client.Tests
             }
 
             return new ClientSettings(new VelleliaClientSection(), new AppSettings(), new DesignProductInformation());
+        }
+
+        /// <summary>
+        /// The simulated FCI calibrator as the serial options list it (SerialDeviceSettings).
+        /// </summary>
+        public static ICalibrator FciCalibrator(IClientSettings settings)
+        {
+            return new SerialDeviceSettings(CommonInterfaceFactory.HandlerInstance, settings).SerialDevices.Single(d => d.CalibratorListItem.CalModel == FcintfCalibrator.Registration.Name);
         }
     }
 }
