@@ -8,7 +8,7 @@ using BxCommonInterface;
 using System.Reflection;
 using PeltaTix.DataTransfer;
 using PeltaTix.MC4Data;
-using PeltaTix.DataTransfer.Msgs;
+using static PeltaTix.DataTransfer.Msgs;
 using PeltaTix.Helpers;
 using System.Runtime.InteropServices;
 using System.Diagnostics;
@@ -360,7 +360,7 @@ namespace PeltaTix
                 {
                     throw new CommunicationException(
                         "Invalid module code: " + moduleCode.ToString(),
-                        ComStatus.COM_ERROR_NO_RESPONSE);
+                        ComStatus.Motherboard_Module_not_available);
                 }
 
                 throw ex;

@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Security.Permissions;
+using Module = BxCommonInterface.Module;
 
 namespace PeltaTix
 {
@@ -134,7 +135,7 @@ namespace PeltaTix
             // The revision is kept for the spec builders, which leave out specs for one edition.
             _programLanguageRevision = ci.program_language_revision;
 
-            List<ModuleItem> mods = CommHandler.GetModules(_usbPort);
+            var mods = CommHandler.GetModules(_usbPort);
             foreach (ModuleItem mi in mods)
             {
                 result.Modules.Add(CreateModuleFromDataAdvancedStatic(mi, ci));
@@ -784,7 +785,7 @@ namespace PeltaTix
             {
                 return null;
             }
-            ContentsItemInstrument cii = _calContents.GetCurrentInstrument(path, instr.PositionID, instr.DeviceID, instr.FunctionNumber);
+            ContentsItemInstrument cii = _calContents.GetCurrentInstrument(path, instr.PositionID.UnicodeToUTF8(), instr.DeviceID.UnicodeToUTF8(), instr.FunctionNumber);
             if (cii != null)
             {
                 if (cii.Instrument != null)
@@ -809,7 +810,7 @@ namespace PeltaTix
             {
                 return null;
             }
-            ContentsItemInstrument cii = _calContents.GetCurrentInstrument(path, instr.PositionID, instr.DeviceID, instr.FunctionNumber);
+            ContentsItemInstrument cii = _calContents.GetCurrentInstrument(path, instr.PositionID.UnicodeToUTF8(), instr.DeviceID.UnicodeToUTF8(), instr.FunctionNumber);
             if (cii != null)
             {
                 if (cii.Instrument != null)
@@ -832,7 +833,7 @@ namespace PeltaTix
         public bool InstrumentHasResults(Instrument instr)
         {
             CheckConnection();
-            return _calContents.InstrumentHasResults(instr.PositionID, instr.DeviceID, instr.FunctionNumber);
+            return _calContents.InstrumentHasResults(instr.PositionID.UnicodeToUTF8(), instr.DeviceID.UnicodeToUTF8(), instr.FunctionNumber);
         }
 
         /// <summary>
@@ -868,8 +869,6 @@ namespace PeltaTix
         {
             CheckConnection();
             string path = BuildPath(instr.PositionPath, instr.PositionPathSeparator);
-            // The IDs are converted to UTF-8 before the lookup. The other lookups by instrument
-            // pass them unconverted.
             ContentsItemInstrument cii = _calContents.GetCurrentInstrument(path, instr.PositionID.UnicodeToUTF8(), instr.DeviceID.UnicodeToUTF8(), instr.FunctionNumber);
             if (cii != null)
             {
@@ -926,7 +925,7 @@ namespace PeltaTix
         public bool CalibratorMemoryIsFull()
         {
             CheckConnection();
-            Directory freeSpace = CommHandler.GetFreeDiskDataSpace(_usbPort);
+            FreeDiskDataSpace freeSpace = CommHandler.GetFreeDiskDataSpace(_usbPort);
             // The threshold is 40 free blocks. Fewer than that is reported as full.
             if (freeSpace.blocks_available < 40)
             {

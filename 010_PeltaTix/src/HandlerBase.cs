@@ -1,4 +1,5 @@
 using System.Threading;
+using MiraRen;
 using BxCommonInterface;
 using PeltaTix.DataTransfer;
 

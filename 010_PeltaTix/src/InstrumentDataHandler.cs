@@ -2318,7 +2318,7 @@ namespace PeltaTix
             }
             else if (mode == MC4Data.Constants.stepping_modes.STEP_DOWN)
             {
-                return Util.ReverseFloatArray(userPoints);
+                return Util.ReverseArray(userPoints);
             }
             else if (mode == MC4Data.Constants.stepping_modes.STEP_UP_DOWN)
             {
@@ -2397,7 +2397,7 @@ namespace PeltaTix
                 mode = MC4Data.Constants.stepping_modes.STEP_VALID_DIRECTION_BIT;
                 return true;
             }
-            if (Util.DoArraysEquals(Util.ReverseFloatArray(points1), points2))
+            if (Util.DoArraysEquals(Util.ReverseArray(points1), points2))
             {
                 mode = MC4Data.Constants.stepping_modes.STEP_DOWN;
                 return true;
@@ -2807,7 +2807,7 @@ namespace PeltaTix
 
         #region Data Basket
 
-        private const uint SettingsDataVersion = 1;
+        private const byte SettingsDataVersion = 1;
 
         /// <summary>
         /// Stores the settings the device fields cannot hold. The full type names of the blocks let

@@ -50,7 +50,7 @@ namespace PeltaTix
                         new RepeatListItem(
                             File.IsResultFailed(subresult.FileKey) ? PassedFailedStatuses.Failed : PassedFailedStatuses.Passed,
                             File.IsResultAsLeft(subresult.FileKey) ? Repeat.Phases.AsLeft : Repeat.Phases.AsFound,
-                            Helpers.Conv.UnixSecondsToDateTime(
+                            Conv.UnixSecondsToDateTime(
                                 subresult.Result.ResultGeneralInfo.calibration_date_time)));
                 }
 
@@ -74,7 +74,7 @@ namespace PeltaTix
                 {
                     resLi = new ResultListItem(rezInstrument.Instrument.PositionID, rezInstrument.Instrument.DeviceID,
                         rezInstrument.Instrument.FunctionName,
-                        Helpers.Conv.UnixSecondsToDateTime(resStartRead.Result.ResultGeneralInfo.calibration_date_time), pfs, repeatSummary,
+                        Conv.UnixSecondsToDateTime(resStartRead.Result.ResultGeneralInfo.calibration_date_time), pfs, repeatSummary,
                         resStartRead.Path, resStartRead.FileKey, rezInstrument.OriginalInstrumentFileKey)
                         {
                             InstrumentVersion =
@@ -211,7 +211,7 @@ namespace PeltaTix
                     // repeat costs two device calls.
                     rep.CalibratedBy = CommHandler.GetUserName(usbPort, subresult.Result.ResultGeneralInfo.person_id);
                     rep.CalibratedByID = CommHandler.GetUserID(usbPort, subresult.Result.ResultGeneralInfo.person_id);
-                    rep.CalibrationDate = Helpers.Conv.UnixSecondsToDateTime(subresult.Result.ResultGeneralInfo.calibration_date_time);
+                    rep.CalibrationDate = Conv.UnixSecondsToDateTime(subresult.Result.ResultGeneralInfo.calibration_date_time);
                     // TimeSpan.MinValue marks "no offset stored". Together with a null zone, it
                     // tells the consumer to apply the local offset.
                     rep.CalibrationTimeUTCOffset = TimeSpan.MinValue; // Local time zone offset is used by default

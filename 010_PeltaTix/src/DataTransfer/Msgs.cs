@@ -218,10 +218,47 @@ namespace PeltaTix.DataTransfer
             MSG_SET_USER_ACCOUNT_SAVE_DATA = 228,
             MSG_REMOVE_USER_ACCOUNT_SAVE_DATA = 229,
             /// <summary>
+            /// Requests of the MC4 driver without a namesake above; their numbers are this table's own, shared
+            /// with the simulated MC4.
+            /// </summary>
+            MSG_GET_MODULE_SERIAL = 230,
+            MSG_GET_MODULE = 231,
+            MSG_GET_SAVED_MODULE = 232,
+            MSG_GET_USER_NAME = 233,
+            MSG_GET_USER_ID = 234,
+            /// <summary>
             /// Marks the end of the ids the device accepts as requests. Any new request id must
             /// stay below this value, so this number must be raised whenever one is added.
             /// </summary>
-            MSG_LAST_VALID_RECEIVED_MESSAGE_ID_NUMBER = 230, /* Must be larger than last message */
+            MSG_LAST_VALID_RECEIVED_MESSAGE_ID_NUMBER = 235, /* Must be larger than last message */
+
+            /// <summary>
+            /// The names the MC4 driver gives to requests of the list above.
+            /// </summary>
+            MSG_GET_MODEL_NAME = MSG_GET_CALIBRATOR_MODEL_NAME_STRING,
+            MSG_CONV_ANY_UNIT_TO_BASE_UNIT = MSG_CONVERT_ANY_TO_BASE_UNIT,
+            MSG_CONV_BASE_UNIT_TO_ANY_UNIT = MSG_CONVERT_BASE_TO_ANY_UNIT,
+            MSG_GET_MODULE_LIST = MSG_LIST_MODULES,
+            MSG_GET_RTD_LIST = MSG_LIST_RTD_SENSORS,
+            MSG_GET_TC_LIST = MSG_LIST_TC_SENSORS,
+            MSG_GET_SENSOR_LIST = MSG_LIST_OTHER_SENSORS,
+            MSG_GET_SENSOR_INFO = MSG_GET_SENSOR_NAME,
+            MSG_GET_RTD_POLY = MSG_GET_USER_SENSOR_DATA,
+            MSG_WRITE_SENSOR = MSG_SET_USER_SENSOR_DATA,
+            MSG_CREATE_SENSOR_FILE = MSG_SET_USER_DATA_ITEM_NAME_BUFFER,
+            MSG_GET_TRANSFER_FUNCTION_LIST = MSG_LIST_USER_TRANSFER_FUNCTIONS,
+            MSG_TRANSFER_FUNCTION = MSG_GET_USER_TRANSFER_FUNCTION_DATA,
+            MSG_WRITE_TRANSFER_FUNCTION = MSG_SET_USER_TRANSFER_FUNCTION_DATA,
+            MSG_CONVERT_PRESSURE_UNIT_TO_PRESSURE_UNIT_FACTOR = MSG_GET_PRESSURE_UNIT_CONVERSION_FACTOR,
+            MSG_GET_USER_PRESSURE_UNIT_LIST = MSG_GET_USER_PRESSURE_UNIT_FACTORS,
+            MSG_ADD_USER_PRESSURE_UNIT = MSG_SET_USER_PRESSURE_UNIT_FACTORS,
+            MSG_GET_USER_TEST_POINT_SET_LIST = MSG_LIST_TEST_POINT_SETS,
+            MSG_GET_USER_TEST_POINT_SET = MSG_GET_USER_USER_TEST_POINT_SET_DATA,
+            MSG_WRITE_USER_TEST_POINT_SET = MSG_SET_USER_USER_TEST_POINT_SET_DATA,
+            MSG_GET_DIR_STAT = MSG_GET_DIRECTORY_LISTING,
+            MSG_OPEN_FILE_NAME = MSG_SET_FILENAME_BUFFER,
+            MSG_OPEN_FILE_ACCESSMODE = MSG_OPEN_FILE_HANDLE_FLAGS_MODE,
+            MSG_CLOSE_FILE = MSG_CLOSE_FILE_HANDLE,
 
             /// <summary>
             /// These top ids sit well above the request range, apart from the ordinary request
