@@ -11,7 +11,6 @@ using Vellelia.CWSI.Domain.ClientApi.Entities;
 using Vellelia.CWSI.Domain.ClientApi.Interfaces;
 using Vellelia.CWSI.Domain.CommonApi.Assembly;
 using Vellelia.CWSI.Domain.CommonApi.Interfaces;
-using Vellelia.CWSI.Domain.CommonApi.SupportedFeatures;
 using Vellelia.CWSI.Infrastructure.Adapter.CommonInterface;
 using Vellelia.CWSI.Infrastructure.Configuration.Utilities;
 using Vellelia.CWSI.Infrastructure.Logging;
