@@ -75,10 +75,19 @@ namespace PeltaTix
             // sets the manufacturer name and the language revision those builders read.
             CommHandler.ClearDataBuffers(_usbPort);
             _usbPort.OpenPort(calItem.CommunicationID);
-            GetCalibratorInfo();
-            // This caches the device contents tree. The instrument lookups use this cache until
-            // GetResultsList reloads it.
-            _calContents = CommHandler.LoadCalibratorContents(_usbPort, "/data/cal");
+            try
+            {
+                GetCalibratorInfo();
+                // This caches the device contents tree. The instrument lookups use this cache until
+                // GetResultsList reloads it.
+                _calContents = CommHandler.LoadCalibratorContents(_usbPort, "/data/cal");
+            }
+            catch
+            {
+                // A refused open (such as a missing partner communication option) leaves the port closed.
+                _usbPort.Close();
+                throw;
+            }
         }
 
         public void Open(CalibratorListItem calItem, ICallback callbackInterface, int comPort)

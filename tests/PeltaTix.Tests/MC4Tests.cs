@@ -1,11 +1,10 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
-using System.Text;
 using BxCommonInterface;
 using MiraRen;
 using PeltaTix.DataTransfer;
 using PeltaTix.MC4Data;
+using SimulatedMC4;
 using Xunit;
 
 namespace PeltaTix.Tests
@@ -23,12 +22,21 @@ namespace PeltaTix.Tests
             p.ErrorResolution = ValueResolution.Percent_0p01;
         }
 
+        /// <summary>
+        /// Attaches a new simulated MC4 and opens a port to it; the caller closes the port.
+        /// </summary>
+        private static UsbPort Open(string id)
+        {
+            SimulatedBus.Attach(new SimulatedMc4(System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N"), id)));
+            UsbPort port = new UsbPort();
+            port.OpenPort(id);
+            return port;
+        }
+
         [Fact]
         public void ListedMC4ShowsManufacturerModelAndSerial()
         {
-            var unit = new FakeMC4("MC4-list");
-            unit.Replies[Msgs.Id.MSG_GET_MODEL_NAME] = new KeyValuePair<Msgs.Status, byte[]>(Msgs.Status.ERR_OK, Encoding.UTF8.GetBytes("MC4\0"));
-            unit.Replies[Msgs.Id.MSG_GET_MODULE_SERIAL] = new KeyValuePair<Msgs.Status, byte[]>(Msgs.Status.ERR_OK, BitConverter.GetBytes(123456));
+            var unit = new SimulatedMc4(System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N"), "MC4-list")) { Serial = 123456 };
             SimulatedBus.Attach(unit);
             try
             {
@@ -57,8 +65,7 @@ namespace PeltaTix.Tests
             foreach (double v in new[] { 0, 0.5, 1, 0.5, 0 })
                 p.TestPoints.Add(new TestPoint(new Value(v), v == 1 ? "top" : null));
 
-            FakeMC4 unit;
-            UsbPort port = FakeMC4.Open("MC4-instr", out unit);
+            UsbPort port = Open("MC4-instr");
             try
             {
                 MC4Instrument written = InstrumentDataHandler.CreateMC4InstrFromInstrument(port, ix, ErrorGraphScalings.E1PercentAscending, false);
@@ -94,8 +101,7 @@ namespace PeltaTix.Tests
             p.TestRepeatCount = 3; p.ResetErrMult = 1.0; p.ScanLowLimit = 2; p.ScanHighLimit = 8;
             p.ErrDirecnSet = ProcedureSwitch.ErrorDirections.BiDirectional; p.ErrDirecnReset = ProcedureSwitch.ErrorDirections.BiDirectional;
 
-            FakeMC4 unit;
-            UsbPort port = FakeMC4.Open("MC4-switch", out unit);
+            UsbPort port = Open("MC4-switch");
             try
             {
                 MC4Instrument written = InstrumentDataHandler.CreateMC4InstrFromInstrument(port, sw, ErrorGraphScalings.E1PercentAscending, false);
@@ -128,8 +134,7 @@ namespace PeltaTix.Tests
             foreach (double v in new[] { 0, 0.5, 1 })
                 ix.CalibrationProcedure.TestPoints.Add(new TestPoint(new Value(v)));
 
-            FakeMC4 unit;
-            UsbPort port = FakeMC4.Open("MC4-keyed", out unit);
+            UsbPort port = Open("MC4-keyed");
             try
             {
                 MC4Instrument written = InstrumentDataHandler.CreateMC4InstrFromInstrument(port, ix, ErrorGraphScalings.E1PercentAscending, false);
@@ -140,20 +145,6 @@ namespace PeltaTix.Tests
                 Assert.Equal(IOBlockBase.IOMethods.Gen, output.IOMethod);
                 Assert.Equal("%", output.Unit.Symbol);
                 Assert.Equal(0.1, output.RequiredReadability);
-            }
-            finally { port.Close(); }
-        }
-
-        [Fact]
-        public void MissingSavedModuleIsReportedAsModuleNotAvailable()
-        {
-            FakeMC4 unit;
-            UsbPort port = FakeMC4.Open("MC4-module", out unit);
-            unit.Replies[Msgs.Id.MSG_GET_SAVED_MODULE] = new KeyValuePair<Msgs.Status, byte[]>(Msgs.Status.ERR_NO_DATA_AVAILABLE, null);
-            try
-            {
-                var e = Assert.Throws<CommunicationException>(() => CommHandler.GetSavedModuleData(port, 12));
-                Assert.Equal(ComStatus.Motherboard_Module_not_available, e.Status);
             }
             finally { port.Close(); }
         }

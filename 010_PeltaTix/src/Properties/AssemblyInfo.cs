@@ -1,3 +1,4 @@
 using System.Runtime.CompilerServices;
 
 [assembly: InternalsVisibleTo("PeltaTix.Tests")]
+[assembly: InternalsVisibleTo("SimulatedMC4")]

@@ -1,10 +1,9 @@
 // Stand-in for an MC6 calibrator on the USB bus (a device, so a plain stand-in): answers the messages of the MC6
-// driver (011_TorlaRex) through MiraRen's simulated bus (stubs/MiraRen/SimulatedBus.cs). Its file system, user and
-// database slots and reference modules live in a folder: fs/ holds the device paths (/data/cal/...; a file is named
-// by the hex of its 4-byte key), users/ and databases/ hold one .name and one .data file per slot, references/ one
-// CODE.KIND file per reference module (KIND fixed, keyed or sensor; saved for the module data kept with a
-// calibration). Records use the driver's own layouts (TorlaRex.MC6Data). The partner-communication option is not
-// installed unless a test sets it.
+// driver (011_TorlaRex) through MiraRen's simulated bus (stubs/MiraRen/SimulatedBus.cs). What it holds alike with the
+// simulated MC4 (files, user data items, clock, the partner-communication option, not installed unless a test sets
+// it) is in stubs/MiraRen/SimulatedCalibrator.cs. Its own folders: users/ and databases/ hold one .name and one .data
+// file per slot, references/ one CODE.KIND file per reference module (KIND fixed, keyed or sensor; saved for the
+// module data kept with a calibration). Records use the driver's own layouts (TorlaRex.MC6Data).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -19,53 +18,21 @@ using St = PeltaTix.DataTransfer.Msgs.Status;
 
 namespace SimulatedMC6
 {
-	public class SimulatedMc6 : ISimulatedUnit
+	public class SimulatedMc6 : SimulatedCalibrator
 	{
-		private readonly object _lock = new object();
-		private readonly Dictionary<int, string> _handles = new Dictionary<int, string>();
-		private readonly Random _random = new Random();
-		private int _nextHandle = 1;
-		private byte[] _fileName;
-		private string _itemName = "";
-		private long _clockOffset;
-
 		/// <param name="folder">Folder holding the device's files; its name is the communication id.</param>
-		public SimulatedMc6(string folder)
+		public SimulatedMc6(string folder) : base(folder)
 		{
-			Folder = Path.GetFullPath(folder);
-			Directory.CreateDirectory(Path.Combine(Folder, "fs", "data", "cal"));
 			Directory.CreateDirectory(Path.Combine(Folder, "users"));
 			Directory.CreateDirectory(Path.Combine(Folder, "databases"));
 			Directory.CreateDirectory(Path.Combine(Folder, "references"));
-			Serial = 100000 + (Path.GetFileName(Folder).GetHashCode() & 0xFFFF);
 		}
 
-		public string Folder { get; }
+		public override VelleliaUsbPids Pid => VelleliaUsbPids.DEVICE_USB_MC6;
 
-		public int Serial { get; set; }
-
-		/// <summary>The purchased partner-communication option; not installed unless set.</summary>
-		public bool PartnerCommunicationOption { get; set; }
-
-		public VelleliaUsbPids Pid => VelleliaUsbPids.DEVICE_USB_MC6;
-
-		public string CommunicationId => Path.GetFileName(Folder);
-
-		public byte HandleRequest(byte msgId, byte[] payload, out byte[] reply)
+		protected override byte Answer(byte msgId, byte[] payload, out byte[] reply)
 		{
-			lock (_lock)
-			{
-				reply = null;
-				try
-				{
-					return (byte)Answer((Msg)msgId, payload ?? new byte[0], out reply);
-				}
-				catch (IOException)
-				{
-					reply = null;
-					return (byte)St.ERR_INTERNAL_ERROR;
-				}
-			}
+			return (byte)Answer((Msg)msgId, payload, out reply);
 		}
 
 		private St Answer(Msg id, byte[] p, out byte[] reply)
@@ -73,7 +40,6 @@ namespace SimulatedMC6
 			reply = null;
 			switch (id)
 			{
-				case Msg.MSG_LOOPBACK: reply = p; break;
 				case Msg.MSG_GET_CALIBRATOR_MODEL_NAME_STRING: reply = Encoding.ASCII.GetBytes("MC6\0"); break;
 				case Msg.MSG_GET_OPTIONS:
 					reply = new byte[8];
@@ -84,9 +50,6 @@ namespace SimulatedMC6
 				case Msg.MSG_GET_FREE_DISK_DATA_SPACE:
 					reply = new FreeDiskDataSpace { type = 1497497427, block_size = 4096, blocks_total = 4096, blocks_available = 4000 }.ToBytes();
 					break;
-				case Msg.MSG_GET_DATE_TIME: reply = BitConverter.GetBytes((uint)(Now() + _clockOffset)); break;
-				case Msg.MSG_SET_DATE_TIME:
-				case Msg.MSG_SET_DATE_TIME_UTC: _clockOffset = BitConverter.ToUInt32(p, 0) - Now(); break;
 				case Msg.MSG_SET_DST_SETTING:
 				case Msg.MSG_UPDATE_INSTRUMENT_LIST:
 				case Msg.MSG_SET_USER_DATA_ITEM_SLOT_NUMBER: break;
@@ -113,37 +76,7 @@ namespace SimulatedMC6
 				case Msg.MSG_CONVERT_ANY_TO_BASE_UNIT:
 				case Msg.MSG_CONVERT_BASE_TO_ANY_UNIT: reply = p.Take(4).ToArray(); break;
 				case Msg.MSG_GET_PRESSURE_UNIT_CONVERSION_FACTOR: reply = BitConverter.GetBytes(1.0); break;
-				case Msg.MSG_GET_FILE_STATUS:
-					string path = HostPath(Text(p));
-					if (Directory.Exists(path) || System.IO.File.Exists(path))
-						reply = Util.AddByteArrays(new byte[8], BitConverter.GetBytes((ushort)(Directory.Exists(path) ? 0x4000 : 0x8000)));
-					break;
 				case Msg.MSG_GET_DIRECTORY_LISTING: return Listing(HostPath(Text(p)), out reply);
-				case Msg.MSG_CREATE_DIRECTORY: Directory.CreateDirectory(HostPath(Text(p))); break;
-				case Msg.MSG_CREATE_NEW_INSTRUMENT_FILENAME:
-					byte[] key = NewKey(0x40);
-					string dir = HostPath(Text(p));
-					if (!Directory.Exists(dir))
-						return St.ERR_INTERNAL_ERROR;
-					System.IO.File.WriteAllBytes(Path.Combine(dir, Hex(key)), new byte[0]);
-					reply = Util.AddByteArrays(BitConverter.GetBytes(Open(Path.Combine(dir, Hex(key)))), key);
-					break;
-				case Msg.MSG_SET_FILENAME_BUFFER: _fileName = p; break;
-				case Msg.MSG_OPEN_FILE_HANDLE_FLAGS_MODE:
-					string file = FilePath(_fileName);
-					if (file == null || !System.IO.File.Exists(file))
-						return St.ERR_NO_DATA_AVAILABLE;
-					if ((BitConverter.ToInt32(p, 0) & 0x200) != 0)
-						System.IO.File.WriteAllBytes(file, new byte[0]);
-					reply = BitConverter.GetBytes(Open(file));
-					break;
-				case Msg.MSG_WRITE_FILE_CONTENTS: return Write(p);
-				case Msg.MSG_CLOSE_FILE_HANDLE: return _handles.Remove(BitConverter.ToInt32(p, 0)) ? St.ERR_OK : St.ERR_BAD_PARAM;
-				case Msg.MSG_READ_FILE_CONTENTS:
-					if (!_handles.TryGetValue(BitConverter.ToInt32(p, 0), out string handleFile))
-						return St.ERR_BAD_PARAM;
-					reply = System.IO.File.ReadAllBytes(handleFile);
-					break;
 				case Msg.MSG_READ_FILE_CONTENTS_BY_NAME:
 					string named = FilePath(p);
 					if (named == null || !System.IO.File.Exists(named))
@@ -152,7 +85,6 @@ namespace SimulatedMC6
 					break;
 				case Msg.MSG_REMOVE_INSTRUMENT_AND_RESULTS_ALL:
 				case Msg.MSG_REMOVE_INSTRUMENT_AND_RESULTS_KEEP: return Remove(FilePath(p), id == Msg.MSG_REMOVE_INSTRUMENT_AND_RESULTS_KEEP);
-				case Msg.MSG_SET_USER_DATA_ITEM_NAME_BUFFER: _itemName = Text(p); break;
 				case Msg.MSG_LIST_RTD_SENSORS: reply = Codes(Item("rtd"), 1, 128); break;
 				case Msg.MSG_LIST_TC_SENSORS: reply = BitConverter.GetBytes((ushort)0x101); break;
 				case Msg.MSG_LIST_OTHER_SENSORS: reply = new byte[0]; break;
@@ -160,17 +92,17 @@ namespace SimulatedMC6
 					ushort sensor = BitConverter.ToUInt16(p, 0);
 					reply = Encoding.UTF8.GetBytes((sensor == 1 ? "Pt100 α385" : sensor == 0x101 ? "K" : Name(Item("rtd"), sensor - 128)) + "\0");
 					break;
-				case Msg.MSG_GET_USER_SENSOR_DATA: return Get(Item("rtd"), BitConverter.ToUInt16(p, 0) - 128, out reply);
+				case Msg.MSG_GET_USER_SENSOR_DATA: return (St)Get(Item("rtd"), BitConverter.ToUInt16(p, 0) - 128, out reply);
 				case Msg.MSG_SET_USER_SENSOR_DATA: reply = BitConverter.GetBytes((ushort)(128 + Store("rtd", p))); break;
 				case Msg.MSG_LIST_USER_TRANSFER_FUNCTIONS: reply = Codes(Item("tf"), 2, (int)transfer_functions.TF_USER_FIRST); break;
-				case Msg.MSG_GET_USER_TRANSFER_FUNCTION_DATA: return Get(Item("tf"), BitConverter.ToInt32(p, 0) - (int)transfer_functions.TF_USER_FIRST, out reply);
+				case Msg.MSG_GET_USER_TRANSFER_FUNCTION_DATA: return (St)Get(Item("tf"), BitConverter.ToInt32(p, 0) - (int)transfer_functions.TF_USER_FIRST, out reply);
 				case Msg.MSG_SET_USER_TRANSFER_FUNCTION_DATA: reply = BitConverter.GetBytes((int)transfer_functions.TF_USER_FIRST + Store("tf", p)); break;
 				case Msg.MSG_LIST_TEST_POINT_SETS: reply = Codes(Item("tp"), 4, (int)test_point_set_codes.TPC_USERMIN); break;
-				case Msg.MSG_GET_USER_USER_TEST_POINT_SET_DATA: return Get(Item("tp"), BitConverter.ToInt32(p, 0) - (int)test_point_set_codes.TPC_USERMIN, out reply);
+				case Msg.MSG_GET_USER_USER_TEST_POINT_SET_DATA: return (St)Get(Item("tp"), BitConverter.ToInt32(p, 0) - (int)test_point_set_codes.TPC_USERMIN, out reply);
 				case Msg.MSG_SET_USER_USER_TEST_POINT_SET_DATA: reply = BitConverter.GetBytes((int)test_point_set_codes.TPC_USERMIN + Store("tp", p)); break;
 				case Msg.MSG_LIST_USER_PRESSURE_UNITS: reply = Item("pu").Select((d, i) => (byte)((int)user_defined_pressure_unit_codes.PRES_UNIT_MIN + i)).ToArray(); break;
 				case Msg.MSG_GET_USER_PRESSURE_UNIT_NAME: reply = Encoding.UTF8.GetBytes(Name(Item("pu"), BitConverter.ToUInt16(p, 0) - (int)user_defined_pressure_unit_codes.PRES_UNIT_MIN) + "\0"); break;
-				case Msg.MSG_GET_USER_PRESSURE_UNIT_DATA: return Get(Item("pu"), BitConverter.ToUInt16(p, 0) - (int)user_defined_pressure_unit_codes.PRES_UNIT_MIN, out reply);
+				case Msg.MSG_GET_USER_PRESSURE_UNIT_DATA: return (St)Get(Item("pu"), BitConverter.ToUInt16(p, 0) - (int)user_defined_pressure_unit_codes.PRES_UNIT_MIN, out reply);
 				case Msg.MSG_SET_USER_PRESSURE_UNIT_DATA: reply = BitConverter.GetBytes((ushort)((int)user_defined_pressure_unit_codes.PRES_UNIT_MIN + Store("pu", p))); break;
 				case Msg.MSG_LIST_USER_TEXT_FREE_FIELDS: reply = Codes(Item("text"), 4, 1); break;
 				case Msg.MSG_LIST_USER_BOOLEAN_FREE_FIELDS: reply = Codes(Item("bool"), 4, 1001); break;
@@ -179,7 +111,7 @@ namespace SimulatedMC6
 					int field = BitConverter.ToInt32(p, 0);
 					List<byte[]> fields = Item(field > 1000 ? "bool" : "text");
 					if (id == Msg.MSG_GET_USER_FREE_FIELD_DATA)
-						return Get(fields, field % 1000 - 1, out reply);
+						return (St)Get(fields, field % 1000 - 1, out reply);
 					reply = Encoding.UTF8.GetBytes(Name(fields, field % 1000 - 1) + "\0");
 					break;
 				case Msg.MSG_SET_USER_TEXT_FREE_FIELD_DATA: reply = BitConverter.GetBytes(1 + Store("text", p)); break;
@@ -209,7 +141,7 @@ namespace SimulatedMC6
 		/// </summary>
 		public byte[] RecordCalibration(string positionId, float errorPercent = 0, DateTime? time = null)
 		{
-			lock (_lock)
+			lock (Lock)
 			{
 				foreach (string file in Directory.GetFiles(Path.Combine(Folder, "fs"), "*", SearchOption.AllDirectories))
 				{
@@ -246,11 +178,6 @@ namespace SimulatedMC6
 				}
 				throw new ArgumentException("No instrument with position id " + positionId + " on the device.", nameof(positionId));
 			}
-		}
-
-		private static long Now()
-		{
-			return (long)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds;
 		}
 
 		private static CalibratorInfo Info()
@@ -292,91 +219,15 @@ namespace SimulatedMC6
 			return module;
 		}
 
-		private static void Put(byte[] field, string text)
-		{
-			byte[] bytes = Encoding.UTF8.GetBytes(text);
-			Array.Copy(bytes, field, Math.Min(bytes.Length, field.Length - 1));
-		}
-
-		private static string Text(byte[] data)
-		{
-			int end = Array.IndexOf(data, (byte)0);
-			return Encoding.UTF8.GetString(data, 0, end < 0 ? data.Length : end);
-		}
-
-		private static string Hex(byte[] key)
-		{
-			return BitConverter.ToString(key).Replace("-", "").ToLowerInvariant();
-		}
-
-		private static byte[] Key(string hex)
-		{
-			if (hex.Length != 8)
-				return null;
-			byte[] key = new byte[4];
-			for (int i = 0; i < 4; i++)
-			{
-				if (!byte.TryParse(hex.Substring(2 * i, 2), System.Globalization.NumberStyles.HexNumber, null, out key[i]))
-					return null;
-			}
-			return key;
-		}
-
-		private byte[] NewKey(int typeAndFlags)
-		{
-			return new byte[] { (byte)typeAndFlags, (byte)_random.Next(0x41, 0x7B), (byte)_random.Next(0x41, 0x7B), (byte)_random.Next(0x41, 0x7B) };
-		}
-
-		private string HostPath(string devicePath)
-		{
-			string[] parts = devicePath.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
-			return parts.Any(s => s == "..") ? Path.Combine(Folder, "fs", "..invalid") : Path.Combine(new[] { Folder, "fs" }.Concat(parts).ToArray());
-		}
-
-		/// <summary>The host file of a "dir/" + 4-byte key + NUL request, or null if it is not one.</summary>
-		private string FilePath(byte[] data)
-		{
-			int slash = data == null ? -1 : Array.LastIndexOf(data, (byte)'/', Math.Max(0, data.Length - 5));
-			if (slash < 0 || data.Length < slash + 5)
-				return null;
-			return Path.Combine(HostPath(Encoding.UTF8.GetString(data, 0, slash)), Hex(data.Skip(slash + 1).Take(4).ToArray()));
-		}
-
 		private St Listing(string dir, out byte[] reply)
 		{
 			reply = null;
 			if (!Directory.Exists(dir))
 				return St.ERR_INTERNAL_ERROR;
 			List<byte> entries = new List<byte>();
-			foreach (string sub in Directory.GetDirectories(dir))
-				entries.AddRange(Util.AddByteArrays(Util.AddByteArrays(new byte[8], BitConverter.GetBytes((ushort)0x4000)), Encoding.UTF8.GetBytes(Path.GetFileName(sub) + "\0")));
-			foreach (string file in Directory.GetFiles(dir))
-			{
-				byte[] key = Key(Path.GetFileName(file));
-				if (key != null)
-					entries.AddRange(Util.AddByteArrays(Util.AddByteArrays(new byte[8], BitConverter.GetBytes((ushort)0x8000)), Util.AddByteArrays(key, new byte[1])));
-			}
+			foreach (KeyValuePair<byte[], ushort> entry in Entries(dir))
+				entries.AddRange(Util.AddByteArrays(Util.AddByteArrays(new byte[8], BitConverter.GetBytes(entry.Value)), Util.AddByteArrays(entry.Key, new byte[1])));
 			reply = entries.ToArray();
-			return St.ERR_OK;
-		}
-
-		private int Open(string file)
-		{
-			_handles[_nextHandle] = file;
-			return _nextHandle++;
-		}
-
-		private St Write(byte[] p)
-		{
-			if (p.Length < 12 || !_handles.TryGetValue(BitConverter.ToInt32(p, 0), out string file))
-				return St.ERR_BAD_PARAM;
-			int offset = BitConverter.ToInt32(p, 4);
-			int length = BitConverter.ToInt32(p, 8);
-			using (FileStream stream = new FileStream(file, FileMode.OpenOrCreate))
-			{
-				stream.Position = offset;
-				stream.Write(p, 12, Math.Min(length, p.Length - 12));
-			}
 			return St.ERR_OK;
 		}
 
@@ -420,40 +271,6 @@ namespace SimulatedMC6
 				}
 			}
 			return St.ERR_OK;
-		}
-
-		/// <summary>User data items of one kind (sensors, transfer functions, ...), each stored as name, NUL, data.</summary>
-		private List<byte[]> Item(string kind)
-		{
-			string dir = Path.Combine(Folder, "items", kind);
-			Directory.CreateDirectory(dir);
-			return Enumerable.Range(0, Directory.GetFiles(dir).Length).Select(i => System.IO.File.ReadAllBytes(Path.Combine(dir, i + ".bin"))).ToList();
-		}
-
-		private int Store(string kind, byte[] data)
-		{
-			int index = Item(kind).Count;
-			System.IO.File.WriteAllBytes(Path.Combine(Folder, "items", kind, index + ".bin"), Util.AddByteArrays(Encoding.UTF8.GetBytes(_itemName + "\0"), data));
-			return index;
-		}
-
-		private static string Name(List<byte[]> list, int index)
-		{
-			return index >= 0 && index < list.Count ? Text(list[index]) : "";
-		}
-
-		private static St Get(List<byte[]> list, int index, out byte[] reply)
-		{
-			reply = null;
-			if (index < 0 || index >= list.Count)
-				return St.ERR_NO_DATA_AVAILABLE;
-			reply = list[index].Skip(Array.IndexOf(list[index], (byte)0) + 1).ToArray();
-			return St.ERR_OK;
-		}
-
-		private static byte[] Codes(List<byte[]> list, int size, int first)
-		{
-			return Enumerable.Range(first, list.Count).SelectMany(c => BitConverter.GetBytes(c).Take(size)).ToArray();
 		}
 
 		private IEnumerable<int> Slots(string kind)
