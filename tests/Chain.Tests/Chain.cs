@@ -4,6 +4,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using System.Xml.Serialization;
 using CWSIServer;
 using Vellelia.CWSI.Client;
 using Vellelia.CWSI.Client.CommonInterface;
@@ -14,6 +15,7 @@ using Vellelia.CWSI.Domain.ClientApi.Entities;
 using Vellelia.CWSI.Domain.CommonApi;
 using Vellelia.CWSI.Domain.CommonApi.Entities;
 using Xunit;
+using Ci = BxCommonInterface;
 using File = System.IO.File;
 using HttpStatusCode = Vellelia.CWSI.Domain.CommonApi.Entities.HttpStatusCode;
 
@@ -126,6 +128,47 @@ namespace Chain.Tests
         public string CalibratorId(string model)
         {
             return Get<CalibratorInfoCollection>(ClientMethod.GetCalibratorInfoList).Items.Single(i => i.Model == model).CalibratorId;
+        }
+
+        /// <summary>
+        /// Opens or closes communication with the calibrator, with "/" as the plant path separator.
+        /// </summary>
+        public void Link(string calibratorId, bool active)
+        {
+            Expect(HttpStatusCode.OK, ClientMethod.SetCalibratorCommunication, calibratorId, new Communication { Active = active, PlantPathSeparator = "/" });
+        }
+
+        /// <summary>
+        /// Binds the calibrator to the database "Plant", with full-span error graphs.
+        /// </summary>
+        public void Bind(string calibratorId)
+        {
+            Expect(HttpStatusCode.OK, ClientMethod.SetCalibratorDatabaseInfo, calibratorId, new DatabaseInfo { Name = "Plant", ErrorGraphScaling = (int)Ci.ErrorGraphScalings.FullSpans });
+        }
+
+        public void Add(string calibratorId, Ci.Instrument instrument)
+        {
+            Get<InstrumentCollectionItem>(ClientMethod.AddCalibratorInstrument, calibratorId, Dto(instrument));
+        }
+
+        public T Read<T>(string calibratorId, string instrumentId)
+        {
+            return (T)(object)FromXml<Ci.Instrument>(Get<Instrument>(ClientMethod.GetCalibratorInstrument, calibratorId, instrumentId: instrumentId).InstrumentXml);
+        }
+
+        /// <summary>
+        /// The request's instrument: the BxCommonInterface instrument in XmlSerializer form.
+        /// </summary>
+        public static Instrument Dto(Ci.Instrument instrument)
+        {
+            var writer = new StringWriter();
+            new XmlSerializer(typeof(Ci.Instrument)).Serialize(writer, instrument);
+            return new Instrument { InstrumentXml = writer.ToString() };
+        }
+
+        public static T FromXml<T>(string xml)
+        {
+            return (T)new XmlSerializer(typeof(T)).Deserialize(new StringReader(xml));
         }
 
         /// <summary>

@@ -1,7 +1,5 @@
 using System;
-using System.IO;
 using System.Linq;
-using System.Xml.Serialization;
 using FcintfCalibrator;
 using Vellelia.CWSI.Client.CommonInterface;
 using Vellelia.CWSI.Domain.ClientApi.Entities;
@@ -43,18 +41,6 @@ namespace Chain.Tests
             _chain.Expect(HttpStatusCode.OK, ClientMethod.SetCalibratorCommunication, id, new Communication { Active = active });
         }
 
-        private static Instrument Dto(Ci.Instrument instrument)
-        {
-            var writer = new StringWriter();
-            new XmlSerializer(typeof(Ci.Instrument)).Serialize(writer, instrument);
-            return new Instrument { InstrumentXml = writer.ToString() };
-        }
-
-        private static T FromXml<T>(string xml)
-        {
-            return (T)new XmlSerializer(typeof(T)).Deserialize(new StringReader(xml));
-        }
-
         private static Ci.InstrumentXmtr Transmitter()
         {
             var instrument = new Ci.InstrumentXmtr
@@ -94,7 +80,7 @@ namespace Chain.Tests
             Link(id, true);
             foreach (var instrument in instruments)
             {
-                _chain.Get<InstrumentCollectionItem>(ClientMethod.AddCalibratorInstrument, id, Dto(instrument));
+                _chain.Get<InstrumentCollectionItem>(ClientMethod.AddCalibratorInstrument, id, Chain.Dto(instrument));
             }
             Link(id, false);
             foreach (var tag in Memory.LoadTags())
@@ -165,16 +151,16 @@ namespace Chain.Tests
             Link(id, true);
             var instruments = _chain.Get<InstrumentCollection>(ClientMethod.GetCalibratorInstrumentList, id).Items;
             var results = _chain.Get<ResultCollection>(ClientMethod.GetCalibratorResultList, id).Items;
-            var transmitter = FromXml<Ci.Result>(_chain.Get<Result>(ClientMethod.GetCalibratorResult, id, resultId: results[0].ResultId).ResultXml);
+            var transmitter = Chain.FromXml<Ci.Result>(_chain.Get<Result>(ClientMethod.GetCalibratorResult, id, resultId: results[0].ResultId).ResultXml);
             var sw = _chain.Get<Instrument>(ClientMethod.GetCalibratorInstrument, id, instrumentId: instruments[1].InstrumentId);
-            var switchResult = FromXml<Ci.Result>(_chain.Get<Result>(ClientMethod.GetCalibratorResult, id, resultId: results[1].ResultId).ResultXml);
+            var switchResult = Chain.FromXml<Ci.Result>(_chain.Get<Result>(ClientMethod.GetCalibratorResult, id, resultId: results[1].ResultId).ResultXml);
             var switchPoint = (Ci.ResultPointSwitch)switchResult.Repeats.Single().Points.Single();
             Link(id, false);
 
             Assert.Equal(new[] { "PT-101", "PS-7" }, instruments.Select(i => i.PositionId));
             Assert.Equal(instruments.Select(i => i.Results.Single().ResultId), results.Select(r => r.ResultId));
             Assert.Equal(12.08, ((Ci.ResultPointXmtr)transmitter.Repeats[0].Points[1]).OutputValue.Reading, 3);
-            Assert.IsType<Ci.InstrumentSwitch>(FromXml<Ci.Instrument>(sw.InstrumentXml));
+            Assert.IsType<Ci.InstrumentSwitch>(Chain.FromXml<Ci.Instrument>(sw.InstrumentXml));
             Assert.Equal(new[] { 6.05, 5.55 }, new[] { switchPoint.SetValue.Reading, switchPoint.ResetValue.Reading }.Select(v => Math.Round(v, 3)));
         }
 

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Xml.Serialization;
 using MiraRen;
 using SimulatedMC4;
 using Vellelia.CWSI.Domain.ClientApi.Entities;
@@ -48,7 +47,7 @@ namespace Chain.Tests
         [Fact]
         public void CommunicationOpens()
         {
-            Link(true);
+            _chain.Link(_id, true);
 
             Assert.True(_chain.Get<Communication>(ClientMethod.GetCalibratorCommunication, _id).Active);
         }
@@ -59,7 +58,7 @@ namespace Chain.Tests
         [Fact]
         public void CalibratorInfoIsRead()
         {
-            Link(true);
+            _chain.Link(_id, true);
 
             var info = _chain.Get<CalibratorInfo>(ClientMethod.GetCalibratorInfo, _id);
 
@@ -70,7 +69,7 @@ namespace Chain.Tests
         [Fact]
         public void ClockIsSetAndRead()
         {
-            Link(true);
+            _chain.Link(_id, true);
             var time = new DateTime(2026, 3, 4, 5, 6, 7);
 
             _chain.Expect(HttpStatusCode.OK, ClientMethod.UpdateCalibratorSettings, _id, new Settings { DateAndTime = new TimeStamp { Year = 2026, Month = 3, Day = 4, Hour = 5, Minute = 6, Second = 7 } });
@@ -82,44 +81,44 @@ namespace Chain.Tests
         [Fact]
         public void DatabaseInfoIsSet()
         {
-            Link(true);
+            _chain.Link(_id, true);
 
-            Bind();
+            _chain.Bind(_id);
         }
 
         [Fact]
         public void InstrumentsAreAddedListedReadUpdatedCheckedAndDeleted()
         {
-            Link(true);
-            Bind();
-            Add(Transmitter());
-            Add(Switch());
+            _chain.Link(_id, true);
+            _chain.Bind(_id);
+            _chain.Add(_id, Transmitter());
+            _chain.Add(_id, Switch());
             var items = _chain.Get<InstrumentCollection>(ClientMethod.GetCalibratorInstrumentList, _id).Items;
             var transmitterId = items.Single(i => i.PositionId == "TT-1").InstrumentId;
-            Assert.Equal(12.0, (double)Read<Ci.InstrumentSwitch>(items.Single(i => i.PositionId == "PS-2").InstrumentId).Output.SetPoint);
+            Assert.Equal(12.0, (double)_chain.Read<Ci.InstrumentSwitch>(_id, items.Single(i => i.PositionId == "PS-2").InstrumentId).Output.SetPoint);
 
             var changed = Transmitter();
             changed.PositionName = "Feed pump";
-            _chain.Expect(HttpStatusCode.OK, ClientMethod.UpdateCalibratorInstrument, _id, Dto(changed), instrumentId: transmitterId);
+            _chain.Expect(HttpStatusCode.OK, ClientMethod.UpdateCalibratorInstrument, _id, Chain.Dto(changed), instrumentId: transmitterId);
             transmitterId = _chain.Get<InstrumentCollection>(ClientMethod.GetCalibratorInstrumentList, _id).Items.Single(i => i.PositionId == "TT-1").InstrumentId;
-            Assert.Equal("Feed pump", Read<Ci.InstrumentXmtr>(transmitterId).PositionName);
-            Assert.Equal("TT-1", FromXml<Ci.Instrument>(_chain.Get<Instrument>(ClientMethod.DoesCalibratorInstrumentExist, _id, Dto(Transmitter())).InstrumentXml).PositionID);
+            Assert.Equal("Feed pump", _chain.Read<Ci.InstrumentXmtr>(_id, transmitterId).PositionName);
+            Assert.Equal("TT-1", Chain.FromXml<Ci.Instrument>(_chain.Get<Instrument>(ClientMethod.DoesCalibratorInstrumentExist, _id, Chain.Dto(Transmitter())).InstrumentXml).PositionID);
 
             _chain.Expect(HttpStatusCode.OK, ClientMethod.DeleteCalibratorInstrument, _id, instrumentId: transmitterId);
             Assert.Equal(new[] { "PS-2" }, _chain.Get<InstrumentCollection>(ClientMethod.GetCalibratorInstrumentList, _id).Items.Select(i => i.PositionId));
-            _chain.Expect(HttpStatusCode.NotFound, ClientMethod.DoesCalibratorInstrumentExist, _id, Dto(Transmitter()));
+            _chain.Expect(HttpStatusCode.NotFound, ClientMethod.DoesCalibratorInstrumentExist, _id, Chain.Dto(Transmitter()));
         }
 
         [Fact]
         public void ResultRecordedOnTheDeviceIsListedReadAndDeleted()
         {
-            Link(true);
-            Bind();
-            Add(Transmitter());
+            _chain.Link(_id, true);
+            _chain.Bind(_id);
+            _chain.Add(_id, Transmitter());
             _mc4.RecordCalibration("TT-1", 2);
 
             var item = Assert.Single(_chain.Get<ResultCollection>(ClientMethod.GetCalibratorResultList, _id).Items);
-            var result = FromXml<Ci.Result>(_chain.Get<Result>(ClientMethod.GetCalibratorResult, _id, resultId: item.ResultId).ResultXml);
+            var result = Chain.FromXml<Ci.Result>(_chain.Get<Result>(ClientMethod.GetCalibratorResult, _id, resultId: item.ResultId).ResultXml);
             var point = (Ci.ResultPointXmtr)Assert.Single(result.Repeats).Points[4];
             _chain.Expect(HttpStatusCode.OK, ClientMethod.DeleteCalibratorResult, _id, resultId: item.ResultId);
 
@@ -150,49 +149,17 @@ namespace Chain.Tests
         [Fact]
         public void ResultIsReadWhenItsSavedModuleIsMissing()
         {
-            Link(true);
-            Bind();
-            Add(Transmitter());
+            _chain.Link(_id, true);
+            _chain.Bind(_id);
+            _chain.Add(_id, Transmitter());
             _mc4.RecordCalibration("TT-1");
             foreach (var file in Directory.GetFiles(Path.Combine(_mc4.Folder, "saved")))
                 System.IO.File.Delete(file);
 
             var item = Assert.Single(_chain.Get<ResultCollection>(ClientMethod.GetCalibratorResultList, _id).Items);
-            var result = FromXml<Ci.Result>(_chain.Get<Result>(ClientMethod.GetCalibratorResult, _id, resultId: item.ResultId).ResultXml);
+            var result = Chain.FromXml<Ci.Result>(_chain.Get<Result>(ClientMethod.GetCalibratorResult, _id, resultId: item.ResultId).ResultXml);
 
             Assert.Equal(5, Assert.Single(result.Repeats).Points.Count);
-        }
-
-        private void Link(bool active)
-        {
-            _chain.Expect(HttpStatusCode.OK, ClientMethod.SetCalibratorCommunication, _id, new Communication { Active = active, PlantPathSeparator = "/" });
-        }
-
-        private void Bind()
-        {
-            _chain.Expect(HttpStatusCode.OK, ClientMethod.SetCalibratorDatabaseInfo, _id, new DatabaseInfo { Name = "Plant", ErrorGraphScaling = (int)Ci.ErrorGraphScalings.FullSpans });
-        }
-
-        private void Add(Ci.Instrument instrument)
-        {
-            _chain.Get<InstrumentCollectionItem>(ClientMethod.AddCalibratorInstrument, _id, Dto(instrument));
-        }
-
-        private T Read<T>(string instrumentId)
-        {
-            return (T)(object)FromXml<Ci.Instrument>(_chain.Get<Instrument>(ClientMethod.GetCalibratorInstrument, _id, instrumentId: instrumentId).InstrumentXml);
-        }
-
-        private static Instrument Dto(Ci.Instrument instrument)
-        {
-            var writer = new StringWriter();
-            new XmlSerializer(typeof(Ci.Instrument)).Serialize(writer, instrument);
-            return new Instrument { InstrumentXml = writer.ToString() };
-        }
-
-        private static T FromXml<T>(string xml)
-        {
-            return (T)new XmlSerializer(typeof(T)).Deserialize(new StringReader(xml));
         }
 
         private static void Limits(Ci.ProcedureBase procedure)

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Xml.Serialization;
 using MiraRen;
 using SimulatedMC6;
 using Vellelia.CWSI.Domain.ClientApi.Entities;
@@ -57,9 +56,9 @@ namespace Chain.Tests
         [Fact]
         public void CommunicationOpensAndCloses()
         {
-            Link(true);
+            _chain.Link(_id, true);
             Assert.True(_chain.Get<Communication>(ClientMethod.GetCalibratorCommunication, _id).Active);
-            Link(false);
+            _chain.Link(_id, false);
             Assert.False(_chain.Get<Communication>(ClientMethod.GetCalibratorCommunication, _id).Active);
         }
 
@@ -69,7 +68,7 @@ namespace Chain.Tests
         [Fact]
         public void CalibratorInfoIsRead()
         {
-            Link(true);
+            _chain.Link(_id, true);
 
             var info = _chain.Get<CalibratorInfo>(ClientMethod.GetCalibratorInfo, _id);
 
@@ -80,7 +79,7 @@ namespace Chain.Tests
         [Fact]
         public void ClockIsSetAndRead()
         {
-            Link(true);
+            _chain.Link(_id, true);
             var time = new DateTime(2026, 3, 4, 5, 6, 7);
 
             _chain.Expect(HttpStatusCode.OK, ClientMethod.UpdateCalibratorSettings, _id, new Settings { DateAndTime = new TimeStamp { Year = 2026, Month = 3, Day = 4, Hour = 5, Minute = 6, Second = 7 } });
@@ -92,10 +91,10 @@ namespace Chain.Tests
         [Fact]
         public void DatabaseInfoIsStoredOnceOnTheDevice()
         {
-            Link(true);
+            _chain.Link(_id, true);
 
-            Bind();
-            Bind();
+            _chain.Bind(_id);
+            _chain.Bind(_id);
 
             Assert.Single(Directory.GetFiles(Path.Combine(_mc6.Folder, "databases"), "*.data"));
         }
@@ -103,14 +102,14 @@ namespace Chain.Tests
         [Fact]
         public void InstrumentsAreAddedListedAndRead()
         {
-            Link(true);
-            Bind();
-            Add(Transmitter());
-            Add(Switch());
+            _chain.Link(_id, true);
+            _chain.Bind(_id);
+            _chain.Add(_id, Transmitter());
+            _chain.Add(_id, Switch());
 
             var items = _chain.Get<InstrumentCollection>(ClientMethod.GetCalibratorInstrumentList, _id).Items;
-            var transmitter = Read<Ci.InstrumentXmtr>(items.Single(i => i.PositionId == "TT-1").InstrumentId);
-            var sw = Read<Ci.InstrumentSwitch>(items.Single(i => i.PositionId == "PS-2").InstrumentId);
+            var transmitter = _chain.Read<Ci.InstrumentXmtr>(_id, items.Single(i => i.PositionId == "TT-1").InstrumentId);
+            var sw = _chain.Read<Ci.InstrumentSwitch>(_id, items.Single(i => i.PositionId == "PS-2").InstrumentId);
 
             Assert.Equal("Area/Line", items.Single(i => i.PositionId == "TT-1").PositionPath);
             Assert.Equal(20.0, (double)transmitter.Input.High);
@@ -120,44 +119,44 @@ namespace Chain.Tests
         [Fact]
         public void InstrumentIsUpdated()
         {
-            Link(true);
-            Bind();
-            Add(Transmitter());
+            _chain.Link(_id, true);
+            _chain.Bind(_id);
+            _chain.Add(_id, Transmitter());
             var id = _chain.Get<InstrumentCollection>(ClientMethod.GetCalibratorInstrumentList, _id).Items.Single().InstrumentId;
             var changed = Transmitter();
             changed.PositionName = "Feed pump";
 
-            _chain.Expect(HttpStatusCode.OK, ClientMethod.UpdateCalibratorInstrument, _id, Dto(changed), instrumentId: id);
+            _chain.Expect(HttpStatusCode.OK, ClientMethod.UpdateCalibratorInstrument, _id, Chain.Dto(changed), instrumentId: id);
             _chain.Get<InstrumentCollection>(ClientMethod.GetCalibratorInstrumentList, _id);
 
-            Assert.Equal("Feed pump", Read<Ci.InstrumentXmtr>(id).PositionName);
+            Assert.Equal("Feed pump", _chain.Read<Ci.InstrumentXmtr>(_id, id).PositionName);
         }
 
         [Fact]
         public void ExistenceIsCheckedWithAndWithoutResults()
         {
-            Link(true);
-            Bind();
-            _chain.Expect(HttpStatusCode.NotFound, ClientMethod.DoesCalibratorInstrumentExist, _id, Dto(Transmitter()));
-            Add(Transmitter());
+            _chain.Link(_id, true);
+            _chain.Bind(_id);
+            _chain.Expect(HttpStatusCode.NotFound, ClientMethod.DoesCalibratorInstrumentExist, _id, Chain.Dto(Transmitter()));
+            _chain.Add(_id, Transmitter());
             _chain.Get<InstrumentCollection>(ClientMethod.GetCalibratorInstrumentList, _id);
 
-            var found = _chain.Get<Instrument>(ClientMethod.DoesCalibratorInstrumentExist, _id, Dto(Transmitter()));
-            _chain.Expect(HttpStatusCode.NotFound, ClientMethod.DoesCalibratorInstrumentWithResultExist, _id, Dto(Transmitter()));
+            var found = _chain.Get<Instrument>(ClientMethod.DoesCalibratorInstrumentExist, _id, Chain.Dto(Transmitter()));
+            _chain.Expect(HttpStatusCode.NotFound, ClientMethod.DoesCalibratorInstrumentWithResultExist, _id, Chain.Dto(Transmitter()));
             _mc6.RecordCalibration("TT-1");
             _chain.Get<ResultCollection>(ClientMethod.GetCalibratorResultList, _id);
 
-            Assert.Equal("TT-1", FromXml<Ci.Instrument>(found.InstrumentXml).PositionID);
-            _chain.Expect(HttpStatusCode.OK, ClientMethod.DoesCalibratorInstrumentWithResultExist, _id, Dto(Transmitter()));
+            Assert.Equal("TT-1", Chain.FromXml<Ci.Instrument>(found.InstrumentXml).PositionID);
+            _chain.Expect(HttpStatusCode.OK, ClientMethod.DoesCalibratorInstrumentWithResultExist, _id, Chain.Dto(Transmitter()));
         }
 
         [Fact]
         public void InstrumentIsDeletedAndThenAllAre()
         {
-            Link(true);
-            Bind();
-            Add(Transmitter());
-            Add(Switch());
+            _chain.Link(_id, true);
+            _chain.Bind(_id);
+            _chain.Add(_id, Transmitter());
+            _chain.Add(_id, Switch());
             var items = _chain.Get<InstrumentCollection>(ClientMethod.GetCalibratorInstrumentList, _id).Items;
 
             _chain.Expect(HttpStatusCode.OK, ClientMethod.DeleteCalibratorInstrument, _id, instrumentId: items.Single(i => i.PositionId == "TT-1").InstrumentId);
@@ -170,13 +169,13 @@ namespace Chain.Tests
         [Fact]
         public void ResultRecordedOnTheDeviceIsListedReadAndDeleted()
         {
-            Link(true);
-            Bind();
-            Add(Transmitter());
+            _chain.Link(_id, true);
+            _chain.Bind(_id);
+            _chain.Add(_id, Transmitter());
             _mc6.RecordCalibration("TT-1", 2);
 
             var item = Assert.Single(_chain.Get<ResultCollection>(ClientMethod.GetCalibratorResultList, _id).Items);
-            var result = FromXml<Ci.Result>(_chain.Get<Result>(ClientMethod.GetCalibratorResult, _id, resultId: item.ResultId).ResultXml);
+            var result = Chain.FromXml<Ci.Result>(_chain.Get<Result>(ClientMethod.GetCalibratorResult, _id, resultId: item.ResultId).ResultXml);
             var point = (Ci.ResultPointXmtr)Assert.Single(result.Repeats).Points[4];
             _chain.Expect(HttpStatusCode.OK, ClientMethod.DeleteCalibratorResult, _id, resultId: item.ResultId);
 
@@ -188,8 +187,8 @@ namespace Chain.Tests
         [Fact]
         public void UsersAreAddedListedReadUpdatedAndDeleted()
         {
-            Link(true);
-            Bind();
+            _chain.Link(_id, true);
+            _chain.Bind(_id);
             _chain.Expect(HttpStatusCode.OK, ClientMethod.AddCalibratorUser, _id, new User { UserId = "u1", Name = "Ann" });
             _chain.Expect(HttpStatusCode.OK, ClientMethod.AddCalibratorUser, _id, new User { UserId = "u2", Name = "Bob" });
 
@@ -222,11 +221,11 @@ namespace Chain.Tests
         [Fact]
         public void DownloadIsForbiddenWithoutThePartnerOption()
         {
-            Link(true);
-            Bind();
+            _chain.Link(_id, true);
+            _chain.Bind(_id);
             _mc6.PartnerCommunicationOption = false;
 
-            _chain.Expect(HttpStatusCode.Forbidden, ClientMethod.AddCalibratorInstrument, _id, Dto(Transmitter()));
+            _chain.Expect(HttpStatusCode.Forbidden, ClientMethod.AddCalibratorInstrument, _id, Chain.Dto(Transmitter()));
 
             Assert.Empty(Directory.GetFiles(Path.Combine(_mc6.Folder, "fs"), "*", SearchOption.AllDirectories));
         }
@@ -238,49 +237,17 @@ namespace Chain.Tests
         [Fact]
         public void InstrumentWhoseFileIsGoneIsAnError()
         {
-            Link(true);
-            Bind();
-            Add(Transmitter());
+            _chain.Link(_id, true);
+            _chain.Bind(_id);
+            _chain.Add(_id, Transmitter());
             var id = _chain.Get<InstrumentCollection>(ClientMethod.GetCalibratorInstrumentList, _id).Items.Single().InstrumentId;
             foreach (var file in Directory.GetFiles(Path.Combine(_mc6.Folder, "fs"), "*", SearchOption.AllDirectories))
                 System.IO.File.Delete(file);
 
-            var reply = _chain.Send(ClientMethod.UpdateCalibratorInstrument, _id, Dto(Transmitter()), instrumentId: id);
+            var reply = _chain.Send(ClientMethod.UpdateCalibratorInstrument, _id, Chain.Dto(Transmitter()), instrumentId: id);
 
             Assert.NotEqual(HttpStatusCode.OK, reply.Item1.Status.Code);
             Assert.Contains("ERR_NO_DATA_AVAILABLE", reply.Item1.Status.Message);
-        }
-
-        private void Link(bool active)
-        {
-            _chain.Expect(HttpStatusCode.OK, ClientMethod.SetCalibratorCommunication, _id, new Communication { Active = active, PlantPathSeparator = "/" });
-        }
-
-        private void Bind()
-        {
-            _chain.Expect(HttpStatusCode.OK, ClientMethod.SetCalibratorDatabaseInfo, _id, new DatabaseInfo { Name = "Plant", ErrorGraphScaling = (int)Ci.ErrorGraphScalings.FullSpans });
-        }
-
-        private void Add(Ci.Instrument instrument)
-        {
-            _chain.Get<InstrumentCollectionItem>(ClientMethod.AddCalibratorInstrument, _id, Dto(instrument));
-        }
-
-        private T Read<T>(string instrumentId)
-        {
-            return (T)(object)FromXml<Ci.Instrument>(_chain.Get<Instrument>(ClientMethod.GetCalibratorInstrument, _id, instrumentId: instrumentId).InstrumentXml);
-        }
-
-        private static Instrument Dto(Ci.Instrument instrument)
-        {
-            var writer = new StringWriter();
-            new XmlSerializer(typeof(Ci.Instrument)).Serialize(writer, instrument);
-            return new Instrument { InstrumentXml = writer.ToString() };
-        }
-
-        private static T FromXml<T>(string xml)
-        {
-            return (T)new XmlSerializer(typeof(T)).Deserialize(new StringReader(xml));
         }
 
         private static Ci.InstrumentXmtr Transmitter()

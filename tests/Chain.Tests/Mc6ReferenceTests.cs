@@ -36,7 +36,7 @@ namespace Chain.Tests
         [Fact]
         public void ReferencesAreAddedListedReadUpdatedAndDeleted()
         {
-            _chain.Expect(HttpStatusCode.OK, ClientMethod.SetCalibratorCommunication, _id, new Communication { Active = true, PlantPathSeparator = "/" });
+            _chain.Link(_id, true);
             foreach (var model in new[] { "DWT-1", "PRT-100", "RTD-5" })
             {
                 _chain.Expect(HttpStatusCode.OK, ClientMethod.AddCalibratorReference, _id, new Reference { Manufacturer = "Acme", Model = model, SerialNumber = model + "/1" });
