@@ -132,22 +132,29 @@ namespace Chain.Tests
             Assert.Equal("Feed pump", _chain.Read<Ci.InstrumentXmtr>(_id, id).PositionName);
         }
 
+        /// <summary>
+        /// The checks take the flat fields, whose path is split with the plant path separator that
+        /// communication was opened with.
+        /// </summary>
         [Fact]
         public void ExistenceIsCheckedWithAndWithoutResults()
         {
-            _chain.Link(_id, true);
+            _chain.Expect(HttpStatusCode.OK, ClientMethod.SetCalibratorCommunication, _id, new Communication { Active = true, PlantPathSeparator = "." });
             _chain.Bind(_id);
-            _chain.Expect(HttpStatusCode.NotFound, ClientMethod.DoesCalibratorInstrumentExist, _id, Chain.Dto(Transmitter()));
-            _chain.Add(_id, Transmitter());
-            _chain.Get<InstrumentCollection>(ClientMethod.GetCalibratorInstrumentList, _id);
+            var flat = new Instrument { PositionId = "TT-1", DeviceId = "D-1", PositionPath = "Mill.Boiler2" };
+            _chain.Expect(HttpStatusCode.NotFound, ClientMethod.DoesCalibratorInstrumentExist, _id, flat);
+            var transmitter = Transmitter();
+            transmitter.PositionPath = "Mill.Boiler2";
+            _chain.Add(_id, transmitter);
+            var id = _chain.Get<InstrumentCollection>(ClientMethod.GetCalibratorInstrumentList, _id).Items.Single().InstrumentId;
 
-            var found = _chain.Get<Instrument>(ClientMethod.DoesCalibratorInstrumentExist, _id, Chain.Dto(Transmitter()));
-            _chain.Expect(HttpStatusCode.NotFound, ClientMethod.DoesCalibratorInstrumentWithResultExist, _id, Chain.Dto(Transmitter()));
+            var found = _chain.Get<Instrument>(ClientMethod.DoesCalibratorInstrumentExist, _id, flat);
+            _chain.Expect(HttpStatusCode.NotFound, ClientMethod.DoesCalibratorInstrumentWithResultExist, _id, flat);
             _mc6.RecordCalibration("TT-1");
             _chain.Get<ResultCollection>(ClientMethod.GetCalibratorResultList, _id);
 
-            Assert.Equal("TT-1", Chain.FromXml<Ci.Instrument>(found.InstrumentXml).PositionID);
-            _chain.Expect(HttpStatusCode.OK, ClientMethod.DoesCalibratorInstrumentWithResultExist, _id, Chain.Dto(Transmitter()));
+            Assert.Equal(id, found.InstrumentId);
+            _chain.Expect(HttpStatusCode.OK, ClientMethod.DoesCalibratorInstrumentWithResultExist, _id, flat);
         }
 
         [Fact]

@@ -237,6 +237,11 @@ namespace Vellelia.CWSI.Client.CommonInterface.Internal
             TryExecute(() =>
             {
                 var ciInstrument = _instrumentAdapter.Adapt(instrument);
+                if (!string.IsNullOrEmpty(Calibrator.PlantPathSeparator))
+                {
+                    ciInstrument.PositionPathSeparator = Calibrator.PlantPathSeparator.ToCharArray()[0];
+                }
+
                 var inst = _calibratorDownload.IfInstrumentExistsInCalibrator(ciInstrument, out var resultsListItem);
                 if (inst == null)
                 {
@@ -261,6 +266,11 @@ namespace Vellelia.CWSI.Client.CommonInterface.Internal
             TryExecute(() =>
             {
                 var ciInstrument = _instrumentAdapter.Adapt(instrument);
+                if (!string.IsNullOrEmpty(Calibrator.PlantPathSeparator))
+                {
+                    ciInstrument.PositionPathSeparator = Calibrator.PlantPathSeparator.ToCharArray()[0];
+                }
+
                 // The bool is wrapped so that a null DtoResult can tell a failed call apart from a
                 // false answer.
                 return new Helpers.Ref<bool>(_calibratorDownload.InstrumentHasResults(ciInstrument));
