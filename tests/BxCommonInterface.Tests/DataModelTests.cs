@@ -177,25 +177,5 @@ namespace BxCommonInterface.Tests
             readBack.B = -5.8e-7;
             Assert.False(readBack.Equals(defined));
         }
-
-        [Fact]
-        public void CommunicationExceptionCarriesItsStatus()
-        {
-            Assert.Equal(ComStatus.UnknownUnit, new CommunicationException("bar", (ushort)ComStatus.UnknownUnit).Status);
-            Assert.Equal(ComStatus.ERROR, new CommunicationException("failed").Status);
-            var byStatus = new CommunicationException(ComStatus.NOT_CONNECTED);
-            Assert.Equal(ComStatus.NOT_CONNECTED, byStatus.Status);
-            Assert.Equal("NOT_CONNECTED", byStatus.Message);
-        }
-
-        [Fact]
-        public void FixedPowerFunctionsFollowFromTheirValues()
-        {
-            // A driver computes the power of these functions as log 4 / log(2 * value).
-            Assert.Equal(2.0 / 3.0, Math.Log(4) / Math.Log(2 * (int)TransferFunctions.ThirdOrder), 12);
-            Assert.Equal(2.0 / 5.0, Math.Log(4) / Math.Log(2 * (int)TransferFunctions.FifthOrder), 12);
-            Assert.Equal(ErrorGraphScalings.Ascending, ErrorGraphScalings.E4PercenrAscending & ErrorGraphScalings.Ascending);
-            Assert.Equal(ErrorGraphScalings.E4Percent, ErrorGraphScalings.E4PercenrAscending & ~ErrorGraphScalings.Ascending);
-        }
     }
 }

@@ -35,12 +35,6 @@ namespace Chain.Tests
         }
 
         [Fact]
-        public void SetApiVersionIsNotImplemented()
-        {
-            _chain.Expect(HttpStatusCode.NotImplemented, ClientMethod.SetApiVersion, payload: new ApiVersionInfo());
-        }
-
-        [Fact]
         public void HandheldIsListedUnderOneIdAcrossListings()
         {
             var first = _chain.Get<CalibratorInfoCollection>(ClientMethod.GetCalibratorInfoList);

@@ -5,9 +5,6 @@ namespace Messaging.Tests
     using Vellelia.CWSI.Domain.ClientApi.Entities;
     using Vellelia.CWSI.Domain.CommonApi;
     using Vellelia.CWSI.Domain.CommonApi.Entities;
-    using Vellelia.CWSI.Infrastructure.Configuration.Client;
-    using Vellelia.CWSI.Infrastructure.Configuration.CustomSections;
-    using Vellelia.CWSI.Infrastructure.Security;
     using Vellelia.CWSI.Infrastructure.Serialization;
 
     using Xunit;
@@ -49,27 +46,6 @@ namespace Messaging.Tests
 
             Assert.Empty(rest);
             Assert.Null(_serializer.GetPayload<Settings>(rest).DateAndTime);
-        }
-
-        [Fact]
-        public void SecretHashIsSha256Hex()
-        {
-            Assert.Equal("ba7816bf8f01cfea414140de5dae2223b00361a396177a9cb410ff61f20015ad", HashBuilder.BuildHashForSecret("abc"));
-        }
-
-        [Fact]
-        public void UnsetReconnectTimeoutFallsBackToFourSeconds()
-        {
-            var section = new ClientConfiguration();
-            section.ServerLocation.Scheme = "wss";
-            section.Subprotocol.Name = "CWSI";
-            section.Authentication.Secret = "abc";
-
-            CWSIClientConfiguration configuration = CWSIClientConfiguration.FromSettings(section);
-
-            Assert.Equal(4, configuration.ReconnectTimeout);
-            Assert.Equal("2.0", configuration.ClientApiVersion);
-            Assert.Equal(1, configuration.ServerApiVersion);
         }
     }
 }

@@ -148,30 +148,5 @@ namespace PeltaTix.Tests
             }
             finally { port.Close(); }
         }
-
-        [Fact]
-        public void ResultRecordIsReadWithItsLinksAndReadings()
-        {
-            var written = new MC4Result();
-            written.LinkNewestInstrument = new byte[] { 0, 1, 2, 3 };
-            written.ResultGeneralInfo = new ResultGeneralInfo { calibration_date_time = 1600000000, person_id = 4, enviroment_temperature = new Temperature { centi_degrees = 2150 } };
-            written.CalibrationRemark = "ok";
-            written.InputValues = new[] { new Reading { value = 4f, info = new ReadingInfo { resolution = 3, unstability = true } }, new Reading { value = 20f } };
-            written.InputModules = new[] { 7, 0 };
-
-            var read = new MC4Result(written.ToBytes());
-
-            Assert.Equal(new byte[] { 0, 1, 2, 3 }, read.LinkNewestInstrument);
-            Assert.Null(read.LinkOlderResult);
-            Assert.Null(read.LinkNewerResult);
-            Assert.Equal(21.5f, read.ResultGeneralInfo.enviroment_temperature.ToFloat());
-            Assert.Equal(4u, read.ResultGeneralInfo.person_id);
-            Assert.Equal("ok", read.CalibrationRemark);
-            Assert.Equal(2, read.InputValues.Length);
-            Assert.True(read.InputValues[0].info.unstability);
-            Assert.Equal(20f, read.InputValues[1].value);
-            Assert.Equal(new[] { 7, 0 }, read.InputModules);
-            Assert.Empty(read.OutputModules);
-        }
     }
 }

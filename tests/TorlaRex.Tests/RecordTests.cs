@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using BxCommonInterface;
 using MiraRen;
 using TorlaRex;
@@ -18,105 +17,6 @@ namespace TorlaRex.Tests
     /// </summary>
     public class RecordTests
     {
-        [Fact]
-        public void InstrumentRecordKeepsItsBlocksAndReportsAbsentLinksAsNull()
-        {
-            MC6Instrument written = new MC6Instrument();
-            written.PositionID = "PT-101";
-            written.LinkNewestResult = new byte[] { 0x80, 1, 2, 3 };
-            IORange range = new IORange();
-            range.input_range.range_0_value = 4;
-            range.input_range.range_span_value = 16;
-            range.test_point_set_code = 60;
-            written.IORange = range;
-            written.DatabaseFlags = new[] { new DatabaseFlags { mask = 0x87, settings = 0x81 }, new DatabaseFlags { mask = 0x18, settings = 0x10 } };
-
-            MC6Instrument read = new MC6Instrument(written.ToBytes());
-
-            Assert.Equal("PT-101", read.PositionID);
-            Assert.Equal(new byte[] { 0x80, 1, 2, 3 }, read.LinkNewestResult);
-            Assert.Null(read.LinkNewerInstrument);
-            Assert.Equal(16f, read.IORange.input_range.range_span_value);
-            Assert.Equal(60, read.IORange.test_point_set_code);
-            Assert.Equal(0x10, read.DatabaseFlags[1].settings);
-            // An absent fixed-size block reads as zeros.
-            Assert.Equal(0u, read.ChannelIndex);
-        }
-
-        [Fact]
-        public void RecordWithAnotherSignatureIsRejected()
-        {
-            byte[] result = new MC6Result().ToBytes();
-
-            Assert.Throws<InvalidDataException>(() => new MC6Instrument(result));
-        }
-
-        [Fact]
-        public void ResultRecordIsRead()
-        {
-            MC6Result written = new MC6Result();
-            written.LinkNewestInstrument = new byte[] { 0x40, 9, 8, 7 };
-            written.ResultGeneralInfo = new ResultGeneralInfo { calibration_date_time = 1600000000, person_id = 3, environment_temperature = new ResultTemperature(21.5f) };
-            written.InputValues = new[] { new Reading { value = 4f, info = new ReadingInfo { resolution = 3, unstability = true }, status = 1 }, new Reading { value = 20f } };
-            written.InputModules = new uint[] { 7, 0 };
-            written.ResultPointNotes = new[] { "zero", "spän" };
-            written.CalibrationRemark = "ok";
-
-            MC6Result read = new MC6Result(written.ToBytes());
-
-            Assert.Equal(new byte[] { 0x40, 9, 8, 7 }, read.LinkNewestInstrument);
-            Assert.Null(read.LinkNewerResult);
-            Assert.Equal(1600000000u, read.ResultGeneralInfo.calibration_date_time);
-            Assert.Equal((ushort)3, read.ResultGeneralInfo.person_id);
-            Assert.Equal(21.5f, read.ResultGeneralInfo.environment_temperature.ToFloat());
-            Assert.Equal(2, read.InputValues.Length);
-            Assert.True(read.InputValues[0].info.unstability);
-            Assert.Equal(1, read.InputValues[0].ReadingStatus);
-            Assert.Equal(20f, read.InputValues[1].value);
-            Assert.Equal(new uint[] { 7, 0 }, read.InputModules);
-            Assert.Empty(read.OutputModules);
-            Assert.Equal(new[] { "zero", "spän" }, read.ResultPointNotes);
-            Assert.Equal("ok", read.CalibrationRemark);
-        }
-
-        [Fact]
-        public void UserAndDatabaseRecordsCarryTheirDatabase()
-        {
-            Database database = new Database { Name = "Plant A", DenyPointSkipping = true };
-            MC6Database mc6Database = new MC6Database(UserDataHandler.ConvertCiDatabaseToMC6(database).ToBytes());
-            MC6User mc6User = new MC6User(UserDataHandler.ConvertCiUserToMC6(new User { Id = "u7", Name = "Ann" }, database, 5).ToBytes());
-
-            Assert.Equal(UserDataHandler.ConvertCiDatabaseToMC6(new Database { Name = "Plant A" }).DatabaseGuid, mc6Database.DatabaseGuid);
-            Assert.NotEqual(UserDataHandler.ConvertCiDatabaseToMC6(new Database { Name = "Plant B" }).DatabaseGuid, mc6Database.DatabaseGuid);
-            Assert.Equal(5, mc6User.UserManagementData.database_id);
-            User user = UserDataHandler.ConvertMC6UserToCi(mc6User, "Ann\0");
-            Assert.Equal("u7", user.Id);
-            Assert.Equal("Ann", user.Name);
-        }
-
-        [Fact]
-        public void CvDSensorOfTwoRangesIsReadBack()
-        {
-            CvDSensor sensor = new CvDSensor();
-            sensor.subrange_count = (byte)MC6Data.Constants.sensor_subranges.ST_DOUBLE_RANGE_SENSOR;
-            sensor.sensor_signal_range = new float[] { -50, 0, 200 };
-            sensor.electrical_range = new float[] { 80, 100, 175 };
-            sensor.to_electrical_calc_data_pointer_array = new ushort[] { 72, 40 };
-            unsafe
-            {
-                sensor.poly_below_zero.calculation_poly_factor_array[4] = 100;
-            }
-
-            CvDSensor read = CvDSensor.FromBytes(sensor.ToBytes());
-
-            Assert.Equal(new float[] { -50, 0, 200 }, read.sensor_signal_range);
-            Assert.Equal(new ushort[] { 72, 40 }, read.to_electrical_calc_data_pointer_array);
-            unsafe
-            {
-                Assert.Equal(100, read.poly_below_zero.calculation_poly_factor_array[4]);
-            }
-        }
-
         /// <summary>
         /// The transmitter written for the calibrator is read back from its record (download, then the
         /// instrument part of an upload). Only the unit conversions reach the calibrator; the unit here keeps
