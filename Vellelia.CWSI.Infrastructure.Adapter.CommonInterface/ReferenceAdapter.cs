@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using Vellelia.CWSI.Domain.CommonApi.Entities;
 using Bx = global::BxCommonInterface;
 using Cwsi = Vellelia.CWSI.Domain.ClientApi.Entities;
 
@@ -28,7 +30,13 @@ namespace Vellelia.CWSI.Infrastructure.Adapter.CommonInterface
                 return null;
             }
 
-            return new Cwsi.Reference { Manufacturer = module.Manufacturer, Model = module.Model, SerialNumber = module.SerialNumber };
+            return new Cwsi.Reference
+            {
+                Manufacturer = module.Manufacturer, Model = module.Model, SerialNumber = module.SerialNumber,
+                CalibrationLaboratoryName = module.CalibrationLaboratoryName,
+                CalibrationDate = CommonInterfaceAdapterFactory.GetTypeAdapter().Adapt<TimeStamp>(module.CalibrationDate),
+                CalibrationInterval = module.CalibrationInterval, External = module.External, ReferenceNotes = module.ReferenceNotes
+            };
         }
 
         public Bx.Module Adapt(Cwsi.Reference reference)
@@ -38,7 +46,13 @@ namespace Vellelia.CWSI.Infrastructure.Adapter.CommonInterface
                 return null;
             }
 
-            return new Bx.Module { Manufacturer = reference.Manufacturer, Model = reference.Model, SerialNumber = reference.SerialNumber };
+            return new Bx.Module
+            {
+                Manufacturer = reference.Manufacturer, Model = reference.Model, SerialNumber = reference.SerialNumber,
+                CalibrationLaboratoryName = reference.CalibrationLaboratoryName,
+                CalibrationDate = reference.CalibrationDate == null ? default(DateTime) : CommonInterfaceAdapterFactory.GetTypeAdapter().Adapt<DateTime>(reference.CalibrationDate),
+                CalibrationInterval = reference.CalibrationInterval, External = reference.External, ReferenceNotes = reference.ReferenceNotes
+            };
         }
 
         public IEnumerable<Cwsi.Reference> Adapt(IEnumerable<Bx.Module> modules)

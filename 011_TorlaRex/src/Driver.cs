@@ -1689,6 +1689,10 @@ namespace TorlaRex
                     reference.Model = md.ModuleData.GetModuleName();
                     reference.SerialNumber = md.ModuleData.GetModuleSerialNumber();
                     reference.External = (store == 1);
+                    reference.CalibrationDate = md.ModuleData.basic_module_data.cal_date.date.ToDateTime();
+                    reference.CalibrationInterval = md.ModuleData.basic_module_data.cal_date.cal_interval;
+                    reference.CalibrationLaboratoryName = md.ModuleData.GetCalLabName();
+                    reference.ReferenceNotes = md.Notes;
                     storedReferences.Add((moduleCode, ReferenceStores[store, 1], md, reference));
                 }
             }
@@ -1714,6 +1718,10 @@ namespace TorlaRex
             md.ModuleData.manufacturer_name = ToFixedField(reference.Manufacturer, md.ModuleData.manufacturer_name.Length);
             md.ModuleData.module_name = ToFixedField(reference.Model, md.ModuleData.module_name.Length);
             md.ModuleData.module_serial_number = ToFixedField(reference.SerialNumber, md.ModuleData.module_serial_number.Length);
+            md.ModuleData.basic_module_data.cal_date.date = new Date(reference.CalibrationDate);
+            md.ModuleData.basic_module_data.cal_date.cal_interval = (ushort)reference.CalibrationInterval;
+            md.ModuleData.cal_lab_name = ToFixedField(reference.CalibrationLaboratoryName, md.ModuleData.cal_lab_name.Length);
+            md.Notes = reference.ReferenceNotes;
             return md;
         }
 

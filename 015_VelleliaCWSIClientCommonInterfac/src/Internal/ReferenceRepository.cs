@@ -62,7 +62,13 @@ namespace Vellelia.CWSI.Client.CommonInterface.Internal
                 var reference = _references.GetReferenceList()
                     .FirstOrDefault(r => StringEqual(r.Manufacturer, rid.Manufacturer) && StringEqual(r.Model, rid.Model) && StringEqual(r.SerialNumber, rid.SerialNumber));
 
-                return _adapter.Adapt(reference);
+                var found = _adapter.Adapt(reference);
+                if (found != null)
+                {
+                    found.ReferenceId = EncodeReferenceId(found);
+                }
+
+                return found;
             },
             out var response);
 
