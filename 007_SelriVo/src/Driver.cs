@@ -81,7 +81,7 @@ namespace BxDriverSelriVo
         #region ICalibrator
 
         /// <summary>
-        /// Connects the listed device and reads its work orders and results.
+        /// Connects the listed device and reads its work orders, results and testers.
         /// </summary>
         public void Open(CalibratorListItem calItem, ICallback callbackInterface)
         {
@@ -96,6 +96,7 @@ namespace BxDriverSelriVo
             _buffers.ClearAllBuffers();
             _buffers.SetDevice(device);
             _buffers.Receive();
+            _buffers.Tester.Receive();
             _device = device;
         }
 
@@ -124,15 +125,17 @@ namespace BxDriverSelriVo
         /// </summary>
         public void SetDateAndTime()
         {
+            throw new NotSupportedException("Not supported!");
         }
 
         public void SetDateTime(DateTime dateTime)
         {
+            throw new NotSupportedException("Not supported!");
         }
 
         public DateTime GetDatetime()
         {
-            return DateTime.Now;
+            throw new NotSupportedException("Not supported!");
         }
 
         public Calibrator GetCalibratorInfo()
@@ -293,7 +296,7 @@ namespace BxDriverSelriVo
         #region IUsers
 
         /// <summary>
-        /// The testers this driver sent; testers.json is written by the PC only.
+        /// The testers read from testers.json at open, with the changes this driver sent since.
         /// </summary>
         public IEnumerable<User> GetUserList()
         {

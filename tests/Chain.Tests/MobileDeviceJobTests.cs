@@ -116,14 +116,30 @@ namespace Chain.Tests
         }
 
         [Fact]
-        public void AddedUserIsListed()
+        public void AddedUsersAreListedAfterAReopenAndKeptByTheNextAdd()
+        {
+            var id = Open();
+            _chain.Expect(HttpStatusCode.OK, ClientMethod.AddCalibratorUser, id, new User { UserId = "T-7", Name = "Ann" });
+            _chain.Expect(HttpStatusCode.OK, ClientMethod.AddCalibratorUser, id, new User { UserId = "T-9", Name = "Cid" });
+            _chain.Link(id, false);
+            _chain.Link(id, true);
+
+            var listed = _chain.Get<UserCollection>(ClientMethod.GetCalibratorUserList, id).Items;
+            _chain.Expect(HttpStatusCode.OK, ClientMethod.AddCalibratorUser, id, new User { UserId = "T-10", Name = "Dan" });
+
+            Assert.Contains(listed, u => u.UserId == "T-7" && u.Name == "Ann");
+            Assert.Contains(listed, u => u.UserId == "T-9" && u.Name == "Cid");
+            var json = Read("testers.json");
+            Assert.All(new[] { "Ann", "Cid", "Dan" }, name => Assert.Contains("\"name\":\"" + name + "\"", json));
+        }
+
+        [Fact]
+        public void SettingsAnswerAnErrorForTheDeviceClockIsOutOfReach()
         {
             var id = Open();
 
-            _chain.Expect(HttpStatusCode.OK, ClientMethod.AddCalibratorUser, id, new User { UserId = "T-7", Name = "Ann" });
-
-            Assert.Contains(_chain.Get<UserCollection>(ClientMethod.GetCalibratorUserList, id).Items, u => u.UserId == "T-7" && u.Name == "Ann");
-            Assert.Contains("\"name\":\"Ann\"", Read("testers.json"));
+            _chain.Expect(HttpStatusCode.InternalServerError, ClientMethod.GetCalibratorSettings, id);
+            _chain.Expect(HttpStatusCode.InternalServerError, ClientMethod.UpdateCalibratorSettings, id, new Settings { DateAndTime = new TimeStamp { Year = 2026, Month = 3, Day = 4, Hour = 5, Minute = 6, Second = 7 } });
         }
 
         [Fact]
