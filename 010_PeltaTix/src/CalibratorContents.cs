@@ -74,7 +74,7 @@ namespace PeltaTix
             {
                 // Keys match on their first four bytes only, and the path must match too, so
                 // records with equal keys on different paths are not confused.
-                if (cib is ContentsItemInstrument && KeysEquals(cib.FileKey, rslt.Result.LinkNewestInstrument) && cib.Path == rslt.Path)
+                if (cib is ContentsItemInstrument && rslt != null && KeysEquals(cib.FileKey, rslt.Result.LinkNewestInstrument) && cib.Path == rslt.Path)
                 {
                     ContentsItemInstrument[] instrs = GetInstrumentChain(cib as ContentsItemInstrument);
                     // The device version is picked by which version's newest-result link points at

@@ -774,6 +774,8 @@ namespace PeltaTix
             byte[] contents = InstrumentDataHandler.CreateMC4InstrFromInstrument(_usbPort, instr, _database.ErrorGraphScaling, _database.SaveAsBoth).ToBytes();
             FileHandler.MakeSurePathExists(_usbPort, path);
             byte[] fileKey = FileHandler.SendInstrumentFile(_usbPort, contents, path);
+            // The cached contents hold the sent file, so the list item returned can be read back before a reload.
+            _calContents.Items.Add(new ContentsItemInstrument(path, fileKey, contents));
             // A freshly sent file is its own original, so the current key and the original key are
             // the same value, and the version starts at 0.
             RLI = new ResultListItem(instr.PositionID, instr.DeviceID, 0, 0, DateTime.MinValue, path, fileKey, fileKey);
@@ -871,6 +873,8 @@ namespace PeltaTix
             if (cii != null)
             {
                 FileHandler.RemoveInstrumentFile(_usbPort, cii.Path, cii.FileKey);
+                // Dropped from the cached contents too, so a list item of its results no longer leads to it.
+                _calContents.Items.Remove(cii);
             }
         }
 

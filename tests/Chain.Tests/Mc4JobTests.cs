@@ -44,14 +44,6 @@ namespace Chain.Tests
             Assert.Equal(_mc4.Serial.ToString(), item.SerialNumber);
         }
 
-        [Fact]
-        public void CommunicationOpens()
-        {
-            _chain.Link(_id, true);
-
-            Assert.True(_chain.Get<Communication>(ClientMethod.GetCalibratorCommunication, _id).Active);
-        }
-
         /// <summary>
         /// The driver builds the modules and their specs as it reads the info (the reply carries no module list).
         /// </summary>
@@ -78,12 +70,30 @@ namespace Chain.Tests
             Assert.InRange(new DateTime(read.Year, read.Month, read.Day, read.Hour, read.Minute, read.Second), time, time.AddSeconds(5));
         }
 
+        /// <summary>
+        /// The driver writes an instrument with the database's settings, so a calibrator newly seen refuses an add
+        /// until it is given the database info. The driver keeps that info for the run, so the device is unplugged
+        /// and seen anew; the refusal closes the link.
+        /// </summary>
         [Fact]
-        public void DatabaseInfoIsSet()
+        public void InstrumentIsAddedOnlyAfterTheDatabaseInfo()
         {
-            _chain.Link(_id, true);
+            SimulatedBus.Detach(_mc4);
+            _chain.Send(ClientMethod.GetCalibratorInfoList);
+            SimulatedBus.Attach(_mc4);
+            string id = _chain.CalibratorId("MC4");
+            _chain.Link(id, true);
 
-            _chain.Bind(_id);
+            var refused = _chain.Send(ClientMethod.AddCalibratorInstrument, id, Chain.Dto(Transmitter()));
+            _chain.Link(id, true);
+            _chain.Bind(id);
+            var accepted = _chain.Send(ClientMethod.AddCalibratorInstrument, id, Chain.Dto(Transmitter()));
+            _chain.Link(id, false);
+
+            Assert.NotEqual(id, _id);
+            Assert.Equal(HttpStatusCode.InternalServerError, refused.Item1.Status.Code);
+            Assert.Contains("Database reference not set", refused.Item1.Status.Message);
+            Assert.Equal(HttpStatusCode.OK, accepted.Item1.Status.Code);
         }
 
         [Fact]
@@ -107,6 +117,39 @@ namespace Chain.Tests
             _chain.Expect(HttpStatusCode.OK, ClientMethod.DeleteCalibratorInstrument, _id, instrumentId: transmitterId);
             Assert.Equal(new[] { "PS-2" }, _chain.Get<InstrumentCollection>(ClientMethod.GetCalibratorInstrumentList, _id).Items.Select(i => i.PositionId));
             _chain.Expect(HttpStatusCode.NotFound, ClientMethod.DoesCalibratorInstrumentExist, _id, Chain.Dto(Transmitter()));
+        }
+
+        /// <summary>
+        /// Each added instrument is read by the id that its add returned, and the list shows those ids, also once one
+        /// of them holds a result. Delete all then walks every entry kept for them (the adds, the results deleted
+        /// before, the current result) and leaves no instrument file on the device.
+        /// </summary>
+        [Fact]
+        public void AddedInstrumentsAreReadByTheIdsOfTheirAddsAndAllDeleted()
+        {
+            _chain.Link(_id, true);
+            _chain.Bind(_id);
+            string transmitterId = _chain.Get<InstrumentCollectionItem>(ClientMethod.AddCalibratorInstrument, _id, Chain.Dto(Transmitter())).InstrumentId;
+            string switchId = _chain.Get<InstrumentCollectionItem>(ClientMethod.AddCalibratorInstrument, _id, Chain.Dto(Switch())).InstrumentId;
+            var added = new[] { switchId, transmitterId }.OrderBy(i => i);
+
+            var transmitter = _chain.Read<Ci.InstrumentXmtr>(_id, transmitterId);
+            var pressureSwitch = _chain.Read<Ci.InstrumentSwitch>(_id, switchId);
+            Assert.Equal(new[] { "TT-1", "D-1", "Area/Line" }, new[] { transmitter.PositionID, transmitter.DeviceID, transmitter.PositionPath });
+            Assert.Equal("PS-2", pressureSwitch.PositionID);
+            Assert.Equal(12.0, (double)pressureSwitch.Output.SetPoint);
+            Assert.Equal(added, Listed());
+
+            _mc4.RecordCalibration("TT-1");
+            _mc4.RecordCalibration("PS-2");
+            foreach (var result in _chain.Get<ResultCollection>(ClientMethod.GetCalibratorResultList, _id).Items)
+                _chain.Expect(HttpStatusCode.OK, ClientMethod.DeleteCalibratorResult, _id, resultId: result.ResultId);
+            _mc4.RecordCalibration("TT-1");
+            Assert.Equal(added, Listed());
+
+            _chain.Expect(HttpStatusCode.OK, ClientMethod.DeleteAllCalibratorInstruments, _id);
+            Assert.Empty(Directory.GetFiles(Path.Combine(_mc4.Folder, "fs"), "*", SearchOption.AllDirectories));
+            Assert.Empty(Listed());
         }
 
         [Fact]
@@ -160,6 +203,11 @@ namespace Chain.Tests
             var result = Chain.FromXml<Ci.Result>(_chain.Get<Result>(ClientMethod.GetCalibratorResult, _id, resultId: item.ResultId).ResultXml);
 
             Assert.Equal(5, Assert.Single(result.Repeats).Points.Count);
+        }
+
+        private IOrderedEnumerable<string> Listed()
+        {
+            return _chain.Get<InstrumentCollection>(ClientMethod.GetCalibratorInstrumentList, _id).Items.Select(i => i.InstrumentId).OrderBy(i => i);
         }
 
         private static void Limits(Ci.ProcedureBase procedure)

@@ -219,7 +219,11 @@ namespace SimulatedMC4
 			return File.Exists(file) ? UserDefinedPressureUnit.FromBytes(File.ReadAllBytes(file), 0, 1) : new UserDefinedPressureUnit { name = "" };
 		}
 
-		/// <summary>Entries of [size][16 bytes][mode][79 bytes][name, NUL], size counting the whole entry.</summary>
+		/// <summary>
+		/// Entries of [size][16 bytes][mode][79 bytes][name], size counting the whole entry. A directory's name ends in
+		/// NUL; a file's is its 4-byte key alone, as the device answers it to a sent file (the driver keeps the NUL it
+		/// cuts a name at).
+		/// </summary>
 		private static St Listing(string dir, out byte[] reply)
 		{
 			reply = null;
@@ -228,7 +232,7 @@ namespace SimulatedMC4
 			List<byte> entries = new List<byte>();
 			foreach (KeyValuePair<byte[], ushort> entry in Entries(dir))
 			{
-				byte[] item = new byte[103 + entry.Key.Length + 1];
+				byte[] item = new byte[103 + entry.Key.Length + (entry.Value == 0x4000 ? 1 : 0)];
 				BitConverter.GetBytes(item.Length).CopyTo(item, 0);
 				BitConverter.GetBytes((int)entry.Value).CopyTo(item, 20);
 				entry.Key.CopyTo(item, 103);
