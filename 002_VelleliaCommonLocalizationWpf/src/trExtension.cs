@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Markup;
 
@@ -11,6 +13,9 @@ namespace Vellelia.Common.Localization.Wpf
     /// </summary>
     public class trExtension : MarkupExtension
     {
+        private static readonly ConditionalWeakTable<object, List<trExtension>> _anchors =
+            new ConditionalWeakTable<object, List<trExtension>>();
+
         private object _targetObject;
         private object _targetProperty;
 
@@ -79,10 +84,18 @@ namespace Vellelia.Common.Localization.Wpf
 
         private void Initialize()
         {
-            // The handler is attached once per instance and never removed, so
-            // LocalizationManager.Default keeps every extension (and through it its last target)
-            // reachable for the manager's lifetime.
-            LocalizationManager.Default.LanguageChanged += (sender, args) => UpdateValue();
+            // The handler is attached once per instance and holds the extension only weakly;
+            // the extension is kept alive by its targets through _anchors, so both can be
+            // collected once the targets are unreachable.
+            var weakSelf = new WeakReference(this);
+            LocalizationManager.Default.LanguageChanged += (sender, args) =>
+            {
+                var self = weakSelf.Target as trExtension;
+                if (self != null)
+                {
+                    self.UpdateValue();
+                }
+            };
         }
 
         public sealed override object ProvideValue(IServiceProvider serviceProvider)
@@ -96,6 +109,10 @@ namespace Vellelia.Common.Localization.Wpf
                 // targets, language changes refresh only the last one.
                 _targetObject = provideValueTarget.TargetObject;
                 _targetProperty = provideValueTarget.TargetProperty;
+                if (_targetObject != null)
+                {
+                    _anchors.GetOrCreateValue(_targetObject).Add(this);
+                }
             }
 
             return Translate();
