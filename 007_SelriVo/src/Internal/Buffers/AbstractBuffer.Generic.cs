@@ -89,9 +89,11 @@ namespace SelriVo.Internal.Buffers
 
             var removeNonDigits = new Regex("[^0-9]");
 
-            // Digits are compared as strings, not numbers: "9" sorts after "10", so
-            // "checklists9.json" wins over "checklists10.json".
-            var latest = filesToCheck.OrderBy(x => removeNonDigits.Replace(x, String.Empty)).LastOrDefault();
+            // Digits are compared by numeric value: "checklists10.json" wins over "checklists9.json".
+            var latest = filesToCheck
+                .OrderBy(x => removeNonDigits.Replace(x, String.Empty).TrimStart('0').Length)
+                .ThenBy(x => removeNonDigits.Replace(x, String.Empty).TrimStart('0'), StringComparer.Ordinal)
+                .LastOrDefault();
 
             return latest;
         }
@@ -162,14 +164,14 @@ namespace SelriVo.Internal.Buffers
                     _jsonHandler.CreateDebugJsonFile(content, _writeFilename, Constants.Settings.DebugFilePath);
                 }
 
-                // Deserialization happens before the checksum check, so on a checksum failure
-                // Collection already holds the unverified data.
-                Collection = _jsonHandler.Deserialize<TCollection>(content);
+                // The received data replaces Collection only after the checksum check passes.
+                var received = _jsonHandler.Deserialize<TCollection>(content);
 
-                if (Constants.Settings.Checksum && !_securityHandler.VerifyChecksum(content, Collection.Checksum))
+                if (Constants.Settings.Checksum && !_securityHandler.VerifyChecksum(content, received.Checksum))
                 {
                     throw new CommunicationException("Invalid checksum", ComStatus.ChecksumFail);
                 }
+                Collection = received;
                 // A file without items yields an empty list, so later calls never meet a null
                 // Items.
                 if (Collection.Items == null)
