@@ -310,9 +310,10 @@ namespace SelriVo.Internal.Wpd
                     if (pointer == path.Length)
                     {
                         //file is in object tree
-                        return (PortableDeviceFile)wpdObject;
+                        return wpdObject as PortableDeviceFile;
                     }
-                    return SearchFileObject((PortableDeviceFolder)wpdObject, path, pointer);
+                    var subFolder = wpdObject as PortableDeviceFolder;
+                    return subFolder == null ? null : SearchFileObject(subFolder, path, pointer);
                 }
             }
             return null;
@@ -328,9 +329,10 @@ namespace SelriVo.Internal.Wpd
                     if (pointer == path.Length)
                     {
                         //folder is in object tree
-                        return (PortableDeviceFolder)wpdObject;
+                        return wpdObject as PortableDeviceFolder;
                     }
-                    return SearchFolderObject((PortableDeviceFolder)wpdObject, path, pointer);
+                    var subFolder = wpdObject as PortableDeviceFolder;
+                    return subFolder == null ? null : SearchFolderObject(subFolder, path, pointer);
                 }
             }
             return null;
