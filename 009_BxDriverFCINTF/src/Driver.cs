@@ -360,10 +360,16 @@ namespace BxDriverFCINTF
                 out startingDate, out finishingDate, out deviceID,
                 out temperatureScale, out commonDef, out result1, out result2, out fcintfStatus);
 
-                // Only a TAG_NOT_FOUND status ends the loop. A result whose location has no stored
-                // instrument is dropped.
+                // A TAG_NOT_FOUND status ends the loop, and any other failure finishes the upload
+                // session and throws. A result whose location has no stored instrument is dropped.
                 if (fcintfStatus != STATUS.TAG_NOT_FOUND)
                 {
+                    if (retVal != RETVAL.SUCCESS || fcintfStatus != STATUS.NO_ERROR)
+                    {
+                        STATUS finishStatus;
+                        m_fcintf_driver.FinishUploading(out finishStatus);
+                        throw new CommunicationException("Could not upload results.", BxCommonInterface.Handler.FcintfToComStatus(fcintfStatus));
+                    }
                     Result result = new Result();
                     
                     result.Instrument = Handler.RetrieveInstrument(this.m_pszwCalManufacurer, this.m_pszwCalModel, this.m_pszwCalSerialNum, locationInCalibrator, m_callbackInterface);
