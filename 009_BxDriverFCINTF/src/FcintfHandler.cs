@@ -38,22 +38,26 @@ namespace BxDriverFCINTF
                     if (HasSubKey(registryKey_categories, m_fcintfGUID1) || HasSubKey(registryKey_categories, m_fcintfGUID2))
                     {
                         RegistryKey registryKey_ImserverName = registryKey_classID.OpenSubKey("InprocServer32");
-                        registryKey_ImserverName.Close();
+                        if (registryKey_ImserverName != null)
+                            registryKey_ImserverName.Close();
                         RegistryKey registryKey_progID = registryKey_classID.OpenSubKey("ProgID");
 
-                        string progID = (string)registryKey_progID.GetValue("");
-                        string name = (string)registryKey_classID.GetValue("");
-                        // The categories key name is a full path such as
-                        // HKEY_CLASSES_ROOT\CLSID\{class id}\Implemented Categories. The first
-                        // brace pair is therefore the class's own ID, taken with its braces.
-                        int linkStartIndex = registryKey_categories.Name.IndexOf('{');
-                        int linkEndIndex = registryKey_categories.Name.IndexOf('}');
-                        string clsid = registryKey_categories.Name.Substring(linkStartIndex, linkEndIndex - linkStartIndex + 1);
+                        if (registryKey_progID != null)
+                        {
+                            string progID = (string)registryKey_progID.GetValue("");
+                            string name = (string)registryKey_classID.GetValue("");
+                            // The categories key name is a full path such as
+                            // HKEY_CLASSES_ROOT\CLSID\{class id}\Implemented Categories. The first
+                            // brace pair is therefore the class's own ID, taken with its braces.
+                            int linkStartIndex = registryKey_categories.Name.IndexOf('{');
+                            int linkEndIndex = registryKey_categories.Name.IndexOf('}');
+                            string clsid = registryKey_categories.Name.Substring(linkStartIndex, linkEndIndex - linkStartIndex + 1);
 
-                        CalibratorListItem cli = new CalibratorListItem(progID, filePath, "", name, "", clsid);
-                        calibratorList.Add(cli);
+                            CalibratorListItem cli = new CalibratorListItem(progID, filePath, "", name, "", clsid);
+                            calibratorList.Add(cli);
 
-                        registryKey_progID.Close();
+                            registryKey_progID.Close();
+                        }
 
                     }
                     registryKey_categories.Close();
