@@ -25,7 +25,7 @@ namespace BxDriverFCINTF
             // Manufacturer "M", model "X" and serial "1" give the key "M:X:1".
             string key = manufacturer + ":" + model + ":" + serialNumber;
             // The data is read fresh on each call rather than through the cache, and the cache is
-            // not updated here.
+            // cleared once the data is stored.
             string result = callback.GetUserDefinedData(key);
 
             XmlSerializer serializer;
@@ -67,6 +67,7 @@ namespace BxDriverFCINTF
 
 
             callback.SetUserDefinedData(key, result);
+            m_packageCache = null;
         }
 
         public static Instrument RetrieveInstrument(string manufacturer, string model, string serialNumber, string locationInCalibrator, ICallback callback)
@@ -105,8 +106,9 @@ namespace BxDriverFCINTF
         public static void RemoveAllInstruments(string manufacturer, string model, string serialNumber, ICallback callback)
         {
             string key = manufacturer + ":" + model + ":" + serialNumber;
-            // Drops the whole mapping for this calibrator. The cache is left as it is.
+            // Drops the whole mapping for this calibrator and clears the cache.
             callback.RemoveUserDefinedData(key);
+            m_packageCache = null;
         }
     }
 
