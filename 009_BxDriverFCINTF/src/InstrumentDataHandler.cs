@@ -298,9 +298,9 @@ namespace BxDriverFCINTF
                     return (ushort)Units.mmhga;
                 case "iwc":
                     throw new CommunicationException(unitSymbol, (ushort)ComStatus.UNITNOTSUPPORTED);
-                // at and atm both map to Units.atm.
+                // at is rejected like kgf/cm²; only atm maps to Units.atm.
                 case "at":
-                    return (ushort)Units.atm;
+                    throw new CommunicationException(unitSymbol, (ushort)ComStatus.UNITNOTSUPPORTED);
                 case "kgf/cm²":
                     throw new CommunicationException(unitSymbol, (ushort)ComStatus.UNITNOTSUPPORTED);
                 case "inHg":
