@@ -37,7 +37,7 @@ namespace PeltaTix
 					{
 						// Only an element whose name matches this type is read; any other element
 						// is skipped.
-						if(r.Name == typeof(DataBasket).Name)
+						if(r.Name == this.GetType().Name)
 						{
 							if(r.GetAttribute("Version") != null)
 								this.Version = System.Xml.XmlConvert.ToByte(r.GetAttribute("Version"));
