@@ -147,7 +147,9 @@ namespace PeltaTix
             var mods = CommHandler.GetModules(_usbPort);
             foreach (ModuleItem mi in mods)
             {
-                result.Modules.Add(CreateModuleFromDataAdvancedStatic(mi, ci));
+                Module mod = CreateModuleFromDataAdvancedStatic(mi, ci);
+                if (mod != null)
+                    result.Modules.Add(mod);
             }
             // This must run after all modules are built, because it searches the whole list for
             // the NPMB or EXT B reference module.
@@ -161,7 +163,7 @@ namespace PeltaTix
             // Module numbers are positional. The number equal to the pressure module maximum is
             // the NPMB slot, the next number is the EXT B slot, and lower numbers are ordinary
             // pressure or external modules. Any other number falls through every branch and
-            // returns null, and that null is still added to the module list by the caller.
+            // returns null, and the caller leaves that null out of the module list.
             if (item.Number == ci.mm_max_nbr_of_pressure_modules) /* NPMB */
             {
                 // The NPMB slot is queried once per function port mode, and the specs from all
