@@ -240,6 +240,8 @@ namespace PeltaTix
             byte[] data = Encoding.UTF8.GetBytes(Util.IfNoZeroCharAtEndAddOne(sPath));
             var error = usbPort.WriteRead(Msgs.Id.MSG_CREATE_DIRECTORY, out status, ref data, 3000);
             CommErrorChecking(error, status, Msgs.Id.MSG_CREATE_DIRECTORY);
+            // Cached listings no longer match the device, so they are dropped and reloaded on the next listing.
+            _shadowDirectory.Get(usbPort).Clear();
         }
 
         /// <summary>
