@@ -1083,10 +1083,10 @@ namespace PeltaTix
                 #region 	Issues with IORange accuracy
 
                 //1. number of significant numbers on limits must be increased from 5 to 6
-                instrSwt.Input.Low = new Value(CommHandler.ConvertBaseUnitToAnyUnit(usbPort, MC4Instr.IORange.input_range.range_0_value, MC4Instr.InputSetupBlock.UnitCode, (Constants.function_port_modes)MC4Instr.InputSetupBlock.FunctionPortMode));
+                instrSwt.Input.Low = new Value(CommHandler.ConvertBaseUnitToAnyUnit(usbPort, MC4Instr.SwitchInstrumentRange.input_range.range_0_value, MC4Instr.InputSetupBlock.UnitCode, (Constants.function_port_modes)MC4Instr.InputSetupBlock.FunctionPortMode));
                 instrSwt.Input.Low = new Value(Value.Round((double)instrSwt.Input.Low, 5));
                 instrSwt.Input.Low.SetSignificantNumbers(6);
-                instrSwt.Input.High = new Value(CommHandler.ConvertBaseUnitToAnyUnit(usbPort, MC4Instr.IORange.input_range.Range100, MC4Instr.InputSetupBlock.UnitCode, (Constants.function_port_modes)MC4Instr.InputSetupBlock.FunctionPortMode));
+                instrSwt.Input.High = new Value(CommHandler.ConvertBaseUnitToAnyUnit(usbPort, MC4Instr.SwitchInstrumentRange.input_range.Range100, MC4Instr.InputSetupBlock.UnitCode, (Constants.function_port_modes)MC4Instr.InputSetupBlock.FunctionPortMode));
                 instrSwt.Input.High = new Value(Value.Round((double)instrSwt.Input.High, 5));
                 instrSwt.Input.High.SetSignificantNumbers(6);
                

@@ -40,7 +40,7 @@ namespace PeltaTix.MC4Data
         OUTPUT_SETUP_BLOCK = 41,
         /// <summary>
         /// The range block: IORange for a transmitter, SwitchInstrumentRange for a switch. Both begin with the
-        /// input range, which is read through IORange for either kind.
+        /// input range.
         /// </summary>
         IO_RANGE = 42,
         SWITCH_INSTRUMENT_RANGE = IO_RANGE,
