@@ -279,7 +279,8 @@ namespace PeltaTix
                                         // Flags true, true: reference sensors are recorded as
                                         // external and as reference sensors. They are added to the
                                         // same calibrator list as the modules.
-                                        rp.InputCalibrator.Add(GetFullCalibratorObject(usbPort, md, true, true));
+                                        if (rp.InputCalibrator != null)
+                                            rp.InputCalibrator.Add(GetFullCalibratorObject(usbPort, md, true, true));
                                     }
                                 }
                                 catch (CommunicationException ce)
@@ -299,7 +300,8 @@ namespace PeltaTix
                                     if (subresult.Result.InputRjReferenceSensors[i] != 0)
                                     {
                                         var md = CommHandler.GetSavedModuleData(usbPort, (uint)subresult.Result.InputRjReferenceSensors[i]);
-                                        rp.InputCalibrator.Add(GetFullCalibratorObject(usbPort, md, true, true));
+                                        if (rp.InputCalibrator != null)
+                                            rp.InputCalibrator.Add(GetFullCalibratorObject(usbPort, md, true, true));
                                     }
                                 }
                                 catch (CommunicationException ce)
@@ -348,7 +350,8 @@ namespace PeltaTix
                                     if (subresult.Result.OutputReferenceSensors[i] != 0)
                                     {
                                         var md = CommHandler.GetSavedModuleData(usbPort, (uint)subresult.Result.OutputReferenceSensors[i]);
-                                        rp.OutputCalibrator.Add(GetFullCalibratorObject(usbPort, md, true, true));
+                                        if (rp.OutputCalibrator != null)
+                                            rp.OutputCalibrator.Add(GetFullCalibratorObject(usbPort, md, true, true));
                                     }
                                 }
                                 catch (CommunicationException ce)
@@ -368,7 +371,8 @@ namespace PeltaTix
                                     if (subresult.Result.OutputRjReferenceSensors[i] != 0)
                                     {
                                         var md = CommHandler.GetSavedModuleData(usbPort, (uint)subresult.Result.OutputRjReferenceSensors[i]);
-                                        rp.OutputCalibrator.Add(GetFullCalibratorObject(usbPort, md, true, true));
+                                        if (rp.OutputCalibrator != null)
+                                            rp.OutputCalibrator.Add(GetFullCalibratorObject(usbPort, md, true, true));
                                     }
                                 }
                                 catch (CommunicationException ce)
@@ -423,7 +427,8 @@ namespace PeltaTix
                                     if (subresult.Result.InputReferenceSensors[i] != 0)
                                     {
                                         var md = CommHandler.GetSavedModuleData(usbPort, (uint)subresult.Result.InputReferenceSensors[i]);
-                                        rp.SetCalibrator.Add(GetFullCalibratorObject(usbPort, md, true, true));
+                                        if (rp.SetCalibrator != null)
+                                            rp.SetCalibrator.Add(GetFullCalibratorObject(usbPort, md, true, true));
                                     }
                                 }
                                 catch (CommunicationException ce)
@@ -443,7 +448,8 @@ namespace PeltaTix
                                     if (subresult.Result.InputRjReferenceSensors[i] != 0)
                                     {
                                         var md = CommHandler.GetSavedModuleData(usbPort, (uint)subresult.Result.InputRjReferenceSensors[i]);
-                                        rp.SetCalibrator.Add(GetFullCalibratorObject(usbPort, md, true, true));
+                                        if (rp.SetCalibrator != null)
+                                            rp.SetCalibrator.Add(GetFullCalibratorObject(usbPort, md, true, true));
                                     }
                                 }
                                 catch (CommunicationException ce)
