@@ -1041,6 +1041,10 @@ namespace TorlaRex
             {
                 // Remove the instrument file from MC6.
                 FileHandler.RemoveInstrumentFile(_usbPort, currentInstrument.Path, currentInstrument.FileKey);
+
+                // And from the database.
+                // This, will also remove the result chain from the calibrator contents.
+                _calContents.RemoveInstrument(currentInstrument);
             }
             // Else nothing to remove..
         }
