@@ -27,11 +27,10 @@ namespace TorlaRex.Helpers
             // false operand.
             MeasureFunction.Add("ResRTDCh1Meas", x => ((x is IOBlockElectrical && UnitHandler.IsResistanceUnit(((IOBlockElectrical)x).Unit.ToString()) && ((IOBlockElectrical)x).ChannelNumber == 1) || (x is IOBlockTemperatureRTD && ((IOBlockTemperatureRTD)x).ChannelNumber == 1 && x.IOMethod == EIOMethod.Measurement)));
             MeasureFunction.Add("ResRTDCh2Meas", x => ((x is IOBlockElectrical && UnitHandler.IsResistanceUnit(((IOBlockElectrical)x).Unit.ToString()) && ((IOBlockElectrical)x).ChannelNumber == 2) || (x is IOBlockTemperatureRTD && ((IOBlockTemperatureRTD)x).ChannelNumber == 2 && x.IOMethod == EIOMethod.Measurement)));
-            // The resistance-unit electrical branch here has no channel or method condition. Any
-            // resistance-unit electrical block therefore satisfies both this key and one of the
-            // channel-specific measurement keys. For example, a block on channel 2 matches this
-            // key and "ResRTDCh2Meas".
-            MeasureFunction.Add("ResRTDCh1Sim", x => ((x is IOBlockElectrical && UnitHandler.IsResistanceUnit(((IOBlockElectrical)x).Unit.ToString())) || (x is IOBlockTemperatureRTD && ((IOBlockTemperatureRTD)x).ChannelNumber == 1 && x.IOMethod == EIOMethod.SimulateOutput)));
+            // The resistance-unit electrical branch here takes any channel but 2 and has no method
+            // condition. A resistance-unit electrical block on channel 1 therefore satisfies both
+            // this key and "ResRTDCh1Meas".
+            MeasureFunction.Add("ResRTDCh1Sim", x => ((x is IOBlockElectrical && UnitHandler.IsResistanceUnit(((IOBlockElectrical)x).Unit.ToString()) && ((IOBlockElectrical)x).ChannelNumber != 2) || (x is IOBlockTemperatureRTD && ((IOBlockTemperatureRTD)x).ChannelNumber == 1 && x.IOMethod == EIOMethod.SimulateOutput)));
             MeasureFunction.Add("TCCh1Meas", x => ((x is IOBlockTemperatureTC && ((IOBlockTemperatureTC)x).ChannelNumber == 1) || (x is IOBlockElectrical && UnitHandler.IsVoltageUnit(((IOBlockElectrical)x).Unit.ToString()) && ((IOBlockElectrical)x).ChannelNumber == 1 && x.IOMethod == EIOMethod.Measurement)));
             MeasureFunction.Add("TCCh2Meas", x => ((x is IOBlockTemperatureTC && ((IOBlockTemperatureTC)x).ChannelNumber == 2) || (x is IOBlockElectrical && UnitHandler.IsVoltageUnit(((IOBlockElectrical)x).Unit.ToString()) && ((IOBlockElectrical)x).ChannelNumber == 2 && x.IOMethod == EIOMethod.Measurement)));
             MeasureFunction.Add("TCCh1Gen", x => (x is IOBlockTemperatureTC && ((IOBlockTemperatureTC)x).ChannelNumber == 1 && x.IOMethod == EIOMethod.SimulateOutput));
