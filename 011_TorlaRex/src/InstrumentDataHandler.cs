@@ -2170,7 +2170,7 @@ namespace TorlaRex
                         float[] mc6CalPointsAsFloat = ConvertPointsIntoFloatArray(mc6Points);
 
                         calPointsCode = code;
-                        if (PointsEqualsWithSteppingMode(cimCalPointsAsFloat, mc6CalPointsAsFloat, out mode))
+                        if (PointsEqualsWithSteppingMode(mc6CalPointsAsFloat, cimCalPointsAsFloat, out mode))
                         {
                             for (int i = 0; i < mc6TestPointArray.Length; i++)
                             {
