@@ -893,6 +893,11 @@ namespace TorlaRex {
         /// not listed throw NotSupportedException.
         /// </summary>
         private static void FillSpecsData(Specs spcs, global::TorlaRex.MC6Data.Constants.function_port_modes fpm) {
+            if (fpm == function_port_modes.FPM_GENERATE_LOW_VOLTAGE_TC1_INT_RJ_ET || fpm == function_port_modes.FPM_SIMULATE_TC1_INT_RJ_ET ||
+                fpm == function_port_modes.FPM_MEASURE_LOW_VOLTAGE_TC1_INT_RJ_ET || fpm == function_port_modes.FPM_MEASURE_TC1_INT_RJ_ET ||
+                fpm == function_port_modes.FPM_MEASURE_LOW_VOLTAGE_TC2_INT_RJ_ET || fpm == function_port_modes.FPM_MEASURE_TC2_INT_RJ_ET) {
+                spcs.RJMode = RJModes.RjInt;
+            }
             switch (fpm) {
                 case global::TorlaRex.MC6Data.Constants.function_port_modes.FPM_NONE_SPECIFIED:
                 case global::TorlaRex.MC6Data.Constants.function_port_modes.FPM_ENTERED_VALUE_KEY:
