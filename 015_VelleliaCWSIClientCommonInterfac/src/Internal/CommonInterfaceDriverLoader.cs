@@ -38,10 +38,10 @@ namespace Vellelia.CWSI.Client.CommonInterface.Internal
 
             try
             {
-                // Loads by assembly name, not by the given path, so the file is resolved through
-                // the normal probing rules; a name that is not found there throws
+                // Loads from the given path, so files outside the probing paths are found; a
+                // file that cannot be found there throws
                 // FileNotFoundException and gets blacklisted.
-                var assembly = Assembly.Load(filename);
+                var assembly = Assembly.LoadFrom(fullPathToDriver);
                 // Returns null when the type is absent or does not implement IDriver; such paths
                 // are not blacklisted and are retried on each call.
                 var driver = assembly.CreateInstance(fullClassPath) as IDriver;
