@@ -33,6 +33,7 @@ namespace Vellelia.CWSI.Client.CommonInterface.Internal
         /// when a device is no longer listed online and its communication is no longer active.
         /// </summary>
         private readonly ConcurrentDictionary<string, ICalibrator> _calibrators;
+        private readonly object _calibratorsLock = new object();
         private readonly ICalibratorAdapter _adapter;
         private readonly ICommonInterfaceDriverLoader _driverLoader;
         private static readonly ICWSILogger Logger = LoggerFactory.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
@@ -89,11 +90,14 @@ namespace Vellelia.CWSI.Client.CommonInterface.Internal
                             if (IsCalibratorActive(calibrator))
                             {
                                 var item = _adapter.Adapt(calibrator.CalibratorListItem);
-                                item.CalibratorId = key;
-                                item.Reserved = calibrator.IsReserved;
-                                item.CalibratorFamily = calibrator.CalibratorFamily;
-                                item.Interfaces = GetCalibratorInterfaces(calibrator);
-                                result.Items.Add(item);
+                                if (item != null)
+                                {
+                                    item.CalibratorId = key;
+                                    item.Reserved = calibrator.IsReserved;
+                                    item.CalibratorFamily = calibrator.CalibratorFamily;
+                                    item.Interfaces = GetCalibratorInterfaces(calibrator);
+                                    result.Items.Add(item);
+                                }
                             }
                             else
                             {
@@ -118,21 +122,24 @@ namespace Vellelia.CWSI.Client.CommonInterface.Internal
                 string calibratorId;
                 var isEnabled = true;
 
-                // Matching is by CalibratorListItem equality, so a device already seen gets its
-                // existing id back instead of a new one.
-                var persisted = _calibrators.FirstOrDefault(i => deviceOnline.Equals(i.Value.CalibratorListItem));
                 ICalibrator calibrator;
-                // The default KeyValuePair has a null Value, which marks "not yet tracked".
-                if (persisted.Value == null)
+                lock (_calibratorsLock)
                 {
-                    calibrator = new Calibrator(deviceOnline, _driverLoader);
-                    calibratorId = IdentityGenerator.GenerateNewIdentity();
-                    _calibrators.TryAdd(calibratorId, calibrator);
-                }
-                else
-                {
-                    calibrator = persisted.Value;
-                    calibratorId = persisted.Key;
+                    // Matching is by CalibratorListItem equality, so a device already seen gets its
+                    // existing id back instead of a new one.
+                    var persisted = _calibrators.FirstOrDefault(i => deviceOnline.Equals(i.Value.CalibratorListItem));
+                    // The default KeyValuePair has a null Value, which marks "not yet tracked".
+                    if (persisted.Value == null)
+                    {
+                        calibrator = new Calibrator(deviceOnline, _driverLoader);
+                        calibratorId = IdentityGenerator.GenerateNewIdentity();
+                        _calibrators.TryAdd(calibratorId, calibrator);
+                    }
+                    else
+                    {
+                        calibrator = persisted.Value;
+                        calibratorId = persisted.Key;
+                    }
                 }
 
                 // Set enabled flag for serial devices.
@@ -349,6 +356,10 @@ namespace Vellelia.CWSI.Client.CommonInterface.Internal
                         }
 
                         var item = _adapter.Adapt(calibrator.CalibratorListItem);
+                        if (item == null)
+                        {
+                            continue;
+                        }
                         item.CalibratorId = key;
                         yield return item;
                     }
