@@ -440,8 +440,8 @@ namespace TorlaRex {
                                     }
                                     catch (CommunicationException cEx) {
                                         // A module that is no longer stored sets the whole
-                                        // calibrator list to null. Any later Add on the same point
-                                        // then throws NullReferenceException. Other communication
+                                        // calibrator list to null, and the later sensors of the
+                                        // same point are then left out. Other communication
                                         // errors propagate.
                                         if (cEx.Status == ComStatus.ModuleNotFound) {
                                             rp.InputCalibrator = null;
@@ -453,7 +453,7 @@ namespace TorlaRex {
                                 }
                                 if (res.Result.InputReferenceSensors.Length > 0) {
                                     try {
-                                        if (res.Result.InputReferenceSensors[ri] != 0) {
+                                        if (res.Result.InputReferenceSensors[ri] != 0 && rp.InputCalibrator != null) {
                                             var module = CommHandler.GetSavedModuleData(usbPort,
                                                     res.Result.InputReferenceSensors[ri]);
                                             rp.InputCalibrator.Add(GetFullCalibratorObject(usbPort, module, true, true, false, isMC6Ex));
@@ -470,7 +470,7 @@ namespace TorlaRex {
                                 }
                                 if (res.Result.InputRJReferenceSensors.Length > 0) {
                                     try {
-                                        if (res.Result.InputRJReferenceSensors[ri] != 0) {
+                                        if (res.Result.InputRJReferenceSensors[ri] != 0 && rp.InputCalibrator != null) {
                                             var module = CommHandler.GetSavedModuleData(usbPort,
                                                     res.Result.InputRJReferenceSensors[ri]);
                                             rp.InputCalibrator.Add(GetFullCalibratorObject(usbPort, module, true, true, false, isMC6Ex));
@@ -491,7 +491,7 @@ namespace TorlaRex {
                                 if (res.Result.InputControllerModule.Length > 0 && !UnitHandler.IsPressureUnit(
                                         (function_port_modes)cii.Instrument.InputSetupBlock.function_port_mode)) {
                                     try {
-                                        if (res.Result.InputControllerModule[ri] != 0) {
+                                        if (res.Result.InputControllerModule[ri] != 0 && rp.InputCalibrator != null) {
                                             var module = CommHandler.GetSavedModuleData(usbPort, res.Result.InputControllerModule[ri]);
                                             if (res.Result.InputReferenceSensors.Length > 0 && res.Result.InputReferenceSensors[ri] != 0) {
                                                 rp.InputCalibrator.Add(GetFullCalibratorObject(usbPort, module, true, false, true, isMC6Ex));
@@ -539,7 +539,7 @@ namespace TorlaRex {
                                 }
                                 if (res.Result.OutputReferenceSensors.Length > 0) {
                                     try {
-                                        if (res.Result.OutputReferenceSensors[ri] != 0) {
+                                        if (res.Result.OutputReferenceSensors[ri] != 0 && rp.OutputCalibrator != null) {
                                             var module = CommHandler.GetSavedModuleData(usbPort,
                                                     res.Result.OutputReferenceSensors[ri]);
                                             rp.OutputCalibrator.Add(GetFullCalibratorObject(usbPort, module, true, true, false, isMC6Ex));
@@ -556,7 +556,7 @@ namespace TorlaRex {
                                 }
                                 if (res.Result.OutputRJReferenceSensors.Length > 0) {
                                     try {
-                                        if (res.Result.OutputRJReferenceSensors[ri] != 0) {
+                                        if (res.Result.OutputRJReferenceSensors[ri] != 0 && rp.OutputCalibrator != null) {
                                             var module = CommHandler.GetSavedModuleData(usbPort,
                                                     res.Result.OutputRJReferenceSensors[ri]);
                                             rp.OutputCalibrator.Add(GetFullCalibratorObject(usbPort, module, true, true, false, isMC6Ex));
@@ -608,7 +608,7 @@ namespace TorlaRex {
                                 }
                                 if (res.Result.InputReferenceSensors.Length > 0) {
                                     try {
-                                        if (res.Result.InputReferenceSensors[ri] != 0) {
+                                        if (res.Result.InputReferenceSensors[ri] != 0 && rp.SetCalibrator != null) {
                                             var module = CommHandler.GetSavedModuleData(usbPort,
                                                     res.Result.InputReferenceSensors[ri]);
                                             rp.SetCalibrator.Add(GetFullCalibratorObject(usbPort, module, true, true, false, isMC6Ex));
@@ -625,7 +625,7 @@ namespace TorlaRex {
                                 }
                                 if (res.Result.InputRJReferenceSensors.Length > 0) {
                                     try {
-                                        if (res.Result.InputRJReferenceSensors[ri] != 0) {
+                                        if (res.Result.InputRJReferenceSensors[ri] != 0 && rp.SetCalibrator != null) {
                                             var module = CommHandler.GetSavedModuleData(usbPort,
                                                     res.Result.InputRJReferenceSensors[ri]);
                                             rp.SetCalibrator.Add(GetFullCalibratorObject(usbPort, module, true, true, false, isMC6Ex));
