@@ -49,7 +49,7 @@ namespace TorlaRex
                 {
                     if (xmlReader.NodeType == XmlNodeType.Element)
                     {
-                        if (xmlReader.Name == typeof(DataBasket).Name)
+                        if (xmlReader.Name == GetType().Name)
                         {
                             // If Version is absent it keeps its default of 0.
                             if (xmlReader.GetAttribute("Version") != null)
