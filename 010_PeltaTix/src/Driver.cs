@@ -888,6 +888,7 @@ namespace PeltaTix
             if (cii != null)
             {
                 FileHandler.RemoveInstrumentFile(_usbPort, cii.Path, cii.FileKey);
+                _calContents.Items.Remove(cii);
             }
         }
 
