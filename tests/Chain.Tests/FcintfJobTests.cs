@@ -165,6 +165,49 @@ namespace Chain.Tests
         }
 
         [Fact]
+        public void ResultOfAnInstrumentAddedAfterAResultListIsListed()
+        {
+            var id = EnabledOn("COM3");
+            Link(id, true);
+
+            _chain.Get<InstrumentCollectionItem>(ClientMethod.AddCalibratorInstrument, id, Chain.Dto(Transmitter()));
+            CalibrateNewTags();
+            _chain.Get<ResultCollection>(ClientMethod.GetCalibratorResultList, id);
+            _chain.Get<InstrumentCollectionItem>(ClientMethod.AddCalibratorInstrument, id, Chain.Dto(Switch()));
+            CalibrateNewTags();
+            var results = _chain.Get<ResultCollection>(ClientMethod.GetCalibratorResultList, id).Items;
+            Link(id, false);
+
+            Assert.Equal(2, results.Count);
+        }
+
+        /// <summary>
+        /// The technical atmosphere (1 kgf/cm²) is not the standard atmosphere the calibrator knows.
+        /// </summary>
+        [Fact]
+        public void PressureInTechnicalAtmospheresIsRefused()
+        {
+            var id = EnabledOn("COM3");
+            var instrument = Transmitter();
+            ((Ci.IOBlockPressure)instrument.Input).Unit = new Ci.Unit("at");
+            Link(id, true);
+
+            var reply = _chain.Send(ClientMethod.AddCalibratorInstrument, id, Chain.Dto(instrument));
+            Link(id, false);
+
+            Assert.Equal(HttpStatusCode.InternalServerError, reply.Item1.Status.Code);
+            Assert.Equal("at", reply.Item1.Status.Message);
+        }
+
+        private static void CalibrateNewTags()
+        {
+            foreach (var tag in Memory.LoadTags().Where(t => t.AsFound == null))
+            {
+                SimulatedCalibrator.RecordCalibration(tag.Location, "Technician", "", 0.5, null);
+            }
+        }
+
+        [Fact]
         public void RequestsTheDriverLeavesOutAnswerWithItsErrorAndAnUnknownStateClosesTheLink()
         {
             var id = EnabledOn("COM3");

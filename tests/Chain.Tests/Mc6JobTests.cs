@@ -116,6 +116,29 @@ namespace Chain.Tests
             Assert.Equal(12.0, (double)sw.Output.SetPoint);
         }
 
+        /// <summary>
+        /// A point set on the device that is the up-down form of the wanted points is not taken
+        /// for them.
+        /// </summary>
+        [Fact]
+        public void PointsAreNotTakenFromASetThatIsTheirUpDownForm()
+        {
+            _chain.Link(_id, true);
+            _chain.Bind(_id);
+            var upDown = Transmitter();
+            var half = Transmitter();
+            half.PositionID = "TT-2";
+            SetPoints(upDown, 0.0, 0.3, 1.0, 0.3, 0.0);
+            SetPoints(half, 0.0, 0.3, 1.0);
+
+            _chain.Add(_id, upDown);
+            _chain.Add(_id, half);
+            var items = _chain.Get<InstrumentCollection>(ClientMethod.GetCalibratorInstrumentList, _id).Items;
+            var read = _chain.Read<Ci.InstrumentXmtr>(_id, items.Single(i => i.PositionId == "TT-2").InstrumentId);
+
+            Assert.Equal(new[] { 0.0, 0.3, 1.0 }, read.CalibrationProcedure.TestPoints.Select(p => Math.Round((double)p.Value, 3)));
+        }
+
         [Fact]
         public void InstrumentIsUpdated()
         {
@@ -283,6 +306,15 @@ namespace Chain.Tests
                 procedure.TestPoints.Add(new Ci.TestPoint(new Ci.Value(point)));
             }
             return instrument;
+        }
+
+        private static void SetPoints(Ci.InstrumentXmtr instrument, params double[] points)
+        {
+            instrument.CalibrationProcedure.TestPoints.Clear();
+            foreach (var point in points)
+            {
+                instrument.CalibrationProcedure.TestPoints.Add(new Ci.TestPoint(new Ci.Value(point)));
+            }
         }
 
         private static Ci.InstrumentSwitch Switch()
