@@ -1,5 +1,5 @@
 // Stand-in for OpenNETCF.Desktop.Communication.CERegistry/CERegistryKey (the handheld's registry over RAPI),
-// with only the members that 012_BxDriverPPC/src/CommHandler.cs calls. A key is a text file of name=value
+// with only the members that BxDriverPPC/src/CommHandler.cs calls. A key is a text file of name=value
 // lines in the device folder: HKLM\Ident is the file HKLM/Ident.txt.
 using System;
 using System.IO;

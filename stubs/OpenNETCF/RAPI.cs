@@ -1,5 +1,5 @@
 // Stand-in for OpenNETCF.Desktop.Communication.RAPI (ActiveSync remote API), with only the members that
-// 012_BxDriverPPC/src/CommHandler.cs calls. A local folder plays the handheld: its path is read from the
+// BxDriverPPC/src/CommHandler.cs calls. A local folder plays the handheld: its path is read from the
 // environment variable RAPI_DEVICE_FOLDER; the device is present while that folder exists. Device paths
 // such as \Application Data\CMX\a.dat map below the folder.
 using System;

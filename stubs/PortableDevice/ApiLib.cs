@@ -1,5 +1,5 @@
 // Stand-in for the PortableDeviceApiLib interop (Windows Portable Devices), with only the members that
-// 007_SelriVo/src/Internal/Wpd calls. Each subfolder of the folder named by the environment variable
+// SelriVo/src/Internal/Wpd calls. Each subfolder of the folder named by the environment variable
 // WPD_DEVICES_FOLDER is one device; its full path is the PnP id and the folder itself is the storage "s10001".
 using System;
 using System.IO;

@@ -1,5 +1,5 @@
 // Stand-in for the PortableDeviceTypesLib interop (Windows Portable Devices): the value bag, key collection and
-// PROPVARIANT collection that 007_SelriVo/src/Internal/Wpd creates, each implementing the PortableDeviceApiLib
+// PROPVARIANT collection that SelriVo/src/Internal/Wpd creates, each implementing the PortableDeviceApiLib
 // interface it is cast to. Values keep their type: a typed get on another type or a missing key fails as WPD does.
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 // Stand-in for an MC4 calibrator on the USB bus (a device, so a plain stand-in): answers the messages of the MC4
-// driver (010_PeltaTix) through MiraRen's simulated bus (stubs/MiraRen/SimulatedBus.cs). What it holds alike with the
+// driver (PeltaTix) through MiraRen's simulated bus (stubs/MiraRen/SimulatedBus.cs). What it holds alike with the
 // simulated MC6 (files under /data/cal, user data items, clock, the partner-communication option, not installed
 // unless a test sets it) is in stubs/MiraRen/SimulatedCalibrator.cs. Its own folders: saved/ holds the module data
 // kept with a calibration (CODE.bin), pressure-units/ the user pressure units (SLOT.bin), users/ the user accounts

@@ -1,5 +1,5 @@
 // Stand-in for an MC6 calibrator on the USB bus (a device, so a plain stand-in): answers the messages of the MC6
-// driver (011_TorlaRex) through MiraRen's simulated bus (stubs/MiraRen/SimulatedBus.cs). What it holds alike with the
+// driver (TorlaRex) through MiraRen's simulated bus (stubs/MiraRen/SimulatedBus.cs). What it holds alike with the
 // simulated MC4 (files, user data items, clock, the partner-communication option, not installed unless a test sets
 // it) is in stubs/MiraRen/SimulatedCalibrator.cs. Its own folders: users/ and databases/ hold one .name and one .data
 // file per slot, references/ one CODE.KIND file per reference module (KIND fixed, keyed or sensor; saved for the

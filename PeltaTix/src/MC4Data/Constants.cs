@@ -2,7 +2,7 @@
 namespace PeltaTix.MC4Data.Constants
 {
     // The enums down to error_calc_methods have the members and numbers of the MC6 driver's enums
-    // (011_TorlaRex/src/MC6Data/Constants). The MC4 driver's files name them as PeltaTix.MC4Data.Constants.x,
+    // (TorlaRex/src/MC6Data/Constants). The MC4 driver's files name them as PeltaTix.MC4Data.Constants.x,
     // which a type of another namespace cannot be, so they stand here again.
 
     public enum advancement_methods

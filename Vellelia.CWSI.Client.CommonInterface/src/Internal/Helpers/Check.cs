@@ -1,7 +1,7 @@
 namespace Vellelia.CWSI.Client.CommonInterface.Internal.Helpers
 {
     /// <summary>
-    /// Argument checks; the checks themselves are SelriVo's (007_SelriVo/src/Internal/Helpers.cs,
+    /// Argument checks; the checks themselves are SelriVo's (SelriVo/src/Internal/Helpers.cs,
     /// compiled into this assembly as well).
     /// </summary>
     internal static class Check

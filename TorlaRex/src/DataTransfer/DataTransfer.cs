@@ -1,5 +1,5 @@
 // The MC6 driver talks to the calibrator through the USB port, message table and record container that it
-// shares with the MC4 driver (010_PeltaTix/src/DataTransfer, 010_PeltaTix/src/DataPack); these are the names
+// shares with the MC4 driver (PeltaTix/src/DataTransfer, PeltaTix/src/DataPack); these are the names
 // the MC6 driver uses for them.
 global using UsbPort = PeltaTix.DataTransfer.UsbPort;
 global using MessageIds = PeltaTix.DataTransfer.Msgs.Id;
