@@ -1392,27 +1392,27 @@ namespace TorlaRex
                         {
                             return 0;
                         }
-                        int testValue1 = 0;
-                        int testIndex1 = 1000;
+                        int missingSetNotAvailable = 0;
+                        int missingSetCode = 1000;
                         try
                         {
-                            CommHandler.GetUserTestPointSet(testPort, testIndex1);
+                            CommHandler.GetUserTestPointSet(testPort, missingSetCode);
                         }
                         catch (CommunicationException e)
                         {
                             if (e.Status == ComStatus.ERR_TRANSFER_FUNCTION_NOT_AVAILABLE)
                             {
-                                testValue1 = 1;
+                                missingSetNotAvailable = 1;
                             }
                         }
-                        if (1 != testValue1)
+                        if (1 != missingSetNotAvailable)
                         {
                             return 0;
                         }
-                        uint testValue2 = 0;
-                        string testString2 = "";
-                        testString2 = CommHandler.GetUserName(testPort, testValue2);
-                        if ((testString2 == null | testString2 == ""))
+                        uint firstUserCode = 0;
+                        string firstUserName = "";
+                        firstUserName = CommHandler.GetUserName(testPort, firstUserCode);
+                        if ((firstUserName == null | firstUserName == ""))
                         {
                             return 0;
                         }
@@ -1421,20 +1421,20 @@ namespace TorlaRex
                             return 0;
                         }
 
-                        bool testValue3 = true;
-                        uint testIndex3 = 1000;
+                        bool missingModuleFound = true;
+                        uint missingModuleIndex = 1000;
                         try
                         {
-                            CommHandler.GetSavedModuleData(testPort, testIndex3);
+                            CommHandler.GetSavedModuleData(testPort, missingModuleIndex);
                         }
                         catch (CommunicationException e)
                         {
                             if (e.Status == ComStatus.ERR_NOT_FOUND)
                             {
-                                testValue3 = false;
+                                missingModuleFound = false;
                             }
                         }
-                        if (testValue3)
+                        if (missingModuleFound)
                         {
                             return 0;
                         }
@@ -1443,9 +1443,9 @@ namespace TorlaRex
                             return 0;
                         }
 
-                        int testValue4 = 64;
-                        ModuleData tmpModuleData = CommHandler.GetModuleDataForFunctionPort(testPort, testValue4, 0, 0);
-                        if ((testValue4 != tmpModuleData.basic_module_data.function_port_mode) | ("" != tmpModuleData.GetCalLabName()) | ("" != tmpModuleData.GetModuleName()))
+                        int functionPortMode = 64;
+                        ModuleData tmpModuleData = CommHandler.GetModuleDataForFunctionPort(testPort, functionPortMode, 0, 0);
+                        if ((functionPortMode != tmpModuleData.basic_module_data.function_port_mode) | ("" != tmpModuleData.GetCalLabName()) | ("" != tmpModuleData.GetModuleName()))
                         {
                             return 0;
                         }
@@ -1463,34 +1463,34 @@ namespace TorlaRex
                         {
                             return 0;
                         }
-                        string testString6 = "MC6";
-                        string testValue5 = CommHandler.GetCalibratorModel(testPort);
-                        if (testString6 != testValue5)
+                        string expectedModel = "MC6";
+                        string model = CommHandler.GetCalibratorModel(testPort);
+                        if (expectedModel != model)
                         {
                             return 0;
                         }
-                        CalibratorInfo testValue7 = CommHandler.GetCalibratorInfo(testPort);
+                        CalibratorInfo calibratorInfo = CommHandler.GetCalibratorInfo(testPort);
                         const uint program_available_version_MC6 = 130;
                         const uint program_version_MC6 = 0;
                         const uint program_revision_MC6 = 1;
-                        if ("Vellelia" != testValue7.GetManufacturerName())
+                        if ("Vellelia" != calibratorInfo.GetManufacturerName())
                         {
                             return 0;
                         }
-                        if (program_available_version_MC6 != testValue7.model_number_code)
+                        if (program_available_version_MC6 != calibratorInfo.model_number_code)
                         {
                             return 0;
                         }
-                        if (testValue7.program_version_major != program_version_MC6)
+                        if (calibratorInfo.program_version_major != program_version_MC6)
                         {
                             return 0;
                         }
-                        if (program_revision_MC6 != testValue7.program_revision_minor)
+                        if (program_revision_MC6 != calibratorInfo.program_revision_minor)
                         {
                             return 0;
                         }
-                        Constants.function_port_modes testValue8 = Constants.function_port_modes.FPM_MEASURE_GAUGE_PRESSURE_INT1_P;
-                        if (CommHandler.GetAvailablePressureFPM(testPort) < testValue8)
+                        Constants.function_port_modes lowestPressureMode = Constants.function_port_modes.FPM_MEASURE_GAUGE_PRESSURE_INT1_P;
+                        if (CommHandler.GetAvailablePressureFPM(testPort) < lowestPressureMode)
                         {
                             return 0;
                         }
