@@ -55,9 +55,9 @@ namespace PeltaTix
             while (child.Result.LinkNewerResult != null)
             {
                 ContentsItemResult crslt = GetResult(child.Path, child.Result.LinkNewerResult);
+                // A newer result that is missing from the items ends the chain.
+                if (crslt == null) { break; }
                 byte[] combine = new byte[] { crslt.Result.ResultGeneralInfo.current_save_type };
-                // The save-type byte is read from crslt before the null checks on this line, so a
-                // missing newer result fails here rather than breaking the loop.
                 if (crslt != null && crslt.Result != null && crslt.Result.LinkNewestInstrument != null && !File.IsResultCombined(combine)) { break; }
                 // Looks the newer result up again instead of reusing crslt; GetResult returns the
                 // first match, so both lookups give the same item.
@@ -83,7 +83,7 @@ namespace PeltaTix
 
                     foreach (ContentsItemInstrument i in instrs)
                     {
-                        if (i.Instrument.LinkNewestResult != null && KeysEquals(i.Instrument.LinkNewestResult, newestRslt.FileKey))
+                        if (newestRslt != null && i.Instrument.LinkNewestResult != null && KeysEquals(i.Instrument.LinkNewestResult, newestRslt.FileKey))
                         {
                             return i;
                         }
@@ -143,11 +143,11 @@ namespace PeltaTix
         {
             foreach (ContentsItemBase cib in _items)
             {
-                // Every result is checked; a result with no matching device makes cii null and the
-                // property access below throws.
+                // Every result is checked; a result with no matching device is skipped.
                 if (cib is ContentsItemResult)
                 {
                     ContentsItemInstrument cii = GetInstrumentForCurrentResult(cib as ContentsItemResult);
+                    if (cii == null) { continue; }
                     // An empty or null position ID means any position; GetInstruments only treats
                     // null that way, not empty.
                     if (String.IsNullOrEmpty(positionID))
@@ -213,10 +213,10 @@ namespace PeltaTix
                 return rslt;
             }
             ContentsItemResult crslt = rslt;
-            while (crslt.Result.LinkNewerResult != null)
+            while (crslt != null && crslt.Result.LinkNewerResult != null)
             {
                 // Looks up newer results on the starting result's path, since links only resolve
-                // within one path.
+                // within one path. A broken newer link gives null.
                 crslt = GetResult(rslt.Path, crslt.Result.LinkNewerResult);
             }
             return crslt;

@@ -205,6 +205,32 @@ namespace Chain.Tests
             Assert.Equal(5, Assert.Single(result.Repeats).Points.Count);
         }
 
+        /// <summary>
+        /// Records gone from the device while a result still links to them (the newer result of a chain, the
+        /// instrument of another result) leave those results out; the list and the check still answer.
+        /// </summary>
+        [Fact]
+        public void ResultsWhoseLinkedRecordsAreGoneAreLeftOut()
+        {
+            _chain.Link(_id, true);
+            _chain.Bind(_id);
+            _chain.Add(_id, Transmitter());
+            _chain.Add(_id, Switch());
+            _mc4.RecordCalibration("TT-1");
+            System.IO.File.Delete(DeviceFile(_mc4.RecordCalibration("TT-1")));
+            var switchResult = new PeltaTix.MC4Data.MC4Result(System.IO.File.ReadAllBytes(DeviceFile(_mc4.RecordCalibration("PS-2"))));
+            System.IO.File.Delete(DeviceFile(switchResult.LinkNewestInstrument));
+
+            Assert.Empty(_chain.Get<ResultCollection>(ClientMethod.GetCalibratorResultList, _id).Items);
+            _chain.Expect(HttpStatusCode.NotFound, ClientMethod.DoesCalibratorInstrumentWithResultExist, _id, Chain.Dto(Switch()));
+        }
+
+        private string DeviceFile(byte[] key)
+        {
+            string name = BitConverter.ToString(key).Replace("-", "").ToLowerInvariant();
+            return Directory.GetFiles(Path.Combine(_mc4.Folder, "fs"), name, SearchOption.AllDirectories).Single();
+        }
+
         private IOrderedEnumerable<string> Listed()
         {
             return _chain.Get<InstrumentCollection>(ClientMethod.GetCalibratorInstrumentList, _id).Items.Select(i => i.InstrumentId).OrderBy(i => i);
