@@ -178,10 +178,10 @@ namespace BxDriverPPC
 
         internal byte[] GetFileData(string fileName)
         {
-            OpenAndCheckConnection();
-
             // the file is first copied from the device to a local temp file and then read from the temp file
             string localFileName = System.IO.Path.GetTempFileName();
+            OpenAndCheckConnection();
+
             try
             {
                 m_rapi.CopyFileFromDevice(localFileName, GetFullPath(fileName), true);
@@ -202,16 +202,15 @@ namespace BxDriverPPC
         internal void SetFileData(string fileName, byte[] data)
         {
             OpenAndCheckConnection();
-
-            // Runs after OpenAndCheckConnection, so the count is 2 here and drops back to 1 when
-            // this returns.
-            CreatePathsIfNotExists();
-
-            // The data is staged in a temp file because RAPI copies file to file.
-            string localFileName = System.IO.Path.GetTempFileName();
-            System.IO.File.WriteAllBytes(localFileName, data);
             try
             {
+                // Runs after OpenAndCheckConnection, so the count is 2 here and drops back to 1 when
+                // this returns.
+                CreatePathsIfNotExists();
+
+                // The data is staged in a temp file because RAPI copies file to file.
+                string localFileName = System.IO.Path.GetTempFileName();
+                System.IO.File.WriteAllBytes(localFileName, data);
                 // The last argument allows an existing device file to be overwritten.
                 m_rapi.CopyFileToDevice(localFileName, GetFullPath(fileName), true);
             }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using Vellelia.CWSI.Client.Common;
 using Vellelia.CWSI.Client.CommonInterface;
@@ -89,6 +90,26 @@ namespace CommonInterface.Tests
                 Environment.SetEnvironmentVariable(Handheld.DeviceFolderVariable, _handheld.Folder);
             }
             Assert.Equal(HttpStatusCode.OK, _controller.SetCalibratorCommunication(new Communication { Active = false }, id, Consumer).Status.Code);
+
+            // A data folder that cannot be made fails an add, and communication still closes after it.
+            string dataRoot = Path.GetDirectoryName(_handheld.FilesFolder);
+            _controller.SetCalibratorCommunication(new Communication { Active = true }, id, Consumer);
+            Directory.Move(dataRoot, dataRoot + "-moved");
+            System.IO.File.WriteAllText(dataRoot, "");
+            try
+            {
+                var packed = new MemoryStream();
+                new GZipStream(packed, CompressionMode.Compress).Dispose();
+                var file = new File { FileId = "added.txt", Data = Convert.ToBase64String(packed.ToArray()) };
+                Assert.Equal(HttpStatusCode.InternalServerError, _controller.AddCalibratorFile(file, id, Consumer).Status.Code);
+                _controller.SetCalibratorCommunication(new Communication { Active = false }, id, Consumer);
+                Assert.False(_controller.GetCalibratorCommunication(id, Consumer).DtoResult.Active);
+            }
+            finally
+            {
+                System.IO.File.Delete(dataRoot);
+                Directory.Move(dataRoot + "-moved", dataRoot);
+            }
         }
     }
 }
