@@ -1112,14 +1112,14 @@ namespace TorlaRex {
                 #region SIMULATE_TC1
 
 
-                // Thermocouple simulation is reported in ohms here, not in volts or °C.
+                // Thermocouple simulation is reported in °C, as thermocouple measurement is.
                 case function_port_modes.FPM_SIMULATE_TC1_0C_RJ_ET:
                 case function_port_modes.FPM_SIMULATE_TC1_INT_RJ_ET:
                 case function_port_modes.FPM_SIMULATE_TC1_MAN_RJ_ET:
                 case function_port_modes.FPM_SIMULATE_TC1_EXT_RTD1_RJ_ET:
                 case function_port_modes.FPM_SIMULATE_TC1_EXT_RTD2_RJ_ET:
                     spcs.IOMethod = IOMethods.Output;
-                    spcs.Unit = ResistanceUnits.Ohm.ToString();
+                    spcs.Unit = "°C";
                     break;
 
 
