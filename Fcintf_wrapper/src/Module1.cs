@@ -1141,14 +1141,14 @@ internal static unsafe int _atexit_helper(delegate*<void> func, uint* __pexit_li
                     catch (OutOfMemoryException)
                     {
                         // When the large growth fails, a smaller reallocation of the current size
-                        // plus 8 bytes is tried instead. The recorded size then rises by 4
-                        // entries, although the extra bytes only hold 2.
+                        // plus 8 bytes is tried instead, and the recorded size rises by the 2
+                        // entries those bytes hold.
                         IntPtr _Grown = Marshal.ReAllocHGlobal(new IntPtr((void*)_Ptr_pexit_begin), new IntPtr(*((int*)__pexit_list_size) * 4 + 8));
                         // The end pointer keeps its old offset from the start, rebased onto the
                         // possibly moved block.
                         _Ptr_pexit_end = (delegate*<void>*)((nint)_Grown.ToPointer() - (nint)_Ptr_pexit_begin + (nint)_Ptr_pexit_end);
                         _Ptr_pexit_begin = (delegate*<void>*)_Grown.ToPointer();
-                        *((int*)__pexit_list_size) = *((int*)__pexit_list_size) + 4;
+                        *((int*)__pexit_list_size) = *((int*)__pexit_list_size) + 2;
                     }
                 }
                 *((int*)_Ptr_pexit_end) = (int)(void*)func;
